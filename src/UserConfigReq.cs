@@ -1,0 +1,4 @@
+public class UserConfigReq
+{
+    public string configMd5;
+}
