@@ -583,6 +583,8 @@ public enum RefreshType
 {
     Leval,//不同级别
     Rarity,//不同稀有度
+    Quality,//品质刷新
+    Attri,//属性刷新
 }
 
 

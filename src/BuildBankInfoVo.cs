@@ -1,0 +1,5 @@
+public class BuildBankInfoVo
+{
+	public int coin;
+	public int tax;
+}

@@ -1,0 +1,5 @@
+public class BuildLibraryInfoVo
+{
+	public int coin;
+	public int exp_add;
+}

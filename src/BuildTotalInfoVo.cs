@@ -1,0 +1,6 @@
+public class BuildTotalInfoVo
+{
+	public int coin;
+	public int max_member;
+	public int leave_coin;
+}

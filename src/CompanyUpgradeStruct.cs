@@ -1,0 +1,6 @@
+public class CompanyUpgradeStruct
+{
+	public int skillType;
+	public int skillLevel;
+	public int coin;
+}

@@ -1,0 +1,5 @@
+public class CupRaceFinalVo
+{
+	public int timesLimit;
+	public CupRaceTopBetVo topBet;
+}

@@ -1,0 +1,5 @@
+public class CupRaceSponsor
+{
+	public int gem;
+	public int score;
+}

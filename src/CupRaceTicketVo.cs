@@ -1,0 +1,5 @@
+public class CupRaceTicketVo
+{
+	public int coin;
+	public CupRaceTimeVo time;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// startDayOfWeek counts as DayOfWeek (0 Sunday).
+/// </summary>
+public class CupRaceTimeVo
+{
+	public int startDayOfWeek;
+}

@@ -1,0 +1,5 @@
+public class CupRaceTopBetVo
+{
+	public int minCoin;
+	public int maxCoin;
+}

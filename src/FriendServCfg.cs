@@ -1,0 +1,4 @@
+public class FriendServCfg
+{
+	public int max;
+}

@@ -1,0 +1,4 @@
+public class GiftCfgVo
+{
+	public int id;
+}

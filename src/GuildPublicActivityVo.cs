@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class GuildPublicActivityVo
+{
+	public int activity;
+	public List<RewardCfgVo> reward;
+}

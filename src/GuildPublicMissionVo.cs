@@ -1,0 +1,5 @@
+public class GuildPublicMissionVo
+{
+	public int value;
+	public int activity;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class LevelCfgVo
+{
+	public int exp;
+	public List<RewardCfgVo> reward;
+}

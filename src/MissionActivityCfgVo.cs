@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class MissionActivityCfgVo
+{
+	public int activity;
+	public List<RewardCfgVo> reward;
+}

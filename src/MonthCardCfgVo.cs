@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class MonthCardCfgVo
+{
+	public List<RewardCfgVo> reward;
+}

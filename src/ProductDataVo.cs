@@ -1,0 +1,4 @@
+public class ProductDataVo
+{
+	public int discount;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ProductServCfg
+{
+	public Dictionary<string, ProductCfgVo> list;
+}

@@ -1,0 +1,4 @@
+public class RoleCfgVo
+{
+	public int role_id;
+}

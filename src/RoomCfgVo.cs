@@ -1,0 +1,4 @@
+public class RoomCfgVo
+{
+	public int pass_timeout;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class SevenDayRewardCfgVo
+{
+	public List<RewardCfgVo> reward;
+}

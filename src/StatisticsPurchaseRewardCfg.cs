@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class StatisticsPurchaseRewardCfg
+{
+	public Dictionary<string, StatisticsPurchaseRewardCfgVo> list;
+}

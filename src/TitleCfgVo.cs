@@ -1,0 +1,4 @@
+public class TitleCfgVo
+{
+	public int id;
+}

@@ -1,0 +1,6 @@
+public class VipBenfitCfg
+{
+	public int id;
+	public int param1;
+	public int param2;
+}
