@@ -1,0 +1,137 @@
+// Stand-in for the game's server: the info actions of the login batch and the hall's first
+// requests, each answered from the user's record (empty lists where the user has nothing yet).
+// The hall also sends the store's (StoreProxy.SendPurchaseGet, SendStoreInfo) and the chat
+// settings' (ChatProxy.SendSettingInfo) requests: their handlers belong in a StoreHandlers.cs and a
+// ChatHandlers.cs of their own once those proxies name the actions.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace Server
+{
+	public class HallHandlers : IHandlerArea
+	{
+		/// <summary>Coins of the daily login reward.</summary>
+		public const int LoginRewardCoin = 1000;
+
+		public void Register(GameServer server)
+		{
+			server.Handle("missionInfo", (s, req) =>
+			{
+				UserRecord u = s.User;
+				return new { result = new { activity = u.MissionActivity, rewardedActivity = u.RewardedActivity, status = u.Missions } };
+			});
+			server.Handle("achievementInfo", (s, req) => new { result = new { status = s.User.Achievements } });
+			server.Handle("signInInfo", (s, req) => new { result = SignIn(s.User) });
+			server.Handle("sevenLoginInfo", (s, req) =>
+			{
+				UserRecord u = s.User;
+				return new { result = new { loginDay = Math.Min(u.LoginDays, 7), rewardedDays = u.SevenLoginRewardedDays } };
+			});
+			server.Handle("friendInfo", (s, req) => new { result = new { friends = Profiles(server, s.User.Friends), invitation = new JArray() } });
+			server.Handle("blackListInfo", (s, req) => new { result = new { blackList = Profiles(server, s.User.BlackList) } });
+			// The player is in no guild: guild null, Gid 0 on the client.
+			server.Handle("guildUserInfo", (s, req) => new { result = new { guild = (object)null, role = string.Empty, joinDateline = 0, totalContribution = 0, requestedGuilds = new JArray(), contribution = new JObject() } });
+			server.Handle("coolieInfo", (s, req) => new { result = new { workinfos = s.User.Works, dateline = GameServer.Now } });
+			server.Handle("skillInfo", (s, req) =>
+			{
+				UserRecord u = s.User;
+				return new { result = new { skills = u.Skills, nextRefreshDataline = 0, costGem = u.SkillResetCostGem, remainCoin = u.SkillRemainCoin } };
+			});
+			server.Handle("treasureInfo", (s, req) =>
+			{
+				UserRecord u = s.User;
+				return new { result = new { userTreasure = u.EquippedTreasures, treasureList = u.Treasures, rarityRefreshTimes = u.RarityRefreshTimes } };
+			});
+			server.Handle("themeInfo", (s, req) => new { result = new { list = s.User.Themes, theme = s.User.Theme } });
+			server.Handle("customDateAllInfo", (s, req) => new { result = new { list = s.User.CustomData.Select(p => new { key = p.Key, value = p.Value }).ToList() } });
+			// No cup is running: "closed" until next Monday 00:00 UTC (Unix day 4 was a Monday).
+			server.Handle("cupRaceInfo", (s, req) =>
+			{
+				int day = GameServer.Now / 86400;
+				var info = new { nextOpenDateline = ((day - 4) / 7 + 1) * 7 * 86400 + 4 * 86400, rank = new JArray() };
+				var me = new { status = string.Empty, score = 0, goldScore = 0, rank = 0, riseRankScore = 0, param = 0, aidUsedNum = 0 };
+				return new { result = new { typeId = 0, status = "closed", info, me } };
+			});
+			// No time-limited purchase and no limited activity run on this stand-in.
+			server.Handle("timeLimitPurchaseInfo", (s, req) => new { result = new { activity = (object)null } });
+			server.Handle("limitActivityInfo", (s, req) => new { result = new { activity = new JArray() } });
+			server.Handle("limitActivityDetail", (s, req) => throw new GameError("LIMIT_ACTIVITY_NOT_FOUND", "no limited activity " + req.Get<int>("id")));
+
+			server.Handle("loginRewardInfo", (s, req) => new { result = LoginReward(s.User) });
+			server.Handle("onlineRewardInfo", (s, req) => new { result = new { level = s.User.OnlineRewardLevel } });
+			server.Handle("purchaseRewardInfo", (s, req) => new { result = new { rewardedIds = s.User.PurchaseRewardIds } });
+			// Donations are counted by UTC day over all users.
+			server.Handle("donationInfo", (s, req) => new { result = new { sumCoin = server.Users.All().Sum(u => Donated(u, GameServer.Now / 86400)) } });
+			server.Handle("donationGetYesterdayRank", (s, req) =>
+			{
+				int yesterday = GameServer.Now / 86400 - 1;
+				List<UserRecord> donors = server.Users.All().Where(u => Donated(u, yesterday) > 0).OrderByDescending(u => Donated(u, yesterday)).ToList();
+				var list = donors.Select((u, i) => new { id = i + 1, uid = u.Uid, coin = Donated(u, yesterday), rank = i + 1, dateline = yesterday * 86400, profile = u.Profile(server) }).ToList();
+				return new { result = new { list, yesterdaySumCoin = donors.Sum(u => Donated(u, yesterday)) } };
+			});
+		}
+
+		static long Donated(UserRecord u, int day)
+		{
+			lock (u)
+			{
+				return u.Donations.TryGetValue(day, out long coin) ? coin : 0;
+			}
+		}
+
+		static List<object> Profiles(GameServer server, List<int> uids)
+		{
+			return uids.Select(server.Users.Get).Where(u => u != null).Select(u => u.Profile(server)).ToList();
+		}
+
+		/// <summary>The client's SignInInfoResult for the user's current month.</summary>
+		static object SignIn(UserRecord u)
+		{
+			int today = u.Today;
+			DateTime date = DateTime.UnixEpoch.AddDays(today);
+			int consecutive = 0;
+			for (int day = u.SignedDays.Contains(today) ? today : today - 1; u.SignedDays.Contains(day); day--)
+			{
+				consecutive++;
+			}
+			return new
+			{
+				signedDays = u.SignedDays.Select(d => DateTime.UnixEpoch.AddDays(d)).Where(d => d.Year == date.Year && d.Month == date.Month).Select(d => d.Day).ToList(),
+				signed = u.SignedDays.Contains(today),
+				signedConsecutiveDay = consecutive,
+				rewardedConsecutiveIds = u.RewardedConsecutiveIds,
+				day = date.Day,
+				month = date.Month,
+				year = date.Year,
+				maxDay = DateTime.DaysInMonth(date.Year, date.Month),
+			};
+		}
+
+		/// <summary>
+		/// The client's LoginInfoResult: one reward a day, open for the user's local day (tomorrow's
+		/// once today's is taken). Datelines are local wall-clock seconds; the client takes
+		/// userTimeZoneOffset off before showing them.
+		/// </summary>
+		static object LoginReward(UserRecord u)
+		{
+			int today = u.Today;
+			int day = u.LoginRewardDay == today ? today + 1 : today;
+			var nextReward = new
+			{
+				id = u.LoginRewardId,
+				startDateline = day * 86400,
+				endDateline = day * 86400 + 86399,
+				reward = new[] { new { type = "currency", typeId = 1, quantity = LoginRewardCoin } },
+			};
+			return new
+			{
+				nextReward,
+				userTimeZoneOffset = u.TimeZoneOffset,
+				userTimeAtServer = GameServer.Now + u.TimeZoneOffset,
+				hasCollectPreviousReward = u.LoginRewardDay == today - 1,
+			};
+		}
+	}
+}

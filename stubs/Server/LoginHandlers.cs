@@ -1,0 +1,122 @@
+// Stand-in for the game's server: the connection and login actions, the user's own record
+// (userGet, userImportantInfo, userInitialize) and the server configuration (userConfig).
+using Newtonsoft.Json.Linq;
+
+namespace Server
+{
+	public class LoginHandlers : IHandlerArea
+	{
+		public void Register(GameServer server)
+		{
+			// The heartbeat; the client reads nothing from the reply but its id and dateline.
+			server.Handle("ping", (s, req) => new object());
+
+			// GameLoginReq{type, value = the SDK access token, timeZoneOffset, locale, …} → GameLoginRes{result:{token}}.
+			server.Handle("userExchangeToken", (s, req) =>
+			{
+				string accessToken = req.Get<string>("value");
+				if (string.IsNullOrEmpty(accessToken))
+				{
+					throw new GameError("ACCESS_TOKEN_INVALID", "no access token");
+				}
+				string token = server.Users.ExchangeToken(accessToken, out UserRecord user);
+				lock (user)
+				{
+					user.TimeZoneOffset = req.Get<int>("timeZoneOffset");
+					user.Locale = req.Get<string>("locale") ?? string.Empty;
+				}
+				return new { result = new { token } };
+			});
+
+			// UserLoginReq{token} → UserLoginRes{token}; binds the connection to the token's user.
+			server.Handle("userLogin", (s, req) =>
+			{
+				string token = req.Get<string>("token");
+				int uid = server.Users.UidOfToken(token);
+				if (uid == 0)
+				{
+					throw new GameError("TOKEN_INVALID", "unknown token");
+				}
+				s.Uid = uid;
+				lock (s.User)
+				{
+					s.User.OnLogin();
+				}
+				return new { token };
+			});
+
+			server.Handle("userGet", (s, req) => new { result = UserInfo(s.User) });
+
+			server.Handle("userImportantInfo", (s, req) =>
+			{
+				UserRecord u = s.User;
+				return new { result = new { exp = u.Exp, level = u.Level, coin = u.Coin, gem = u.Gem, skillPoint = u.SkillPoint, racePoint = u.RacePoint, availableTitle = new JArray(), items = u.BagItems() } };
+			});
+
+			// UserInitializeReq{role, name} → UserInitializeRes{result}: the new player's choice.
+			server.Handle("userInitialize", (s, req) =>
+			{
+				UserRecord u = s.User;
+				lock (u)
+				{
+					u.Role = req.Get<int>("role");
+					u.Name = req.Get<string>("name") ?? u.Name;
+					u.Initialized = true;
+				}
+				return new { result = true };
+			});
+
+			// UserConfigReq{configMd5} → UserConfigRes{result:{isNew, configMd5, config}}; the config
+			// is sent only when the client's copy differs.
+			server.Handle("userConfig", (s, req) =>
+			{
+				bool isNew = req.Get<string>("configMd5") != server.ServCfgMd5;
+				return new { result = new { isNew, configMd5 = server.ServCfgMd5, config = isNew ? server.ServCfg : null } };
+			});
+		}
+
+		/// <summary>The client's UserResResult.</summary>
+		static object UserInfo(UserRecord u)
+		{
+			return new
+			{
+				uid = u.Uid,
+				name = u.Name,
+				role = u.Role,
+				title = u.Title,
+				exp = u.Exp,
+				level = u.Level,
+				unrewardLevels = new JArray(),
+				gem = u.Gem,
+				coin = u.Coin,
+				trophy = u.Trophy,
+				giftPoint = u.GiftPoint,
+				vip = false,
+				vipEndDateline = 0,
+				vipPurchaseGem = 0,
+				vipGift = 0,
+				totalPurchaseGem = 0,
+				inviteCode = u.Uid.ToString(),
+				invitedDateline = 0,
+				monthCardEndDateline = 0,
+				monthCardCollectDateline = 0,
+				country = u.Country,
+				registerDateline = u.RegisterDateline,
+				lastDateline = u.LastDateline,
+				availableTitle = new JArray(),
+				gameStat = u.GameStat,
+				buff = new { doubleExp = 0, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
+				todayBankruptcyAidCount = 0,
+				inGame = false,
+				items = u.BagItems(),
+				initialized = u.Initialized,
+				autoNextGame = u.AutoNextGame,
+				talentGrid = new JObject(),
+				log = new { rate = 0, share = 0 },
+				enableNotification = true,
+				skillPoint = u.SkillPoint,
+				racePoint = u.RacePoint,
+			};
+		}
+	}
+}
