@@ -1,4 +1,3 @@
-using ProjectSg;
 using System.Collections.Generic;
 
 public class AllCardsSuitProject

@@ -1,4 +1,3 @@
-using ProjectSg;
 using UnityEngine;
 
 public class B2AI : MonoBehaviour

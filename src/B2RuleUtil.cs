@@ -1,4 +1,3 @@
-using ProjectSg;
 using System;
 using System.Collections.Generic;
 

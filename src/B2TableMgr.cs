@@ -1,4 +1,3 @@
-using LuaFramework;
 using System.Collections.Generic;
 
 public class B2TableMgr : TableMgr

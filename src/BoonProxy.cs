@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Core;
-using Core.Proxy;
-using Core.Utility;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Core.Proxy;
-using Core.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

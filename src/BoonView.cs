@@ -1,10 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Core;
-using Core.Mgr;
-using Core.Proxy;
-using Core.Template;
-using Core.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Core;
 
 /// <summary>
 /// Registers a new BoonMediator for the BoonView carried in the notification body.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ui.main;
 using System.Collections.Generic;
 
 /// <summary>

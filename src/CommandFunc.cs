@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProjectSg;
 
 /// <summary> 记牌器 打开面板操作 </summary>
 public class FuncRecordCommand : SimpleCommand

@@ -4,19 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine;
 using Spine.Unity;
-using ObraVel.Brarano.Card.Data.Vo;
-using ObraVel.Brarano.Card.Data.Wrapper;
-using ObraVel.Brarano.Card.Command.View;
-using ObraVel.Brarano.Card.Data.Transform;
-using ObraVel.Brarano.Mealib.Response.Vo;
-using ObraVel.Brarano.Card.Data.Struct;
-using ObraVel.Brarano.Card.Mediator;
-using ObraVel.Brarano.Card.Data.Proxy;
-using ObraVel.Brarano.Card.Data.Model;
 using Beebyte.Obfuscator;
-using ObraVel.Brarano.Card.Data.Constant;
 using TMPro;
-using FFLibs;
 using DG.Tweening;
 
 [SkipRename]

@@ -1,11 +1,7 @@
 using UnityEngine;
 
 
-using RSG;
 
-using extend;
-using table;
-using TableTop;
 
 /**logic**/
 public class CupCommand : SimpleCommand, ICommand

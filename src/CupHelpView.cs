@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using extend;
 using UnityEngine.Events;
 using DG.Tweening;
 

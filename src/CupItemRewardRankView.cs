@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using extend;
 
 
 public class CupItemRewardRankView : MonoBehaviour

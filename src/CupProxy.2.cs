@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AlroRix.Push;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using I2.Loc;
-using OPS;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using AssetLoad;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

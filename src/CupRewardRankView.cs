@@ -1,4 +1,3 @@
-using AssetLoad;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

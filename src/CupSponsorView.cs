@@ -1,4 +1,3 @@
-using AssetLoad;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using com.qx.mj.musi;
 
 using PureMVC.Patterns;
 using PureMVC.Interfaces;

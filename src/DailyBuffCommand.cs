@@ -1,5 +1,3 @@
-using puremvc.patterns.command;
-using puremvc.interfaces;
 using UnityEngine;
 
 /// <summary>

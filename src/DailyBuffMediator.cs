@@ -1,5 +1,3 @@
-using puremvc.interfaces;
-using puremvc.patterns.mediator;
 using System.Collections.Generic;
 using UnityEngine;
 

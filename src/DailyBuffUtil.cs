@@ -1,5 +1,4 @@
 using System;
-using GitHub.Runtime;
 
 public class DailyBuffUtil
 {

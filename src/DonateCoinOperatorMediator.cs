@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Core;
-using Core.Template;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 
-using Sproto;
 
-using LuaInterface;
 
 public class DonateCoinRankMediator : Mediator, IMediator
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Sproto;
 using DG.Tweening;
 using System.Collections.Generic;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Wanderer.GameFrame.GSharp;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using B2;
 using DG.Tweening;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Wanderer.GameFrame.GSharp;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using Wanderer.GameFrame.GSharp;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using B2;
 
 /// <summary>
 /// Grid with one row per rank and one icon per suit. An icon is shown while that card is still

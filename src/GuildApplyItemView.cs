@@ -1,5 +1,3 @@
-using BombBlender.OTA;
-using TinyTeam;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
-using BombBlender.OTA;
 using System;
 using System.Collections.Generic;
-using TinyTeam.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

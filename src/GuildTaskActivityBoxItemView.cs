@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using CellLib;
 
 /// <summary>
 /// Wrapper for one activity chest; assign transform and call Initwidget before InitView.

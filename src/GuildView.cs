@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using GameMessage;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;

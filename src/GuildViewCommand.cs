@@ -1,6 +1,4 @@
-using puremvc.patterns.command;
 using UnityEngine;
-using puremvc.interfaces;
 
 /// <summary>
 /// Registers a GuildMediator for the GuildView passed as the notification body.

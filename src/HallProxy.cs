@@ -1,7 +1,5 @@
 using UnityEngine;
 using PureMVC.Patterns;
-using PomeloLib;
-using ElvoBexSimpleJSON;
 
 public class LoginReq
 {

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Message;
-using VELMENEX.MJ;
-using Config;
 
 public class HallView : UIView
 {

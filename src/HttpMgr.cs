@@ -1,4 +1,3 @@
-using Logic.Game;
 using System.Security.Cryptography;
 using UnityEngine;
 using System.Collections.Generic;

@@ -6,12 +6,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Core.Surrogates;
 using Spine;
 using Spine.Unity;
-using cambrian.room.ntf;
-using cambrian.lobby.req;
-using game.resource.vo;
 
 #endregion
 

@@ -6,9 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Core.Surrogates;
-using cambrian.lobby.req;
-using game.resource.vo;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using ShipGame.Const;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

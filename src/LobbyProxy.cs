@@ -1,4 +1,3 @@
-using com.nucleus.dominoblitz.common.lobby;
 using DG.Tweening;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using AppDto;
 
 public delegate void MessageBoxLeftBtnCallback();
 public delegate void MessageBoxRightBtnCallback();

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Protocol;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Collections;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using SimpleJson;
 
 /// <summary>
 /// Monthly sign-in popup. The constructor registers the command that Awake triggers, so the view

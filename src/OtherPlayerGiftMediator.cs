@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using Wanderer.GameFrame.GSharp;
 using System.Collections.Generic;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Wanderer.GameFrame.GSharp;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using UnityEngine.UI;

@@ -8,13 +8,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Core.Surrogates;
 using Spine;
 using Spine.Unity;
 using TMPro;
-using cambrian.room.ntf;
-using cambrian.lobby.req;
-using game.resource.vo;
 
 #endregion
 

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using com.qx.protocol.game;
 
 /// <summary>
 /// Room state the server sends on create, enter and start; it extends the common table status with

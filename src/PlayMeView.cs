@@ -1,10 +1,7 @@
-using Cfg;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using LayerReg = Scut.Auto.LayerMgr.LayerReg;
 using TMPro;
 
 /// <summary>

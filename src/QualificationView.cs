@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Valsaro.Config;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

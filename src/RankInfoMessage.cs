@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Protocol;
 /// <summary>
 /// 获取排行榜数据
 /// </summary>

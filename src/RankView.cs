@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Protocol;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using BombBlender.OTA;
 using TMPro;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameMaker;
 using System.Collections.Generic;
 using Spine.Unity;
 using Spine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PureMVC.Patterns;
-using PomeloLib;
 
 public class SaleProxy : Proxy
 {

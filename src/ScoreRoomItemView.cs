@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Google.Protobuf;
 using UnityEngine;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;

@@ -1,4 +1,3 @@
-using com.nucleus.dominoblitz.common.game;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Collections.Generic;

@@ -1,7 +1,4 @@
-using Common;
 using DG.Tweening;
-using SolleTiaLib;
-using Protocol;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using TMPro;
 using UnityEngine.Events;
 using System;
 using System.Collections.Generic;
-using SAF;
 using DG.Tweening;
 
 /// <summary>

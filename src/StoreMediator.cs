@@ -3,8 +3,6 @@ using PureMVC.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SimpleFramework;
-using SimpleFramework.Data;
 using UnityEngine;
 using DG.Tweening;
 using TMPro;

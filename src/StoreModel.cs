@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SimpleFramework;
 
 /// <summary>
 /// 商城记录

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GalmeTo;
-using GalmeTo.Core;
 
 public class TaskProxy : Proxy
 {

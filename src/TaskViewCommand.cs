@@ -1,4 +1,3 @@
-using Valsaro.Config;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 

@@ -1,6 +1,5 @@
 using PureMVC.Interfaces;
 using System.Collections.Generic;
-using Valsaro.Config;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

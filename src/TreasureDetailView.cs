@@ -1,4 +1,3 @@
-using AppDto;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,7 +1,4 @@
-using BombBlender.OTA;
 using DG.Tweening;
-using TinyTeam.Effect;
-using TinyTeam.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

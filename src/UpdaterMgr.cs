@@ -1,5 +1,4 @@
 using System;
-using Logic.Game;
 using System.IO;
 using System.Security.Cryptography;
 using System.Collections.Generic;

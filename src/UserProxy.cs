@@ -3,7 +3,6 @@ using System.Linq;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using UnityEngine;
-using TJTimer;
 
 /// <summary>
 /// Holds the logged-in player's account state and routes server pushes into notifications.

@@ -1,12 +1,8 @@
-using com.calrerex.greedyslot.cmd;
 using DG.Tweening;
-using GameNet;
 using System;
-using LanranorGames.InterFace.UIDefine;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using XLua;
 
 public class WorkView : UIView
 {
