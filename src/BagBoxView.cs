@@ -1,3 +1,4 @@
+using Hall;
 public class BagBoxView : BagItemView
 {
     public override LanguageVo GetOperatorText()
@@ -17,7 +18,7 @@ public class BagBoxView : BagItemView
             return;
         }
 
-        AppFacade.Instance.SendNotification(ViewNotiConst.ui_bag_view_open_box_ui, this);
+        AppFacade.Instance.SendNotification(NotiConst.BAG_VIEW_OPEN_BOX_UI, this);
     }
 
     /// <summary>

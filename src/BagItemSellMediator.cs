@@ -3,6 +3,7 @@ using System.Net.Sockets;
 
 using UnityEngine;
 using UnityEngine.UI;
+using Hall;
 
 public class BagItemSellMediator : Mediator
 {
@@ -18,8 +19,8 @@ public class BagItemSellMediator : Mediator
 	public override System.Collections.Generic.IList<string> ListNotificationInterests ()
 	{
 		var interests = new System.Collections.Generic.List<string>();
-		interests.Add(ViewNotiConst.ui_bag_sell_view_init);
-		interests.Add(ViewNotiConst.ui_bag_sell_click);
+		interests.Add(NotiConst.BAG_ITEM_SELL_VIEW_INIT);
+		interests.Add(NotiConst.BAG_ITEM_SELL_CLICK);
 		return interests;
 	}
 	
@@ -35,12 +36,12 @@ public class BagItemSellMediator : Mediator
 
 		switch (noti.Name)
 		{
-			case ViewNotiConst.ui_bag_sell_view_init:
+			case NotiConst.BAG_ITEM_SELL_VIEW_INIT:
 				// The body is cast directly, so the sender must post a KeyValuePair<string,int> of
 				// item type id and owned count.
 				SetData ((KeyValuePair<string,int>)noti.Body);
 				break;
-			case ViewNotiConst.ui_bag_sell_click:
+			case NotiConst.BAG_ITEM_SELL_CLICK:
 				OnSellClick ((KeyValuePair<string,int>)noti.Body);
 				break;
 		}

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Hall;
 
 public class BagItemSellView : UIView
 {
@@ -25,8 +26,8 @@ public class BagItemSellView : UIView
         UIPath = PathUtil.GetUIPath(UIName);
 		// The show and remove commands are registered when the view is constructed, so they exist
 		// before Awake posts the show notification.
-		AppFacade.Instance.RegisterCommand(ViewNotiConst.ui_bag_sell_view, typeof(BagItemSellViewCommand));
-		AppFacade.Instance.RegisterCommand (ViewNotiConst.ui_bag_sell_view_remove, typeof(BagItemSellViewRemoveCommand));
+		AppFacade.Instance.RegisterCommand(NotiConst.BAG_ITEM_SELL_VIEW, typeof(BagItemSellViewCommand));
+		AppFacade.Instance.RegisterCommand (NotiConst.BAG_ITEM_SELL_VIEW_REMOVE, typeof(BagItemSellViewRemoveCommand));
     }
 	
 	public override void Awake (UnityEngine.GameObject go)
@@ -34,7 +35,7 @@ public class BagItemSellView : UIView
 		base.Awake (go);
 		// The notification is posted before the widgets are fetched, so whatever it triggers must
 		// not touch those fields yet.
-		AppFacade.Instance.SendNotification (ViewNotiConst.ui_bag_sell_view, this);
+		AppFacade.Instance.SendNotification (NotiConst.BAG_ITEM_SELL_VIEW, this);
 		m_itemName = GoHelper.Get<Text> (transform, "txt_name");
 		m_itemIcon = GoHelper.Get<Image> (transform, "img_icon");
 		m_itemBg = GoHelper.Get<Image> (transform, "img_icon_bg");
@@ -74,7 +75,7 @@ public class BagItemSellView : UIView
 			// The count is read from the picker state at click time, not from the Data passed in.
 			int sellNum = m_selectNum;
 			var sendData = new KeyValuePair<string,int>(typeId,sellNum);
-			AppFacade.Instance.SendNotification(ViewNotiConst.ui_bag_sell_click, sendData);
+			AppFacade.Instance.SendNotification(NotiConst.BAG_ITEM_SELL_CLICK, sendData);
 			// The sell request is only a notification here, and the dialog hides whether or not
 			// the sell succeeds.
 			Hide();
@@ -85,7 +86,7 @@ public class BagItemSellView : UIView
 	{
 		base.Active();
 		var param = (KeyValuePair<string,int>)Data;
-		AppFacade.Instance.SendNotification(ViewNotiConst.ui_bag_sell_view_init, param);
+		AppFacade.Instance.SendNotification(NotiConst.BAG_ITEM_SELL_VIEW_INIT, param);
 		PopupHelper.Popup(this, transform.Find("pan_content"), true);
 	}
 	

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Hall;
 
 /// <summary>
 /// The base class for one bag slot. Subclasses choose the label text, whether the item can be used,
@@ -131,6 +132,6 @@ public abstract class BagItemView: MonoBehaviour
     public void OnUseItem(int num)
     {
         var data = new KeyValuePair<string, int>(Data.typeId, num);
-        AppFacade.Instance.SendNotification(ViewNotiConst.ui_bag_view_on_use_item, data);
+        AppFacade.Instance.SendNotification(NotiConst.BAG_VIEW_ON_USE_ITEM, data);
     }
 }

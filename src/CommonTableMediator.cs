@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using DG.Tweening;
+using Game;
 
 /// <summary>
 /// 牌桌
@@ -58,75 +59,75 @@ public class CommonTableMediator : Mediator, IMediator
     public override IList<string> ListNotificationInterests()
     {
         IList<string> interests = new List<string>();
-        interests.Add(SocketConst.SOCKET_CONNECT_DISCONNECT);
+        interests.Add(NotiConst.SOCKET_CONNECT_DISCONNECT);
 
         //接受服务器返回的响应状态
-        interests.Add(SocketConst.VIEW_BT_TABLE_INIT_VIEW);
-        interests.Add(SocketConst.VIEW_B2_TABLE_READY);
-        interests.Add(SocketConst.VIEW_B2_TABLE_GAME_DEAL_END);
+        interests.Add(NotiConst.VIEW_BT_TABLE_INIT_VIEW);
+        interests.Add(NotiConst.VIEW_B2_TABLE_READY);
+        interests.Add(NotiConst.VIEW_B2_TABLE_GAME_DEAL_END);
 
-        interests.Add(SocketConst.VIEW_B2_TABEL_REQ_MOVE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_SEND_MOVE_REQ);
-        interests.Add(SocketConst.VIEW_B2_TABLE_SEND_MOVE_RES);
-        interests.Add(SocketConst.VIEW_B2_TABEL_ALL_MOVE);
+        interests.Add(NotiConst.VIEW_B2_TABEL_REQ_MOVE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_SEND_MOVE_REQ);
+        interests.Add(NotiConst.VIEW_B2_TABLE_SEND_MOVE_RES);
+        interests.Add(NotiConst.VIEW_B2_TABEL_ALL_MOVE);
 
         //提示牌点击事件
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_CARDS);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_STRAIGHT_FLUSH);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_FOUR_SINGLE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_GOURD);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_FLUSH);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_STRAIGHT);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_PAIR);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_THREE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_TIPS_RESET);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_CARDS);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_STRAIGHT_FLUSH);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_FOUR_SINGLE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_GOURD);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_FLUSH);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_STRAIGHT);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_PAIR);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_THREE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_TIPS_RESET);
 
-        interests.Add(SocketConst.VIEW_B2_TABLE_GIVE_GIFT_UI);
-        interests.Add(SocketConst.VIEW_B2_TABLE_ME_INFO);
-        interests.Add(SocketConst.VIEW_B2_TABLE_SHOW_STICKER_UI);
+        interests.Add(NotiConst.VIEW_B2_TABLE_GIVE_GIFT_UI);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ME_INFO);
+        interests.Add(NotiConst.VIEW_B2_TABLE_SHOW_STICKER_UI);
 
-        interests.Add(SocketConst.VIEW_B2_TABLE_ON_VS_EFFECT);
-        interests.Add(SocketConst.VIEW_B2_TBALE_ON_START);
-        interests.Add(SocketConst.VIEW_B2_TABLE_UPDATE_BTN_PLAY);
-        interests.Add(SocketConst.VIEW_B2_TABLE_ON_CLICK_CARD);
-        interests.Add(ConstantDefine.VIEW_FUNC_AUTO_PLAY_INIT);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ON_VS_EFFECT);
+        interests.Add(NotiConst.VIEW_B2_TBALE_ON_START);
+        interests.Add(NotiConst.VIEW_B2_TABLE_UPDATE_BTN_PLAY);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ON_CLICK_CARD);
+        interests.Add(NotiConst.VIEW_FUNC_AUTO_PLAY_INIT);
 
-        interests.Add(SocketConst.VIEW_B2_TABLE_UPDATE_ADD_PLAYER);
-        interests.Add(SocketConst.VIEW_B2_TABLE_UPDATE_REMOVE_PLAYER);
+        interests.Add(NotiConst.VIEW_B2_TABLE_UPDATE_ADD_PLAYER);
+        interests.Add(NotiConst.VIEW_B2_TABLE_UPDATE_REMOVE_PLAYER);
 
-        interests.Add(SocketConst.VIEW_B2_TABLE_INVITE_NOTICE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_MULTIPLE_NOTICE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_INVITE_NOTICE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_MULTIPLE_NOTICE);
         interests.Add("VIEE_B2_TABLE_RADOM_MULTIPLE_NOTICE");
 
-        interests.Add(SocketConst.VIEW_HALL_GOTO_GAME);
+        interests.Add(Hall.NotiConst.VIEW_HALL_GOTO_GAME);
 
-        interests.Add(ConstantDefine.VIEW_FUNC_CANCLE_AUTO_PLAY);
+        interests.Add(NotiConst.VIEW_FUNC_CANCLE_AUTO_PLAY);
 
-        interests.Add(ConstantDefine.VIEW_SETTING_UPATE_AUTO_NEXT_GAME);
+        interests.Add(Hall.NotiConst.VIEW_SETTING_UPATE_AUTO_NEXT_GAME);
 
-        interests.Add(SocketConst.VIEW_B2_TABLE_SET_USER_PROFILE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_UPDATE_USER_PROFILE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_SET_USER_PROFILE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_UPDATE_USER_PROFILE);
 
-        interests.Add(SocketConst.VIEW_B2_TABLE_PLAYER_NEXT_CONTINUE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_ROOM_END);
-        interests.Add(SocketConst.VIEW_B2_TABLE_ON_CLICK_EXIT);
-        interests.Add(SocketConst.VIEW_B2_TABLE_EXIT_SUCCESS);
-        interests.Add(SocketConst.VIEW_BT_TABLE_ON_CLICK_CONTINUE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_ENTER_QUEUE);
-        interests.Add(SocketConst.VIEW_B2_TABLE_REQUEST_CONTINUE_RES);
+        interests.Add(NotiConst.VIEW_B2_TABLE_PLAYER_NEXT_CONTINUE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ROOM_END);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ON_CLICK_EXIT);
+        interests.Add(NotiConst.VIEW_B2_TABLE_EXIT_SUCCESS);
+        interests.Add(NotiConst.VIEW_BT_TABLE_ON_CLICK_CONTINUE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ENTER_QUEUE);
+        interests.Add(NotiConst.VIEW_B2_TABLE_REQUEST_CONTINUE_RES);
 
-        interests.Add(ConstantDefine.VIEW_LAST_ONE_WARNING);
+        interests.Add(NotiConst.VIEW_LAST_ONE_WARNING);
 
-        interests.Add(SocketConst.VIEW_B2_TABLE_MAINTENANCE_MSG);
+        interests.Add(NotiConst.VIEW_B2_TABLE_MAINTENANCE_MSG);
 
-        interests.Add(ConstantDefine.VIEW_SDK_CHANGE_LEVEL);
-        interests.Add(ConstantDefine.VIEW_SDK_NET_SIGNAL_CHANGE);
+        interests.Add(Hall.NotiConst.VIEW_SDK_BATTERY_LEVEL_CHANGE_LEVEL);
+        interests.Add(Hall.NotiConst.VIEW_SDK_NET_SIGNAL_CHANGE);
 
-        interests.Add(ConstantDefine.VIEW_B2_TABLE_CLICK_EMPTY_ROOM);
-        interests.Add(ConstantDefine.VIEW_B2_TABLE_START_AUTO_PLAY);
-        interests.Add(ConstantDefine.VIEW_B2_TABLE_STOP_AUTO_PLAY);
-        interests.Add(SocketConst.VIEW_B2_ROLE_TALENT_EFFECT_COIN);
-        interests.Add(ConstantDefine.VIEW_B2_TABLE_AUTO_NEXT_GAME);
+        interests.Add(NotiConst.VIEW_B2_TABLE_CLICK_EMPTY_ROOM);
+        interests.Add(NotiConst.VIEW_B2_TABLE_START_AUTO_PLAY);
+        interests.Add(NotiConst.VIEW_B2_TABLE_STOP_AUTO_PLAY);
+        interests.Add(NotiConst.VIEW_B2_ROLE_TALENT_EFFECT_COIN);
+        interests.Add(NotiConst.VIEW_B2_TABLE_AUTO_NEXT_GAME);
         return interests;
     }
 
@@ -141,204 +142,204 @@ public class CommonTableMediator : Mediator, IMediator
         }
         switch (noti.Name)
         {
-            case SocketConst.VIEW_B2_TABLE_REQUEST_CONTINUE_RES:
+            case NotiConst.VIEW_B2_TABLE_REQUEST_CONTINUE_RES:
                 OnContinue();
                 break;
-            case SocketConst.VIEW_BT_TABLE_ON_CLICK_CONTINUE:
+            case NotiConst.VIEW_BT_TABLE_ON_CLICK_CONTINUE:
                 OnClickContinue();
                 break;
-            case SocketConst.VIEW_B2_TABLE_ON_CLICK_EXIT:
+            case NotiConst.VIEW_B2_TABLE_ON_CLICK_EXIT:
                 OnClickExit();
                 break;
-            case SocketConst.VIEW_B2_TABLE_EXIT_SUCCESS:
+            case NotiConst.VIEW_B2_TABLE_EXIT_SUCCESS:
                 OnExit();
                 break;
-            case SocketConst.VIEW_B2_TABLE_ROOM_END:
+            case NotiConst.VIEW_B2_TABLE_ROOM_END:
                 OnRoomEnd((string)noti.Body);
                 break;
-            case SocketConst.VIEW_B2_TABLE_PLAYER_NEXT_CONTINUE:
+            case NotiConst.VIEW_B2_TABLE_PLAYER_NEXT_CONTINUE:
                 {
                     OnNextContinue(noti.Body as RequestNextRes);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_ENTER_QUEUE:
-            case SocketConst.VIEW_BT_TABLE_INIT_VIEW:
+            case NotiConst.VIEW_B2_TABLE_ENTER_QUEUE:
+            case NotiConst.VIEW_BT_TABLE_INIT_VIEW:
                 {
                     InitView();
                 }
                 break;
-            case ConstantDefine.VIEW_LAST_ONE_WARNING:
+            case NotiConst.VIEW_LAST_ONE_WARNING:
                 {
                     SetLastWarning((bool)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_READY:
+            case NotiConst.VIEW_B2_TABLE_READY:
                 {
                     OnReady();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_SET_USER_PROFILE:
+            case NotiConst.VIEW_B2_TABLE_SET_USER_PROFILE:
                 {
                     UpdateUserInfo((KeyValuePair<int, TablePlayerInfo>)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_UPDATE_USER_PROFILE:
+            case NotiConst.VIEW_B2_TABLE_UPDATE_USER_PROFILE:
                 {
                     UpdateUserInfo((KeyValuePair<int, TablePlayerInfo>)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_ON_VS_EFFECT:
+            case NotiConst.VIEW_B2_TABLE_ON_VS_EFFECT:
                 {
                     OnVSEffect((ClassicTableRespondStatus)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TBALE_ON_START:
+            case NotiConst.VIEW_B2_TBALE_ON_START:
                 {
                     OnStart();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_GAME_DEAL_END:
+            case NotiConst.VIEW_B2_TABLE_GAME_DEAL_END:
                 {
                     OnCheckFuncView();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABEL_REQ_MOVE:
+            case NotiConst.VIEW_B2_TABEL_REQ_MOVE:
                 {
                     OnReqMove(noti.Body as StateDataVo);
                     ShowTxtCount();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_SEND_MOVE_REQ:
+            case NotiConst.VIEW_B2_TABLE_SEND_MOVE_REQ:
                 {
                     SendMove((KeyValuePair<enPlayOperationType, List<CardVo>>)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_SEND_MOVE_RES:
+            case NotiConst.VIEW_B2_TABLE_SEND_MOVE_RES:
                 {
                     OnMoved(noti.Body as MovedViewData);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABEL_ALL_MOVE:
+            case NotiConst.VIEW_B2_TABEL_ALL_MOVE:
                 {
                     OnAllMove(noti.Body as AllMovedRes);
 
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_CARDS:
+            case NotiConst.VIEW_B2_TABLE_TIPS_CARDS:
                 {
                     OnTipsCards();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_STRAIGHT_FLUSH:
+            case NotiConst.VIEW_B2_TABLE_TIPS_STRAIGHT_FLUSH:
                 {
                     OnStraightFlush();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_FOUR_SINGLE:
+            case NotiConst.VIEW_B2_TABLE_TIPS_FOUR_SINGLE:
                 {
                     OnFourSingle();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_GOURD:
+            case NotiConst.VIEW_B2_TABLE_TIPS_GOURD:
                 {
                     OnGourd();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_FLUSH:
+            case NotiConst.VIEW_B2_TABLE_TIPS_FLUSH:
                 {
                     OnFlush();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_STRAIGHT:
+            case NotiConst.VIEW_B2_TABLE_TIPS_STRAIGHT:
                 {
                     OnStraight();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_PAIR:
+            case NotiConst.VIEW_B2_TABLE_TIPS_PAIR:
                 {
                     OnPair();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_THREE:
+            case NotiConst.VIEW_B2_TABLE_TIPS_THREE:
                 {
                     OnThree();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_TIPS_RESET:
+            case NotiConst.VIEW_B2_TABLE_TIPS_RESET:
                 {
                     m_tableMgr.ResetTipsClickCnt();
                 }
                 break;
-            case SocketConst.SOCKET_CONNECT_DISCONNECT:
+            case NotiConst.SOCKET_CONNECT_DISCONNECT:
                 OnSocketDisconnect();
                 break;
 
-            case SocketConst.VIEW_B2_TABLE_GIVE_GIFT_UI:
+            case NotiConst.VIEW_B2_TABLE_GIVE_GIFT_UI:
                 {
                     OnShowGiftView((enTableSite)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_ME_INFO:
+            case NotiConst.VIEW_B2_TABLE_ME_INFO:
                 {
                     OnShowMeDetail();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_SHOW_STICKER_UI:
+            case NotiConst.VIEW_B2_TABLE_SHOW_STICKER_UI:
                 {
                     OnShowStickerView();
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_MAINTENANCE_MSG:
+            case NotiConst.VIEW_B2_TABLE_MAINTENANCE_MSG:
                 {
                     OnMaintenanceMsg((string)noti.Body);
                     break;
                 }
-            case SocketConst.VIEW_B2_TABLE_UPDATE_BTN_PLAY:
+            case NotiConst.VIEW_B2_TABLE_UPDATE_BTN_PLAY:
                 {
                     OnUpdateBtn_Play(noti.Body as List<CardVo>);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_ON_CLICK_CARD:
+            case NotiConst.VIEW_B2_TABLE_ON_CLICK_CARD:
                 {
                     OnUpdateBtn_Play();
                 }
                 break;
-            case ConstantDefine.VIEW_FUNC_AUTO_PLAY_INIT:
+            case NotiConst.VIEW_FUNC_AUTO_PLAY_INIT:
                 {
                     StartAutoPlay();
                 }
                 break;
-            case SocketConst.VIEW_HALL_GOTO_GAME:
+            case Hall.NotiConst.VIEW_HALL_GOTO_GAME:
                 {
                     OnStartGame();
                 }
                 break;
-            case ConstantDefine.VIEW_FUNC_CANCLE_AUTO_PLAY:
+            case NotiConst.VIEW_FUNC_CANCLE_AUTO_PLAY:
                 {
                     OnCancleAutoPlay();
                 }
                 break;
-            case ConstantDefine.VIEW_SETTING_UPATE_AUTO_NEXT_GAME:
+            case Hall.NotiConst.VIEW_SETTING_UPATE_AUTO_NEXT_GAME:
                 {
                     SendUserUpdateAutoNextGame((bool)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_UPDATE_ADD_PLAYER:
+            case NotiConst.VIEW_B2_TABLE_UPDATE_ADD_PLAYER:
                 {
                     OnAddPlayer(noti.Body as TablePlayerInfo);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_UPDATE_REMOVE_PLAYER:
+            case NotiConst.VIEW_B2_TABLE_UPDATE_REMOVE_PLAYER:
                 {
                     OnRemovePlayer((int)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_INVITE_NOTICE:
+            case NotiConst.VIEW_B2_TABLE_INVITE_NOTICE:
                 {
                     View.SetNoticeActive((bool)noti.Body);
                 }
                 break;
-            case SocketConst.VIEW_B2_TABLE_MULTIPLE_NOTICE:
+            case NotiConst.VIEW_B2_TABLE_MULTIPLE_NOTICE:
                 {
                     OnMultipleNotice((int)noti.Body);
                 }
@@ -348,26 +349,26 @@ public class CommonTableMediator : Mediator, IMediator
                     OnRandomMultipleNotice();
                 }
                 break;
-            case ConstantDefine.VIEW_SDK_CHANGE_LEVEL:
+            case Hall.NotiConst.VIEW_SDK_BATTERY_LEVEL_CHANGE_LEVEL:
                 View.OnBatteryLevelChange();
                 break;
-            case ConstantDefine.VIEW_SDK_NET_SIGNAL_CHANGE:
+            case Hall.NotiConst.VIEW_SDK_NET_SIGNAL_CHANGE:
                 View.OnNetworkSignalChange();
                 break;
-            case ConstantDefine.VIEW_B2_TABLE_CLICK_EMPTY_ROOM:
+            case NotiConst.VIEW_B2_TABLE_CLICK_EMPTY_ROOM:
                 View.OnClickEmptyRoom();
                 break;
-            case ConstantDefine.VIEW_B2_TABLE_START_AUTO_PLAY:
+            case NotiConst.VIEW_B2_TABLE_START_AUTO_PLAY:
                 View.StartAutoPlay(true);
                 break;
-            case ConstantDefine.VIEW_B2_TABLE_STOP_AUTO_PLAY:
+            case NotiConst.VIEW_B2_TABLE_STOP_AUTO_PLAY:
                 View.StopAutoPlay(true);
                 StopFirstPlayDelaySequence();
                 break;
-            case SocketConst.VIEW_B2_ROLE_TALENT_EFFECT_COIN:
+            case NotiConst.VIEW_B2_ROLE_TALENT_EFFECT_COIN:
                 View.ShowCoinEff();
                 break;
-            case ConstantDefine.VIEW_B2_TABLE_AUTO_NEXT_GAME:
+            case NotiConst.VIEW_B2_TABLE_AUTO_NEXT_GAME:
                 {
                     View.RefreshUIAutoNextGame();
                 }
@@ -617,8 +618,8 @@ public class CommonTableMediator : Mediator, IMediator
     private void InitView()
     {
         //获取电池与网络状态
-        AppFacade.Instance.SendNotification(ConstantDefine.VIEW_SDK_CHANGE_LEVEL);
-        AppFacade.Instance.SendNotification(ConstantDefine.VIEW_SDK_NET_SIGNAL_CHANGE);
+        AppFacade.Instance.SendNotification(Hall.NotiConst.VIEW_SDK_BATTERY_LEVEL_CHANGE_LEVEL);
+        AppFacade.Instance.SendNotification(Hall.NotiConst.VIEW_SDK_NET_SIGNAL_CHANGE);
         PlayMediator playMediator = (PlayMediator)AppFacade.Instance.RetrieveMediator(PlayMediator.NAME);
         playMediator.Reset();
         playMediator.HideNodeLegend();
@@ -1411,7 +1412,7 @@ public class CommonTableMediator : Mediator, IMediator
 
                     }
                     GameResultPrepared();
-                    AppFacade.Instance.SendNotification(SocketConst.VIEW_B2_TABLE_HIDE_MULTIPLE_PAN);
+                    AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_HIDE_MULTIPLE_PAN);
                     UIMgr.Instance.Show<ResultView>(data);
                     MgrHelper.Sound.PlayCommonEffect(113);
                 });
@@ -1761,14 +1762,14 @@ public class CommonTableMediator : Mediator, IMediator
     {
         View.SetMultiple(multiple);
         //触发UI改变显示
-        AppFacade.Instance.SendNotification(ConstantDefine.VIEW_B2_TABLE_UPDATE_MULTIPLE_INFO);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_UPDATE_MULTIPLE_INFO);
     }
 
     private void OnRandomMultipleNotice()
     {
         View.ShowTaskCheck();
         //触发UI改变显示
-        AppFacade.Instance.SendNotification(ConstantDefine.VIEW_B2_TABLE_UPDATE_MULTIPLE_INFO);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_UPDATE_MULTIPLE_INFO);
     }
 
     public void setBetDes(LanguageVo language)

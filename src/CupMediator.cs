@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Hall;
 
 /*
 比赛管理界面中介类
@@ -29,9 +30,9 @@ public class CupMediator : Mediator, IMediator
     {
         IList<string> notificationList = new List<string>();
 
-        notificationList.Add(NotificationNames.VIEW_CUP_UPDATE_INFO);
-        notificationList.Add(NotificationNames.VIEW_CUP_SIGNUP_RES);
-        notificationList.Add(NotificationNames.VIEW_CUP_SHOW_MESSAGE_BOARD);
+        notificationList.Add(NotiConst.VIEW_CUP_UPDATE_INFO);
+        notificationList.Add(NotiConst.VIEW_CUP_SIGNUP_RES);
+        notificationList.Add(NotiConst.VIEW_CUP_SHOW_MESSAGE_BOARD);
 
 
         return notificationList;
@@ -49,15 +50,15 @@ public class CupMediator : Mediator, IMediator
 
         switch (noti.Name)
         {
-            case NotificationNames.VIEW_CUP_UPDATE_INFO:
+            case NotiConst.VIEW_CUP_UPDATE_INFO:
                 View.ShowInfo();
                 break;
 
             // Sign-up replies are listened for but need no view update here.
-            case NotificationNames.VIEW_CUP_SIGNUP_RES:
+            case NotiConst.VIEW_CUP_SIGNUP_RES:
                 break;
 
-            case NotificationNames.VIEW_CUP_SHOW_MESSAGE_BOARD:
+            case NotiConst.VIEW_CUP_SHOW_MESSAGE_BOARD:
                 {
                     SingletonMonoBehaviour<UIMgr>.Instance.Show<CupMessageBoardView>();
                     break;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using Hall;
 
 /// <summary>
 /// Amount picker for a donation. The amount is kept between m_minValue and the player's coins. The

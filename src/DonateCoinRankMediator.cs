@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
+using Hall;
 
 
 

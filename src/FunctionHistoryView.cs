@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
+using Game;
 
 /// <summary>
 /// Scrolling play log for the table. Each play becomes one row cloned from a "me" or "other"

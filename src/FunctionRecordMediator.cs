@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
+using Game;
 
 /// <summary>
 /// Mediator for the unplayed-card tracker. Takes its card counts from the table manager and resets

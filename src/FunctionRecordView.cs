@@ -4,6 +4,7 @@ using PureMVC.Interfaces;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Game;
 
 /// <summary>
 /// Grid with one row per rank and one icon per suit. An icon is shown while that card is still

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Hall;
 
 /// <summary>
 /// 公会界面的中介者
@@ -22,16 +23,16 @@ public class GuildMediator : Mediator, IMediator
     public override IList<string> ListNotificationInterests()
     {
         IList<string> list = new List<string>();
-        list.Add(GuildNotificationConst.VIEW_GUILD_INIT_VIEW);
-        list.Add(GuildNotificationConst.VIEW_GUILD_LIST);
-        list.Add(GuildNotificationConst.VIEW_GUILD_NOTICE_UPDATE);
-        list.Add(GuildNotificationConst.VIEW_GUILD_CLOSE_GUILD_UI);
-        list.Add(GuildNotificationConst.VIEW_GUILD_MEMBER_SET_DATA);
-        list.Add(GuildNotificationConst.VIEW_GUILD_BUILD_INVEST);
-        list.Add(GuildNotificationConst.VIEW_GUILD_UPDATE_INFO);
-        list.Add(GuildNotificationConst.VIEW_GUILD_BUILD_LEVEL_UP);
+        list.Add(NotiConst.VIEW_GUILD_INIT_VIEW);
+        list.Add(NotiConst.VIEW_GUILD_LIST);
+        list.Add(NotiConst.VIEW_GUILD_NOTICE_UPDATE);
+        list.Add(NotiConst.VIEW_GUILD_CLOSE_GUILD_UI);
+        list.Add(NotiConst.VIEW_GUILD_MEMBER_SET_DATE);
+        list.Add(NotiConst.VIEW_GUILD_BUILD_INVEST);
+        list.Add(NotiConst.VIEW_GUILD_UPDATE_INFO);
+        list.Add(NotiConst.VIEW_GUILD_BUILD_LEVEL_UP);
         list.Add("ui_VIEW_HALL_UPDATE_INFO");
-        list.Add(GuildNotificationConst.VIEW_GUILD_TASK_TIPS_NUM);
+        list.Add(NotiConst.VIEW_GUILD_TASK_TIPS_NUM);
         return list;
     }
 
@@ -43,33 +44,33 @@ public class GuildMediator : Mediator, IMediator
             return;
         switch (noti.Name)
         {
-            case GuildNotificationConst.VIEW_GUILD_INIT_VIEW:
+            case NotiConst.VIEW_GUILD_INIT_VIEW:
                 InitView();
                 break;
-            case GuildNotificationConst.VIEW_GUILD_LIST:
+            case NotiConst.VIEW_GUILD_LIST:
                 ShowGuildList(noti.Body as List<GuildInfoProfile>);
                 break;
-            case GuildNotificationConst.VIEW_GUILD_NOTICE_UPDATE:
+            case NotiConst.VIEW_GUILD_NOTICE_UPDATE:
                 View.SetGuildNotice(noti.Body as LanguageVo);
                 break;
-            case GuildNotificationConst.VIEW_GUILD_CLOSE_GUILD_UI:
+            case NotiConst.VIEW_GUILD_CLOSE_GUILD_UI:
                 CloseView();
                 break;
-            case GuildNotificationConst.VIEW_GUILD_MEMBER_SET_DATA:
+            case NotiConst.VIEW_GUILD_MEMBER_SET_DATE:
                 // After member settings change, the settings dialog is closed and the member view
                 // is shown again.
                 SingletonMonoBehaviour<UIMgr>.Instance.Close<GuildMemberSetView>();
                 SingletonMonoBehaviour<UIMgr>.Instance.Show<GuildMemberView>();
                 break;
-            case GuildNotificationConst.VIEW_GUILD_BUILD_INVEST:
+            case NotiConst.VIEW_GUILD_BUILD_INVEST:
                 {
                     SingletonMonoBehaviour<UIMgr>.Instance.Show<GuildBuildInfoView>((BuildInfo)noti.Body);
                     break;
                 }
-            case GuildNotificationConst.VIEW_GUILD_UPDATE_INFO:
+            case NotiConst.VIEW_GUILD_UPDATE_INFO:
                 View.ShowGuildInfoPan();
                 break;
-            case GuildNotificationConst.VIEW_GUILD_BUILD_LEVEL_UP:
+            case NotiConst.VIEW_GUILD_BUILD_LEVEL_UP:
                 View.ShowBuildUpgradeEff((int)noti.Body);
                 break;
             case "ui_VIEW_HALL_UPDATE_INFO":
@@ -77,7 +78,7 @@ public class GuildMediator : Mediator, IMediator
                 // The chat red dot is lit while the guild message cache is unread.
                 this.View.SetGuildChatTipsActive(!chatOpt.GuilidMsgCache.isRead);
                 break;
-            case GuildNotificationConst.VIEW_GUILD_TASK_TIPS_NUM:
+            case NotiConst.VIEW_GUILD_TASK_TIPS_NUM:
                 DealWithTaskTips();
                 break;
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using Hall;
 
 /// <summary>
 /// Asks whether the player likes the game. Liking opens ScoreView; declining closes the prompt and
@@ -23,7 +24,7 @@ public class InquiryScoreView : UIView
             UserProxy user = AppFacade.Instance.RetrieveProxy(UserProxy.NAME) as UserProxy;
             // Declining stores -1 for this uid, replacing the server time written by Active.
             SettingUtil.SetRejectScoreTimestamp(user.UserInfo.uid, -1);
-            AppFacade.Instance.SendNotification(enCommands.VIEW_HALL_CHECK_VIEW_QUEUE);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_CHECK_VIEW_QUEUE);
             Hide();
         });
         Button dolike = GoHelper.Get <Button>(transform, "btn_like");

@@ -2,6 +2,7 @@ using DG.Tweening;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// Lobby proxy for matchmaking: join and leave the queue, ready up, ask to play on, and handle
@@ -46,7 +47,7 @@ public class LobbyProxy : Proxy, IProxy
             // views reacting to it see an initialised table.
             ClassicTableProxy mClassicTableProxy = AppFacade.Instance.RetrieveProxy(ClassicTableProxy.NAME) as ClassicTableProxy;
             mClassicTableProxy.OnInit(result);
-            AppFacade.Instance.SendNotification(GameNotify.VIEW_B2_TABLE_ENTER_QUEUE);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_ENTER_QUEUE);
             // 重置嘗試次數
             gameContinueTestCount = 0;
         }, false, (NetMsgError errorMsg) =>
@@ -79,7 +80,7 @@ public class LobbyProxy : Proxy, IProxy
         gameContinueSeq.AppendInterval(3).OnComplete(() =>
         {
             // 設定一個計時器，3秒之後重發延續遊戲
-            AppFacade.Instance.SendNotification(GameNotify.VIEW_BT_TABLE_ON_CLICK_CONTINUE);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_BT_TABLE_ON_CLICK_CONTINUE);
             gameContinueTestCount += 1;
             Debug.Log("重新申请继续游戏");
         });
@@ -104,7 +105,7 @@ public class LobbyProxy : Proxy, IProxy
             Debug.Log(res.result ? "退出成功" : "退出失敗");
             // The exit notification is sent even when res.result is false; only the log line
             // differs.
-            AppFacade.Instance.SendNotification(GameNotify.VIEW_B2_TABLE_EXIT_SUCCESS);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_EXIT_SUCCESS);
         }, false, cbError);
     }
 
@@ -131,7 +132,7 @@ public class LobbyProxy : Proxy, IProxy
         NetHelper.Instance.Send<LobbyReadyRes>("playerReady", null, (LobbyReadyRes res) =>
         {
             Debug.Log("牌局 Ready");
-            AppFacade.Instance.SendNotification(GameNotify.VIEW_B2_TABLE_READY);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_READY);
         }, false, null);
     }
 
@@ -165,7 +166,7 @@ public class LobbyProxy : Proxy, IProxy
             // Only a continue request raises the response notification; a decline gets none.
             if (bContinue)
             {
-                AppFacade.Instance.SendNotification(GameNotify.VIEW_B2_TABLE_REQUEST_CONTINUE_RES);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_REQUEST_CONTINUE_RES);
             }
 
         }, false, cbError
@@ -206,7 +207,7 @@ public class LobbyProxy : Proxy, IProxy
         classicTableProxy.PustTablePlayerInfo(tableInfo);
 
         //更新桌册牌局UI人數變更
-        AppFacade.Instance.SendNotification(GameNotify.VIEW_B2_TABLE_UPDATE_ADD_PLAYER, tableInfo);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_UPDATE_ADD_PLAYER, tableInfo);
         // a player enter the game.
     }
 
@@ -223,7 +224,7 @@ public class LobbyProxy : Proxy, IProxy
         CommonTableProxy classicTableProxy = AppFacade.Instance.RetrieveProxy(CommonTableProxy.NAME) as CommonTableProxy;
         classicTableProxy.ExitTablePlayer(queueExitNotify.player);
 
-        AppFacade.Instance.SendNotification(GameNotify.VIEW_B2_TABLE_UPDATE_REMOVE_PLAYER, queueExitNotify.player);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_UPDATE_REMOVE_PLAYER, queueExitNotify.player);
     }
 
     /// <summary>

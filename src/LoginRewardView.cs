@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
 using System;
+using Hall;
 
 /// <summary>
 /// Panel for the login reward. CanGet, StartTime, EndTime and RewardList are set by the caller

@@ -3,6 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Hall;
 
 /// <summary>
 /// Mail screen with read and unread tabs, a detail panel for one message, and a claim button for

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Hall;
 
 //系统消息
 public class MessageParam

@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Hall;
 
 //飘窗
 public class MarqueeView : UIView

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Hall;
 
 /// <summary>
 /// Mediator for the monthly sign-in popup; it ignores every notification while the view is

@@ -2,6 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Hall;
 
 /// <summary>
 /// Monthly sign-in popup. The constructor registers the command that Awake triggers, so the view

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
+using Hall;
 
 /// <summary>
 /// Panel for the online-time reward. Time is the remaining seconds until the current reward can be

@@ -4,6 +4,7 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using Game;
 
 public class OtherPlayerGiftMediator : Mediator, IMediator
 {

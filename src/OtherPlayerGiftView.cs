@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using TMPro;
+using Game;
 
 /// <summary>
 /// Popup showing another player's profile and stats, plus a list of gifts to send.

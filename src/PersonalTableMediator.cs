@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
+using Game;
 
 public class PersonalTableMediator : Mediator, IMediator
 {

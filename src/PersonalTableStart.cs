@@ -4,6 +4,7 @@ using UnityEngine;
 
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
+using Game;
 
 /// <summary>
 /// Room state the server sends on create, enter and start; it extends the common table status with
@@ -295,7 +296,7 @@ public class PersonalTableProxy : Proxy, IProxy
         // 分情況通知是否需要消息
         if (MgrHelper.Game.State == enGameState.Hall)
         {
-            AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_INVITE_NOTICE);
+            AppFacade.Instance.SendNotification(Hall.NotiConst.VIEW_HALL_INVITE_NOTICE);
         }
 
         else if (MgrHelper.Game.State == enGameState.Game)
@@ -385,12 +386,12 @@ public class PersonalTableProxy : Proxy, IProxy
                     userProxy.SendMeImportantInfo(()=> 
                     {
                         OnInit(res.result);
-                        AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_GOTO_GAME, TableType.PersonaRoom);                       
+                        AppFacade.Instance.SendNotification(Hall.NotiConst.VIEW_HALL_GOTO_GAME, TableType.PersonaRoom);                       
                     });
                 }
                 else {
                     OnInit(res.result);
-                    AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_GOTO_GAME, TableType.PersonaRoom);
+                    AppFacade.Instance.SendNotification(Hall.NotiConst.VIEW_HALL_GOTO_GAME, TableType.PersonaRoom);
                 }
             });
     }
@@ -405,7 +406,7 @@ public class PersonalTableProxy : Proxy, IProxy
              res =>
              {
                  OnInit(res.result);
-                 AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_GOTO_GAME, TableType.PersonaRoom);            
+                 AppFacade.Instance.SendNotification(Hall.NotiConst.VIEW_HALL_GOTO_GAME, TableType.PersonaRoom);            
              });
     }
 

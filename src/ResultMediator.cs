@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
+using Game;
 
 
 /// <summary>
@@ -31,12 +32,12 @@ public class ResultMediator : Mediator, IMediator
     public override IList<string> ListNotificationInterests()
     {
         IList<string> interests = new List<string>();
-        interests.Add(ViewEventId.VIEW_HALL_GOTO_GAME);
-        interests.Add(ViewEventId.VIEW_B2_TABLE_REQUEST_CONTINUE_RES);
-        interests.Add(ViewEventId.VIEW_B2_TABLE_ROOM_END);
-        interests.Add(ViewEventId.VIEW_B2_TABLE_ENTER_QUEUE);
-        interests.Add(ViewEventId.VIEW_B2_RESULT_GO_HALL);
-        interests.Add(ViewEventId.VIEW_SKILL_OPERATE);
+        interests.Add(Hall.NotiConst.VIEW_HALL_GOTO_GAME);
+        interests.Add(NotiConst.VIEW_B2_TABLE_REQUEST_CONTINUE_RES);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ROOM_END);
+        interests.Add(NotiConst.VIEW_B2_TABLE_ENTER_QUEUE);
+        interests.Add(NotiConst.VIEW_B2_RESULT_GO_HALL);
+        interests.Add(Hall.NotiConst.VIEW_SKILL_OPERATE);
 
         return interests;
     }
@@ -53,37 +54,37 @@ public class ResultMediator : Mediator, IMediator
         switch (noti.Name)
         {
             // Entering a game, a continue response or joining the queue all just close the screen.
-            case ViewEventId.VIEW_HALL_GOTO_GAME:
+            case Hall.NotiConst.VIEW_HALL_GOTO_GAME:
                 {
                     Hide();
                 }
                 break;
-            case ViewEventId.VIEW_B2_TABLE_REQUEST_CONTINUE_RES:
+            case NotiConst.VIEW_B2_TABLE_REQUEST_CONTINUE_RES:
                 {
                     Hide();
                 }
                 break;
-            case ViewEventId.VIEW_B2_TABLE_ENTER_QUEUE:
+            case NotiConst.VIEW_B2_TABLE_ENTER_QUEUE:
                 {
                     Hide();
                 }
                 break;
-            case ViewEventId.VIEW_B2_TABLE_ROOM_END:
+            case NotiConst.VIEW_B2_TABLE_ROOM_END:
                 {
                     OnRoomEnd((string)noti.Body);
                 }
                 break;
-            case ViewEventId.VIEW_B2_RESULT_GO_HALL:
+            case NotiConst.VIEW_B2_RESULT_GO_HALL:
                 {
                     SceneUtil.GameGotoHall(GameConst.EntranceType.type_fromGame);
                 }
                 break;
-            case ViewEventId.VIEW_SHARE_SUCCESS:
+            case Hall.NotiConst.VIEW_SHARE_SUCCESS:
                 {
                     OnShareSuccess();
                 }
                 break;
-            case ViewEventId.VIEW_SKILL_OPERATE:
+            case Hall.NotiConst.VIEW_SKILL_OPERATE:
                 {
                     View.ShowSkillRegalView();
                 }

@@ -2,6 +2,7 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Game;
 
 public class RevengeEffectView : UIView
 {
@@ -113,7 +114,7 @@ public class RevengeEffectView : UIView
             {
                 Hide();
                 // chang view
-                AppFacade.Instance.SendNotification(NotifyName.ViewB2TBaleOnStart);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TBALE_ON_START);
             }
             else
             {

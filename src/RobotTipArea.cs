@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using Game;
 
 public class RobotTipArea : MonoBehaviour
 {
@@ -41,11 +42,11 @@ public class RobotTipArea : MonoBehaviour
                 // This is cleared before the start notification so that the auto-play started is
                 // the normal one.
                 GameCacheData.IsUseHighLevelAI = false;
-                AppFacade.Instance.SendNotification(NotifyName.ViewB2TableStartAutoPlay);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_START_AUTO_PLAY);
             }
             else
             {
-                AppFacade.Instance.SendNotification(NotifyName.ViewB2TableStopAutoPlay);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_STOP_AUTO_PLAY);
             }
         });
         robotHighBtn.onClick.AddListener(() =>
@@ -59,7 +60,7 @@ public class RobotTipArea : MonoBehaviour
                 if (proxyTable.me.highLevelAiAuto)
                 {
                     GameCacheData.IsUseHighLevelAI = true;
-                    AppFacade.Instance.SendNotification(NotifyName.ViewB2TableStartAutoPlay);
+                    AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_START_AUTO_PLAY);
                 }
                 // 没免费权，检查下是否有道具或者可以直接买道具
                 else
@@ -70,7 +71,7 @@ public class RobotTipArea : MonoBehaviour
             else
             {
                 GameCacheData.IsUseHighLevelAI = false;
-                AppFacade.Instance.SendNotification(NotifyName.ViewB2TableStopAutoPlay);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_STOP_AUTO_PLAY);
             }
         });
 
@@ -123,7 +124,7 @@ public class RobotTipArea : MonoBehaviour
                         // start auto-play directly.
                         proxy.me.highLevelAiAuto = true;
                         GameCacheData.IsUseHighLevelAI = true;
-                        AppFacade.Instance.SendNotification(NotifyName.ViewB2TableStartAutoPlay);
+                        AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_START_AUTO_PLAY);
                     });
                 }), false);
             }
@@ -144,7 +145,7 @@ public class RobotTipArea : MonoBehaviour
                 tableView.SetFunctionBtn(enB2TableFunTab.enHighAIAuto, true);
                 proxy.me.highLevelAiAuto = true;
                 GameCacheData.IsUseHighLevelAI = true;
-                AppFacade.Instance.SendNotification(NotifyName.ViewB2TableStartAutoPlay);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_B2_TABLE_START_AUTO_PLAY);
             };
             SingletonMonoBehaviour<UIMgr>.Instance.Show<MessageBoxView>(cb, false);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
+using Hall;
 
 /// <summary>
 /// Connects the SaleView to StoreProxy and server config. SaleCommand registers it once for each
@@ -29,10 +30,10 @@ public class SaleMediator : Mediator
     public override IList<string> ListNotificationInterests()
     {
         IList<string> vList = new List<string>();
-        vList.Add(enCommands.VIEW_SALE_INIT_VIEW);
-        vList.Add(enCommands.VIEW_SALE_GOTO_BUY);
-        vList.Add(enCommands.VIEW_SALE_UPDATE_INFO);
-        vList.Add(enCommands.VIEW_SALE_BUY_SUCCESS);
+        vList.Add(NotiConst.VIEW_SALE_INIT_VIEW);
+        vList.Add(NotiConst.VIEW_SALE_GOTO_BUY);
+        vList.Add(NotiConst.VIEW_SALE_UPDATE_INFO);
+        vList.Add(NotiConst.VIEW_SALE_BUY_SUCCESS);
         return vList;
     }
     
@@ -42,24 +43,24 @@ public class SaleMediator : Mediator
         if (!View.isActive())return;
         switch (noti.Name)
         {
-            case enCommands.VIEW_SALE_INIT_VIEW:
+            case NotiConst.VIEW_SALE_INIT_VIEW:
             {
                 OnInitView();
             }
                 break;
-            case enCommands.VIEW_SALE_GOTO_BUY:
+            case NotiConst.VIEW_SALE_GOTO_BUY:
             {
                 SendPurchaseStart(noti.Body as ProductCfgVo);
             }
                 break;
-            case enCommands.VIEW_SALE_UPDATE_INFO:
+            case NotiConst.VIEW_SALE_UPDATE_INFO:
             {
                 SendPurchaseGet();
             }
                 break;
             // The guides read the view's rewards before Hide, because Hide destroys the view once
             // its fade ends.
-            case enCommands.VIEW_SALE_BUY_SUCCESS:
+            case NotiConst.VIEW_SALE_BUY_SUCCESS:
             {
                 GuideMgr.Instance.ShowRoleGuide(View.GetRewards());
                 GuideMgr.Instance.ShowTreasureGuide(View.GetRewards());

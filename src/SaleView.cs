@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using Hall;
 
 /// <summary>
 /// Limited-time sale popup with role and item slots, a strip of other rewards that resizes to fit,
@@ -41,7 +42,7 @@ public class SaleView : UIView
         UIName = "UI_Sale";
         UIPath = PathUtil.GetUIPath(UIName);
         //注册页面对应的Command
-        AppFacade.Instance.RegisterCommand(enCommands.COMMAND_SALE, typeof(SaleCommand));
+        AppFacade.Instance.RegisterCommand(NotiConst.COMMAND_SALE, typeof(SaleCommand));
         AppFacade.Instance.RegisterCommand("COMMAND_SALE_DESTORY", typeof(SaleViewDestroyCommand));
     }
 
@@ -49,7 +50,7 @@ public class SaleView : UIView
     {
         // The mediator must exist before Active sends VIEW_SALE_INIT_VIEW, so it is registered
         // first.
-        AppFacade.Instance.SendNotification(enCommands.COMMAND_SALE,this);
+        AppFacade.Instance.SendNotification(NotiConst.COMMAND_SALE,this);
         base.Awake(go);
         BindWidgets();
     }
@@ -107,7 +108,7 @@ public class SaleView : UIView
     public override void Active()
     {
         base.Active();
-        AppFacade.Instance.SendNotification(enCommands.VIEW_SALE_INIT_VIEW);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_SALE_INIT_VIEW);
         PopupHelper.Popup(this, transform.Find("node_content"));
     }
 
@@ -252,7 +253,7 @@ public class SaleView : UIView
             if (timeCb <= 0)
             {
                 UIHelper.SetText(m_limitTime, I18nCfg.GetI18n("txt_cup_over"));
-                AppFacade.Instance.SendNotification(enCommands.VIEW_SALE_UPDATE_INFO);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SALE_UPDATE_INFO);
             }
         };
 
@@ -298,7 +299,7 @@ public class SaleView : UIView
         {
             if(cfg.price != "error")
             {
-                AppFacade.Instance.SendNotification(enCommands.VIEW_SALE_GOTO_BUY, cfg);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SALE_GOTO_BUY, cfg);
             }
             else
             {

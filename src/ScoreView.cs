@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Hall;
 
 /// <summary>
 /// Input for ScoreView. In these screens, data carries the rate config and type is Score.
@@ -63,7 +64,7 @@ public class ScoreView : UIView
         // The hall view queue check is sent after every close, whichever button was used.
         PopupHelper.Fade(this, transform.Find("node_content"), () =>
         {
-            AppFacade.Instance.SendNotification(enCommands.VIEW_HALL_CHECK_VIEW_QUEUE);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_CHECK_VIEW_QUEUE);
             base.Hide();
         });
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Hall;
 
 /// <summary>
 /// Two-page pager, zone at page 0 and room at page 1, kept in step with two toggles.
@@ -23,7 +24,7 @@ public class SelectGameView : UIView
 
     public override void Awake(GameObject go)
     {
-        AppFacade.Instance.SendNotification(enCommands.COMMAND_SKILL,this);
+        AppFacade.Instance.SendNotification(NotiConst.COMMAND_SKILL,this);
         base.Awake(go);
         go.AddComponent<ScreenSafeAreaAdapter>();
         BindWidgets();

@@ -2,6 +2,7 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Collections.Generic;
 using UnityEngine;
+using Hall;
 
 /// <summary>
 /// 大厅 选择场界面 上下文
@@ -40,9 +41,9 @@ public class SelectZoneMediator : Mediator, IMediator
     public override IList<string> ListNotificationInterests()
     {
         IList<string> list = new List<string>();
-        list.Add(GameNotify.view_select_zone_init);
-        list.Add(GameNotify.view_select_zone_click_zone);
-        list.Add(GameNotify.VIEW_UPDATE_COIN_GEN);
+        list.Add(NotiConst.VIEW_SELECT_ZONE_INIT_DATA);
+        list.Add(NotiConst.VIEW_SELECT_ZONE_CLICK_ZONE);
+        list.Add(NotiConst.VIEW_UPDATE_COIN_GEN);
         return list;
     }
 
@@ -61,13 +62,13 @@ public class SelectZoneMediator : Mediator, IMediator
 
         switch (notification.Name)
         {
-            case GameNotify.view_select_zone_init:
+            case NotiConst.VIEW_SELECT_ZONE_INIT_DATA:
             // A coin change reruns the whole of SetInfo, so validity and the recommendation follow
             // the new balance.
-            case GameNotify.VIEW_UPDATE_COIN_GEN:
+            case NotiConst.VIEW_UPDATE_COIN_GEN:
                 SetInfo();
                 break;
-            case GameNotify.view_select_zone_click_zone:
+            case NotiConst.VIEW_SELECT_ZONE_CLICK_ZONE:
                 OnClickZone((enZoneId)notification.Body);
                 break;
         }
@@ -78,7 +79,7 @@ public class SelectZoneMediator : Mediator, IMediator
     /// </summary>
     void InitCurrency()
     {
-        AppFacade.Instance.SendNotification(GameNotify.VIEW_INIT_COIN_GEN);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_INIT_COIN_GEN);
     }
 
     /// <summary>

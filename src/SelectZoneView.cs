@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using DG.Tweening;
+using Hall;
 /// <summary>
 /// 选择场界界面 控制器
 /// </summary>
@@ -150,7 +151,7 @@ public class ZoneItemView
                     // After a top-up, the zone is requested again and user info is refreshed.
                     Action actionAddCash = () =>
                     {
-                        AppFacade.Instance.SendNotification(GameNotify.view_select_zone_click_zone, this.Zone);
+                        AppFacade.Instance.SendNotification(NotiConst.VIEW_SELECT_ZONE_CLICK_ZONE, this.Zone);
                         UserProxy userProxy = AppFacade.Instance.RetrieveProxy(UserProxy.NAME) as UserProxy;
                         userProxy.SendMeImportantInfo(null);
                     };
@@ -231,7 +232,7 @@ public class ZoneItemView
                 // The queue request is sent 1 second after the tap.
                 seq.AppendInterval(1).OnComplete(() =>
                 {
-                    AppFacade.Instance.SendNotification(GameNotify.view_select_zone_click_zone, this.Zone);
+                    AppFacade.Instance.SendNotification(NotiConst.VIEW_SELECT_ZONE_CLICK_ZONE, this.Zone);
                 });
                 MgrHelper.Sound.PlayOnClick();
 

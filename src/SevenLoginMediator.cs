@@ -7,6 +7,7 @@ using System.Linq;
 using DG.Tweening;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
+using Hall;
 
 /// <summary>
 /// Mediator for the seven-day login popup; it reads state from SevenLoginProxy and reward config
@@ -36,10 +37,10 @@ public class SevenLoginMediator : Mediator
     {
         IList<string> lists = new List<string>();
 
-        lists.Add(AppNotify.VIEW_SEVEN_LOGIN_INIT_VIEW);
-		lists.Add(AppNotify.VIEW_SEVEN_LOGIN_INDEX);
-		lists.Add(AppNotify.VIEW_SEVEN_LOGIN_GET_REWARD_REQ);
-		lists.Add(AppNotify.VIEW_SEVEN_LOGIN_GET_REWARD_RES);
+        lists.Add(NotiConst.VIEW_SEVEN_LOGIN_INIT_VIEW);
+		lists.Add(NotiConst.VIEW_SEVEN_LOGIN_INDEX);
+		lists.Add(NotiConst.VIEW_SEVEN_LOGIN_GET_REWARD_REQ);
+		lists.Add(NotiConst.VIEW_SEVEN_LOGIN_GET_REWARD_RES);
 
         return lists;
     }
@@ -55,18 +56,18 @@ public class SevenLoginMediator : Mediator
 
         switch (noti.Name)
         {
-            case AppNotify.VIEW_SEVEN_LOGIN_INIT_VIEW:
+            case NotiConst.VIEW_SEVEN_LOGIN_INIT_VIEW:
 				OnInitView();
                 break;
-			case AppNotify.VIEW_SEVEN_LOGIN_INDEX:
+			case NotiConst.VIEW_SEVEN_LOGIN_INDEX:
 				// The body must be an enSevenLoginDay; its integer value is used as the 1-based
 				// day number.
 				OnSelectIndex((enSevenLoginDay)noti.Body);
 				break;
-			case AppNotify.VIEW_SEVEN_LOGIN_GET_REWARD_REQ:
+			case NotiConst.VIEW_SEVEN_LOGIN_GET_REWARD_REQ:
 				SendGetRaward((int)noti.Body);
 				break;
-			case AppNotify.VIEW_SEVEN_LOGIN_GET_REWARD_RES:
+			case NotiConst.VIEW_SEVEN_LOGIN_GET_REWARD_RES:
 				OnGetRaward(noti.Body as List<RewardVo>);
 				break;
 			default:

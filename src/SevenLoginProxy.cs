@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
+using Hall;
 /// <summary>
 /// Wire types for the sevenLoginInfo and sevenLoginReward requests.
 /// </summary>
@@ -62,7 +63,7 @@ public class SevenLoginProxy : Proxy
 	{
 		NetHelper.Instance.Send("sevenLoginInfo", null, (SevenLoginInfoRes res)=>{
             this.OnRecv(res);
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INIT_VIEW);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INIT_VIEW);
         });
 	}
 
@@ -87,9 +88,9 @@ public class SevenLoginProxy : Proxy
         	// fetched again.
         	hall.SendMeImportantInfo();
 
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_GET_REWARD_RES, rewards.result);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_GET_REWARD_RES, rewards.result);
 
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_HALL_HIDE_SEVEN_LOGIN_BTN);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_HIDE_SEVEN_LOGIN_BTN);
 
             //新手引导
             GuideMgr.Instance.ShowRoleGuide(rewards.result);

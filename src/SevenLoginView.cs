@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine.UI;
 using TMPro;
 using UnityEngine.Events;
+using Hall;
 
 
 /// <summary>
@@ -24,14 +25,14 @@ public class SevenLoginView : UIView
         this.UIName = "UI_SignReward";
         this.UIPath = PathUtil.GetUIPath(UIName);
 
-        AppFacade.Instance.RegisterCommand(AppNotify.COMMAND_SEVEN_LOGIN, typeof(SevenLoginCommand));
+        AppFacade.Instance.RegisterCommand(NotiConst.COMMAND_SEVEN_LOGIN, typeof(SevenLoginCommand));
     }
 
     public override void Awake(GameObject go)
     {
         // The command registers the mediator and must run before the widgets start sending
         // notifications.
-        AppFacade.Instance.SendNotification(AppNotify.COMMAND_SEVEN_LOGIN, this);
+        AppFacade.Instance.SendNotification(NotiConst.COMMAND_SEVEN_LOGIN, this);
 
         base.Awake(go);
 
@@ -59,43 +60,43 @@ public class SevenLoginView : UIView
         m_days[0].onValueChanged.AddListener(delegate (bool value) {
             if (value)
             {
-                AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.One);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.One);
             }
         });
         m_days[1].onValueChanged.AddListener(delegate (bool value) {
             if (value)
             {
-                AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Two);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Two);
             }
         });
         m_days[2].onValueChanged.AddListener(delegate (bool value) {
             if (value)
             {
-                AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Threee);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Threee);
             }
         });
         m_days[3].onValueChanged.AddListener(delegate (bool value) {
             if (value)
             {
-                AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Four);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Four);
             }
         });
         m_days[4].onValueChanged.AddListener(delegate (bool value) {
             if (value)
             {
-                AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Five);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Five);
             }
         });
         m_days[5].onValueChanged.AddListener(delegate (bool value) {
             if (value)
             {
-                AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Six);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Six);
             }
         });
         m_days[6].onValueChanged.AddListener(delegate (bool value) {
             if (value)
             {
-                AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Senven);
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, enSevenLoginDay.Senven);
             }
         });
         m_details = GoHelper.Get<Transform>(transform,"pan_reward_icon",false);
@@ -118,7 +119,7 @@ public class SevenLoginView : UIView
             {
                 MgrHelper.Sound.PlayOnClick();
             }
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_GET_REWARD_REQ, this.m_selectDay);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_GET_REWARD_REQ, this.m_selectDay);
         });
     }
 
@@ -130,7 +131,7 @@ public class SevenLoginView : UIView
         // with fresh data.
         PopupHelper.Popup(this, this.transform.Find("node_content"), true);
 
-        AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INIT_VIEW);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INIT_VIEW);
 
         SevenLoginProxy proxy = AppFacade.Instance.RetrieveProxy(SevenLoginProxy.NAME) as SevenLoginProxy;
 		proxy.SendInfo();
@@ -182,7 +183,7 @@ public class SevenLoginView : UIView
         // Turning the toggle on raises its own notification, but if it was already on nothing
         // fires, so the index is also sent explicitly.
         m_days[nowDay - 1].isOn = true;
-        AppFacade.Instance.SendNotification(AppNotify.VIEW_SEVEN_LOGIN_INDEX, ((enSevenLoginDay)(1 + (nowDay - 1))));
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_SEVEN_LOGIN_INDEX, ((enSevenLoginDay)(1 + (nowDay - 1))));
 
         m_selectDay = nowDay;
 	}

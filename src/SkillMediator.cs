@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
+using Hall;
 
 /// <summary>
 /// Mediates the skill panel and refreshes it after server operations.
@@ -30,9 +31,9 @@ public class SkillMediator : Mediator
     {
         IList<string> lists = new List<string>();
 
-        lists.Add(AppNotify.VIEW_SKILL_UPDATE_ALL_INFO);
-        lists.Add(AppNotify.VIEW_SKILL_UPDATE_UPGRADE_INFO);
-        lists.Add(AppNotify.VIEW_SKILL_OPERATE);
+        lists.Add(NotiConst.VIEW_SKILL_UPDATE_ALL_INFO);
+        lists.Add(NotiConst.VIEW_SKILL_UPDATE_UPGRADE_INFO);
+        lists.Add(NotiConst.VIEW_SKILL_OPERATE);
 
         return lists;
     }
@@ -46,13 +47,13 @@ public class SkillMediator : Mediator
 
         switch (noti.Name)
         {
-            case AppNotify.VIEW_SKILL_UPDATE_ALL_INFO:
+            case NotiConst.VIEW_SKILL_UPDATE_ALL_INFO:
                 this.View.ShowAllSkill();
                 break;
-            case AppNotify.VIEW_SKILL_UPDATE_UPGRADE_INFO:
+            case NotiConst.VIEW_SKILL_UPDATE_UPGRADE_INFO:
                 this.View.ShowCurUpgradeInfo(true);
                 break;
-            case AppNotify.VIEW_SKILL_OPERATE:
+            case NotiConst.VIEW_SKILL_OPERATE:
                 SkillOperateRes((SkillOperateType)noti.Body);
                 break;
             default:
@@ -72,7 +73,7 @@ public class SkillMediator : Mediator
         // date when the panel redraws.
         user.SendMeImportantInfo(delegate()
         {
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_CURRENCY_ANIMATION, 0.0f);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_CURRENCY_ANIMATION, 0.0f);
 
             SkillProxy proxy = AppFacade.Instance.RetrieveProxy(SkillProxy.NAME) as SkillProxy;
             // The response sends UPDATE_ALL_INFO and UPDATE_UPGRADE_INFO, which redraw the list a

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
+using Hall;
 
 public class SkillInfo
 {
@@ -105,8 +106,8 @@ public class SkillProxy : Proxy
         NetHelper.Instance.Send<SkillInfosRes>("skillInfo", null, (SkillInfosRes res) =>
         {
             this.m_skillInfos = res.result;
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SKILL_UPDATE_ALL_INFO);
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SKILL_UPDATE_UPGRADE_INFO);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SKILL_UPDATE_ALL_INFO);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SKILL_UPDATE_UPGRADE_INFO);
         });
     }
 
@@ -127,7 +128,7 @@ public class SkillProxy : Proxy
             // mediator replaces it with server data.
             this.ChangeSkillLevel(typeId);
 
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SKILL_OPERATE, SkillOperateType.Upgrade);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SKILL_OPERATE, SkillOperateType.Upgrade);
             AppFacade.Instance.SendNotification("ui_VIEW_HALL_UPDATE_INFO");
         });
     }
@@ -142,7 +143,7 @@ public class SkillProxy : Proxy
     {
         NetHelper.Instance.Send<SkillResetRes>("skillReset", null, (SkillResetRes res) =>
         {
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SKILL_OPERATE, SkillOperateType.Reset);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SKILL_OPERATE, SkillOperateType.Reset);
             AppFacade.Instance.SendNotification("ui_VIEW_HALL_UPDATE_INFO");
         });
     }
@@ -165,7 +166,7 @@ public class SkillProxy : Proxy
 
             //赠送折扣
             ChangeSkillUsedNum(typeId);
-            AppFacade.Instance.SendNotification(AppNotify.VIEW_SKILL_OPERATE, SkillOperateType.Use);
+            AppFacade.Instance.SendNotification(NotiConst.VIEW_SKILL_OPERATE, SkillOperateType.Use);
         });
     }
 

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Hall;
 
 public class SocialMediator : Mediator
 {
@@ -34,7 +35,7 @@ public class SocialMediator : Mediator
 		list.Add(NotiConst.VIEW_SOCIAL_ENEMY_OPER_STATE);
 		list.Add(NotiConst.VIEW_SOCIAL_GET_BLACK_LIST);
 		list.Add(NotiConst.VIEW_SOCIAL_UPDATE_BLACK_LIST);
-		list.Add(NotiConst.VIEW_B2_TABLE_INVITE_NOTICE);
+		list.Add(Game.NotiConst.VIEW_B2_TABLE_INVITE_NOTICE);
 		return list;
 	}
 	/// <summary>
@@ -84,7 +85,7 @@ public class SocialMediator : Mediator
 		case NotiConst.VIEW_SOCIAL_UPDATE_BLACK_LIST:
 			OnUpdateBlack ();
 			break;
-		case NotiConst.VIEW_B2_TABLE_INVITE_NOTICE:
+		case Game.NotiConst.VIEW_B2_TABLE_INVITE_NOTICE:
 			View.SetNoticeActive ((bool)noti.Body);
 			break;
 		default:

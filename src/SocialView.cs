@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using TMPro;
 using System.Collections.Generic;
+using Hall;
 
 public class SocialView : UIView
 {

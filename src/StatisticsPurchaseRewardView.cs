@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
 using System;
+using Hall;
 
 /// <summary>
 /// Cumulative purchase milestones. Total is the amount bought so far; Data holds ids of milestones

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
+using Hall;
 
 public class UserInfoMediator : Mediator, IMediator
 {
@@ -30,12 +31,12 @@ public class UserInfoMediator : Mediator, IMediator
     {
         IList<string> NotificationList = new List<string>();
 
-        NotificationList.Add(MsgConstant.VIEW_USER_INFO_SET_DATA);
-        NotificationList.Add(MsgConstant.VIEW_USER_INFO_UPDATE_AVATAR);
-        NotificationList.Add(MsgConstant.VIEW_USER_INFO_UPDATE_FLAG);
-        NotificationList.Add(MsgConstant.VIEW_USER_INFO_UPDATE_TITLE);
-        NotificationList.Add(MsgConstant.VIEW_USER_BUFF_CLICK_AI_AUTO);
-        NotificationList.Add(MsgConstant.VIEW_USER_RENAME_ON_CLICK_RES);
+        NotificationList.Add(NotiConst.VIEW_USER_INFO_SET_DATA);
+        NotificationList.Add(NotiConst.VIEW_USER_INFO_UPDATE_AVATAR);
+        NotificationList.Add(NotiConst.VIEW_USER_INFO_UPDATE_FLAG);
+        NotificationList.Add(NotiConst.VIEW_USER_INFO_UPDATE_TITLE);
+        NotificationList.Add(NotiConst.VIEW_USER_BUFF_CLICK_AI_AUTO);
+        NotificationList.Add(NotiConst.VIEW_USER_RENAME_ON_CLICK_RES);
 
         return NotificationList;
     }
@@ -51,23 +52,23 @@ public class UserInfoMediator : Mediator, IMediator
         }
         switch (noti.Name)
         {
-            case MsgConstant.VIEW_USER_INFO_SET_DATA:
+            case NotiConst.VIEW_USER_INFO_SET_DATA:
                 OnSetValue_UserInfo();
                 break;
-            case MsgConstant.VIEW_USER_INFO_UPDATE_AVATAR:
+            case NotiConst.VIEW_USER_INFO_UPDATE_AVATAR:
                 // The body must be a boxed int; any other type, or null, throws
                 // InvalidCastException here.
                 OnSetValue_Avatar((int)noti.Body);
                 break;
-            case MsgConstant.VIEW_USER_INFO_UPDATE_FLAG:
+            case NotiConst.VIEW_USER_INFO_UPDATE_FLAG:
                 break;
-            case MsgConstant.VIEW_USER_INFO_UPDATE_TITLE:
+            case NotiConst.VIEW_USER_INFO_UPDATE_TITLE:
                 OnSetValue_Title((int)noti.Body);
                 break;
-            case MsgConstant.VIEW_USER_BUFF_CLICK_AI_AUTO:
+            case NotiConst.VIEW_USER_BUFF_CLICK_AI_AUTO:
                 OnClickAIAuto();
                 break;
-            case MsgConstant.VIEW_USER_RENAME_ON_CLICK_RES:
+            case NotiConst.VIEW_USER_RENAME_ON_CLICK_RES:
                 OnSetValue_Name();
                 break;
         }

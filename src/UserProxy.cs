@@ -3,6 +3,7 @@ using System.Linq;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using UnityEngine;
+using Hall;
 
 /// <summary>
 /// Holds the logged-in player's account state and routes server pushes into notifications.
@@ -95,11 +96,11 @@ public class UserProxy : Proxy, IProxy
 				userInfo.gem = vo.gem;
 				CheckBankrupt();	// 检查破产
 
-				AppFacade.Instance.SendNotification(ViewEvent.VIEW_CURRENCY_UPDATE, delay);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_CURRENCY_UPDATE, delay);
 
 			}
 
-			AppFacade.Instance.SendNotification(ViewEvent.VIEW_RACE_UPDATE);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_RACE_UPDATE);
 			userInfo.availableTitle = vo.availableTitle;
 			userInfo.skillPoint = vo.skillPoint;
 			if (userInfo.exp != vo.exp || userInfo.level != vo.level)
@@ -107,7 +108,7 @@ public class UserProxy : Proxy, IProxy
 				userInfo.exp = vo.exp;
 				userInfo.level = vo.level;
 
-				AppFacade.Instance.SendNotification(ViewEvent.ui_VIEW_HALL_UPDATE_INFO);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_UPDATE_INFO);
 
 				StoreProxy storeProxy = AppFacade.Instance.RetrieveProxy(StoreProxy.NAME) as StoreProxy;
 				// A level change alters store discounts, so store info is requested again.
@@ -118,8 +119,8 @@ public class UserProxy : Proxy, IProxy
 
 		itemProxy.SetBagItems(vo.items);
 
-		AppFacade.Instance.SendNotification(ViewEvent.ui_VIEW_HALL_UPDATE_INFO);
-		AppFacade.Instance.SendNotification(ViewEvent.ui_bag_view_currency);
+		AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_UPDATE_INFO);
+		AppFacade.Instance.SendNotification(NotiConst.BAG_VIEW_CURRENCY);
 	}
 
 	public List<TitleCfgVo> GetUnTitle()
@@ -232,7 +233,7 @@ public class UserProxy : Proxy, IProxy
 			UserInfo.todayBankruptcyAidCount++;
 			SendMeImportantInfo(() =>
 			{
-				AppFacade.Instance.SendNotification(ViewEvent.VIEW_BANKRUPTCY_AID_RES);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_BANKRUPTCY_AID_RES);
 			});
 			UIMgr.Instance.Close<GuildBuildInfoView>();
 		});
@@ -245,7 +246,7 @@ public class UserProxy : Proxy, IProxy
 
 		NetHelper.Instance.Send<UserProfileRes>(RequestEvent.userFullProfile, reqModel, res =>
 		{
-			AppFacade.Instance.SendNotification(ViewEvent.VIEW_USER_DETAIL_PROFILE_UPDATE, res.result);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_USER_DETAIL_PROFILE_UPDATE, res.result);
 		});
 	}
 
@@ -279,11 +280,11 @@ public class UserProxy : Proxy, IProxy
 
 			UserInfo = res.result;
 
-			AppFacade.Instance.SendNotification(ViewEvent.ui_VIEW_HALL_UPDATE_INFO);
-			AppFacade.Instance.SendNotification(ViewEvent.VIEW_CURRENCY_UPDATE, 0f);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_UPDATE_INFO);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_CURRENCY_UPDATE, 0f);
 			if (isChanged || needUpdate)
 			{
-				AppFacade.Instance.SendNotification(ViewEvent.ui_view_vip_update);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_VIP_UPDATE);
 			}
 
 			if (callback != null)
@@ -304,7 +305,7 @@ public class UserProxy : Proxy, IProxy
 			Debug.LogFormat("收到等級獎勵 : {0}", level);
 			SendMeImportantInfo(() =>
 			{
-				AppFacade.Instance.SendNotification(ViewEvent.VIEW_LEVEL_UP_GET_REWARD_RES);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_LEVEL_UP_GET_REWARD_RES);
 			});
 		});
 	}
@@ -318,7 +319,7 @@ public class UserProxy : Proxy, IProxy
 			if (res.result)
 			{
 				UserInfo.autoNextGame = autoNextGame;
-				AppFacade.Instance.SendNotification(ViewEvent.VIEW_B2_TABLE_AUTO_NEXT_GAME);
+				AppFacade.Instance.SendNotification(Game.NotiConst.VIEW_B2_TABLE_AUTO_NEXT_GAME);
 			}
 		});
 	}
@@ -327,7 +328,7 @@ public class UserProxy : Proxy, IProxy
 	{
 		NetHelper.Instance.Send<UserRandomNameRes>(RequestEvent.userNameRandom, null, res =>
 		{
-			AppFacade.Instance.SendNotification(ViewEvent.VIEW_USER_INFO_RANDOM_NAME_RES, res.result);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_USER_INFO_RANDOM_NAME_RES, res.result);
 		});
 	}
 
@@ -347,9 +348,9 @@ public class UserProxy : Proxy, IProxy
 				UserInfo.name = name;
 				UserInfo.initialized = true;
 
-				AppFacade.Instance.SendNotification(ViewEvent.ui_VIEW_HALL_UPDATE_INFO);
-				AppFacade.Instance.SendNotification(ViewEvent.VIEW_USER_INFO_UPDATE_AVATAR, role);
-				AppFacade.Instance.SendNotification(ViewEvent.VIEW_USER_INFO_INIT_INFO_RES);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_UPDATE_INFO);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_USER_INFO_UPDATE_AVATAR, role);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_USER_INFO_INIT_INFO_RES);
 			}
 		});
 	}
@@ -374,8 +375,8 @@ public class UserProxy : Proxy, IProxy
 			UserResResult userInfo = userProxy.UserInfo;
 			userInfo.title = title;
 
-			AppFacade.Instance.SendNotification(ViewEvent.VIEW_USER_INFO_UPDATE_TITLE, title);
-			AppFacade.Instance.SendNotification(ViewEvent.ui_VIEW_HALL_UPDATE_INFO);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_USER_INFO_UPDATE_TITLE, title);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_UPDATE_INFO);
 
 		});
 	}
@@ -469,7 +470,7 @@ public class UserProxy : Proxy, IProxy
 			else
 			{
                 UserInfo.log.share = TJTimeMgr.Instance.GetServerTime();
-				AppFacade.Instance.SendNotification(ViewEvent.VIEW_SHARE_SUCCESS);
+				AppFacade.Instance.SendNotification(NotiConst.VIEW_SHARE_SUCCESS);
 			}
 			SendMeImportantInfo();
 
@@ -535,7 +536,7 @@ public class UserProxy : Proxy, IProxy
 			string tips = use ? "已激活高階代打" : "已取消高階代打";
 			TipsNoticeView.Instance.ShowTipsGreen(tips);
 
-			AppFacade.Instance.SendNotification(ViewEvent.VIEW_USER_INFO_SET_DATA);
+			AppFacade.Instance.SendNotification(NotiConst.VIEW_USER_INFO_SET_DATA);
 		});
 	}
 
@@ -572,8 +573,8 @@ public class UserProxy : Proxy, IProxy
 
 		Debug.Log("--------" + msg);
 
-		AppFacade.Instance.SendNotification(ViewEvent.VIEW_HALL_MAINTENANCE_MSG, txt);
-		AppFacade.Instance.SendNotification(ViewEvent.VIEW_B2_TABLE_MAINTENANCE_MSG, txt);
+		AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_MAINTENANCE_MSG, txt);
+		AppFacade.Instance.SendNotification(Game.NotiConst.VIEW_B2_TABLE_MAINTENANCE_MSG, txt);
 	}
 
 	private void OnUserOnLineNotice(NetMsg msg)
@@ -582,7 +583,7 @@ public class UserProxy : Proxy, IProxy
 		FriendProxy proxy = AppFacade.Instance.RetrieveProxy(FriendProxy.NAME) as FriendProxy;
 		proxy.ChangeFriendOnLineState(res.profile.uid, true);
 		ChatFile.ChangeStrangeOnLineState(res.profile.uid, true);
-		AppFacade.Instance.SendNotification(ViewEvent.view_chat_change_friend_state, res.profile.uid);
+		AppFacade.Instance.SendNotification(NotiConst.VIEW_CHAT_CHANGE_FRIEND_STATE, res.profile.uid);
 	}
 
 	private void OnUserOffLineNotice(NetMsg msg)
@@ -591,7 +592,7 @@ public class UserProxy : Proxy, IProxy
 		FriendProxy proxy = AppFacade.Instance.RetrieveProxy(FriendProxy.NAME) as FriendProxy;
 		proxy.ChangeFriendOnLineState(res.profile.uid, false);
 		ChatFile.ChangeStrangeOnLineState(res.profile.uid, false);
-		AppFacade.Instance.SendNotification(ViewEvent.view_chat_change_friend_state, res.profile.uid);
+		AppFacade.Instance.SendNotification(NotiConst.VIEW_CHAT_CHANGE_FRIEND_STATE, res.profile.uid);
 	}
 
 	private void OnUserTrophyNotice(NetMsg msg)
@@ -599,7 +600,7 @@ public class UserProxy : Proxy, IProxy
 		TrophyNotice res = JsonUtil.DeserializeJsonToObject<TrophyNotice>(msg.res.payload);
 		UserInfo.trophy = res.trophy;
 
-		AppFacade.Instance.SendNotification(ViewEvent.ui_VIEW_HALL_UPDATE_INFO);
+		AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_UPDATE_INFO);
 	}
 
 	#region 消息

@@ -2,6 +2,7 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Collections.Generic;
 using UnityEngine;
+using Hall;
 
 public class VipMediator : Mediator, IMediator
 {
@@ -28,9 +29,9 @@ public class VipMediator : Mediator, IMediator
     {
         IList<string> list = new List<string>();
 		
-		list.Add(ViewEvent.view_vip_init);
-		list.Add(ViewEvent.view_vip_buy);
-        list.Add(ViewEvent.ui_view_vip_update);
+		list.Add(NotiConst.VIEW_VIP_INIT);
+		list.Add(NotiConst.VIEW_VIP_BUY);
+        list.Add(NotiConst.VIEW_VIP_UPDATE);
 
 		return list;
 	}
@@ -46,14 +47,14 @@ public class VipMediator : Mediator, IMediator
 
         switch (noti.Name)
         {
-            case ViewEvent.view_vip_init:
+            case NotiConst.VIEW_VIP_INIT:
                 InitView();
                 break;
 
-            case ViewEvent.ui_view_vip_update:
+            case NotiConst.VIEW_VIP_UPDATE:
                 InitView();
                 break;
-            case ViewEvent.view_vip_buy:
+            case NotiConst.VIEW_VIP_BUY:
                 OnBuyVip();
                 break;
         }

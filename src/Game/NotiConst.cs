@@ -13,6 +13,7 @@ namespace Game{
 		/// </summary>
 		public const string COMMAND_COMMON_TABLE_OPEN					= "COMMAND_COMMON_TABLE_OPEN";	    // 打开指令
 		public const string COMMAND_COMMON_TABLE_CLOSE					= "COMMAND_COMMON_TABLE_CLOSE";	    // 关闭指令
+		public const string SOCKET_CONNECT_DISCONNECT					= "SOCKET_CONNECT_DISCONNECT";	    // 连接断开
 
 		/// <summary>
 		/// Keys with "B2" and "BT" are different strings. Using one where the other is expected
