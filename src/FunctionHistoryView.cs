@@ -187,7 +187,7 @@ public class FunctionHistoryView : UIView
             // The card template inside the row stays hidden. Each card is a clone of it, placed
             // alongside it.
             item.gameObject.SetActive(false);
-            var cards = B2.B2TableUtil.Sort(log.Cards);
+            var cards = B2TableUtil.Sort(log.Cards);
             foreach(var card in cards)
             {                
                 var t = GameObject.Instantiate<Transform>(item);

@@ -4,19 +4,6 @@ using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 
-//用于接受推送
-public class GuildChangeRoleNotice
-{ 
-    public string role { get; set; }
-}
-
-//用于接受推送
-public class GuildAnswerNotice
-{
-    public string answer { get; set; }
-    public int gid { get; set; }
-}
-
 public class GuildProxy : Proxy, IProxy
 {
     /// <summary>

@@ -1,7 +1,5 @@
-public delegate void MessageBox4GCallBack(bool b); 
-
 /// <summary>
-/// Body of VIEW_LOADING_DOWNLOAD_4G_BOX: a byte count and a callback given a bool.
+/// Body of VIEW_LOADING_DOWNLOAD_4G_BOX: a byte count and a callback.
 /// </summary>
 public class MessageBox4G {
 	public MessageBox4GCallBack m_callback;

@@ -3,10 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public delegate void MessageBoxLeftBtnCallback();
-public delegate void MessageBoxRightBtnCallback();
-public delegate void MessageBoxMiddleBtnCallback();
-
 /// <summary>
 /// Settings for MessageBoxView. A null button callback hides that button. hasTog picks the layout
 /// with the "don't ask again" toggle, and openFromUIName is the key that toggle saves under.

@@ -4,12 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum enModifyUserInfoTab
-{
-    Avataer,
-    Name
-}
-
 /// <summary>
 /// Popup for renaming. Awake wires only the name sub-view.
 /// </summary>

@@ -5,8 +5,6 @@ using TMPro;
 using DG.Tweening;
 
 
-public delegate void SettingToggleCallback(bool value);
-
 /// <summary>
 /// Settings popup. The constructor registers SettingViewCommand, and Awake fires it so that a
 /// SettingMediator gets bound to this view.

@@ -762,15 +762,3 @@ public class StoreActivityViewCommand : SimpleCommand
         AppFacade.Instance.RegisterMediator(new StoreActivityediator(view));
     }
 }
-
-/// <summary>
-/// Used only to pick which scroll view to reset. The Common entry leaves its scroll position as it
-/// is.
-/// </summary>
-enum enStoreTabIndex
-{
-    Coin = 0,           //金币
-    Product = 1,        //优惠礼包
-    Common = 2,         //金币，钻石，道具
-    Vip = 3,            //会员
-}

@@ -3,12 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-public enum TreasureAni
-{
-    UpgradeSucced,
-    UpgradeFail,
-}
-
 public class TreasureMediator : Mediator
 {
     public new const string NAME = "TreasureMediator";

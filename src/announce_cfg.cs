@@ -74,8 +74,8 @@ public class AnnounceCfg
 						ServCfgProxy servCfgProxy = AppFacade.Instance.RetrieveProxy(ServCfgProxy.NAME) as ServCfgProxy;
 						// Looks up the treasure item first, then names it by the item's type_id
 						// rather than by the param's own type_id.
-						TreasureItemCfgVo itemVo = servCfgProxy.Cfg.treasure.GetTreasureItem(param.type_id);
-						var treasureName = TreasureCfg.GetName(itemVo.type_id);
+						TreasureItemCfgVo treasureItemVo = servCfgProxy.Cfg.treasure.GetTreasureItem(param.type_id);
+						var treasureName = TreasureCfg.GetName(treasureItemVo.type_id);
 						if(treasureName == null)
 						{
 							ps[i] = "null";

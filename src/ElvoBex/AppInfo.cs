@@ -2,14 +2,6 @@ using System;
 
 namespace ElvoBex
 {
-    public class AppInfo
-    {
-        public AppInfo() { }
-        public String appUrl { set;get; }
-        public bool debug { set;get; }
-        public String payStore { set;get; }
-    }
-
     /// <summary>
     /// 网络账户
     /// </summary>
