@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Wanderer.GameFrame.GSharp;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using B2;
 using DG.Tweening;
+using Game;
 
 /// <summary>
 /// Scrolling play log for the table. Each play becomes one row cloned from a "me" or "other"
@@ -188,7 +187,7 @@ public class FunctionHistoryView : UIView
             // The card template inside the row stays hidden. Each card is a clone of it, placed
             // alongside it.
             item.gameObject.SetActive(false);
-            var cards = B2.B2TableUtil.Sort(log.Cards);
+            var cards = B2TableUtil.Sort(log.Cards);
             foreach(var card in cards)
             {                
                 var t = GameObject.Instantiate<Transform>(item);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Wanderer.GameFrame.GSharp;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using UnityEngine.UI;
@@ -9,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using TMPro;
+using Game;
 
 /// <summary>
 /// Popup showing another player's profile and stats, plus a list of gifts to send.
