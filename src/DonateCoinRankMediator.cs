@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
+using Hall;
 
-using Sproto;
 
-using LuaInterface;
 
 public class DonateCoinRankMediator : Mediator, IMediator
 {

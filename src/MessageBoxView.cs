@@ -2,11 +2,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using AppDto;
-
-public delegate void MessageBoxLeftBtnCallback();
-public delegate void MessageBoxRightBtnCallback();
-public delegate void MessageBoxMiddleBtnCallback();
 
 /// <summary>
 /// Settings for MessageBoxView. A null button callback hides that button. hasTog picks the layout
