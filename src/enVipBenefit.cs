@@ -1,5 +1,7 @@
 /// <summary>
-/// VIP benefits by their config id (VipBenfitCfg.id).
+/// VIP benefits. The values are the benefit ids of the server config (VipBenfitCfg.id), which
+/// the code casts to this enum, and of the local vip table. enVipTask is 9, the one id that the
+/// VIP screen's list (VipMediator.newBen) leaves out.
 /// </summary>
 public enum enVipBenefit
 {

@@ -44,8 +44,8 @@ public class ServCfgProxyTests
 		Assert.Equal(-1, cfg.treasure.GetCoinCost(1, cfg.treasure.GetMaxLv(1)));
 		Assert.Equal(40, cfg.treasure.GetGemCost(1, 101, 9, true));
 		// Materials match in any order.
-		Assert.Equal(2, cfg.item_formula.GetItemFormula(new List<int> { 50, 7, 11 }).id);
-		Assert.Null(cfg.item_formula.GetItemFormula(new List<int> { 2, 7 }));
+		Assert.Equal(2, cfg.item_formula.GetItemFormula(new List<int> { 23, 7, 8 }).id);
+		Assert.Null(cfg.item_formula.GetItemFormula(new List<int> { 16, 7 }));
 		// A maxed achievement stays on its last level.
 		Assert.Equal(200, cfg.Achievement.GetAchievement(1).GetLevelInfo(3).value);
 		Assert.Equal(20, cfg.Rank.GetReward(enRankTab.enRankTab_Rich, 5)[0].quantity);
