@@ -332,6 +332,10 @@ public enum enSocketState
 //@游戏网络使用方式@
 public enum enGameNetType
 {
+    /// <summary>
+    /// No connection is in use; the socket's read loop stops at the next read.
+    /// </summary>
+    None,
     Single,
     Online
 }

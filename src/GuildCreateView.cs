@@ -45,11 +45,11 @@ public class GuildCreateView : UIView
         }
         // Names are measured with StringHelper.GetLength, not string.Length; 0 is rejected as
         // empty and anything over 12 is rejected as too long.
-        if (StringHelper.GetLength(name) == 0)
+        if (Engine.StringHelper.GetLength(name) == 0)
         {
             TipsNoticeView.Instance.ShowTipsRed(I18nCfg.GetI18nWithLang("txt_guild_name_empty"), delay);
         }
-        else if (StringHelper.GetLength(name) <= 12)
+        else if (Engine.StringHelper.GetLength(name) <= 12)
         {
             // The dialog closes only from the success callback, so it stays open with the typed
             // name if the request does not succeed.

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the connection and login actions, the user's own record
-// (userGet, userImportantInfo, userInitialize) and the server configuration (userConfig).
+// (userGet, userImportantInfo, itemList, userInitialize) and the server configuration (userConfig).
 using Newtonsoft.Json.Linq;
 
 namespace Server
@@ -52,6 +52,9 @@ namespace Server
 				UserRecord u = s.User;
 				return new { result = new { exp = u.Exp, level = u.Level, coin = u.Coin, gem = u.Gem, skillPoint = u.SkillPoint, racePoint = u.RacePoint, availableTitle = new JArray(), items = u.BagItems() } };
 			});
+
+			// ItemListReq{} → ItemListRes{result:[BagItemVo]}: the bag, in the login batch.
+			server.Handle("itemList", (s, req) => new { result = s.User.BagItems() });
 
 			// UserInitializeReq{role, name} → UserInitializeRes{result}: the new player's choice.
 			server.Handle("userInitialize", (s, req) =>
