@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElvoBex;
 using UnityEngine;
 
 /// <summary>
@@ -153,19 +152,19 @@ public class ElvoBexBridgingMgr
     public void FetchUserByNetworkUser(NetworkUser user, FetchUserNetworkUserCallback callback)
     {
         m_callbacks[TouchMethodConst.FetchUserByNetworkUser] = json => callback(json);
-        m_android?.FetchUserByNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
-        m_ios?.FetchUserByNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
-        m_webGL?.FetchUserByNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
-        m_editor?.FetchUserByNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
+        m_android?.FetchUserByNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
+        m_ios?.FetchUserByNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
+        m_webGL?.FetchUserByNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
+        m_editor?.FetchUserByNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
     }
 
     public void BindNetworkUser(NetworkUser user, BindNetworkUserCallback callback)
     {
         m_callbacks[TouchMethodConst.BindNetworkUser] = json => callback(json);
-        m_android?.BindNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
-        m_ios?.BindNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
-        m_webGL?.BindNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
-        m_editor?.BindNetworkUser(user.network, user.id, user.name, user.avaterUrl, user.token);
+        m_android?.BindNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
+        m_ios?.BindNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
+        m_webGL?.BindNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
+        m_editor?.BindNetworkUser(user.network, user.playerId, user.playerName, user.playerAvaterUrl, user.playerToken);
     }
 
     public void UnBindNetworkUser(string network, UnBindNetworkUserCallback callback)
