@@ -37,8 +37,6 @@ public class NetHelper
     {
         m_socketMgr = new SocketMgr();
         m_httpMgr = AppFacade.Instance.AddMgr<HttpMgr>("HttpMgr");
-        // The heartbeat thread is a foreground thread: it has to end for the app to quit.
-        Application.quitting += m_socketMgr.DestoryThread;
     }
 
     /// <summary>
