@@ -1,0 +1,274 @@
+// Stand-in for the Unity engine: GameObject with its components, active state and lifecycle.
+// A placeholder (an object loaded from a prefab path, which does not exist here) answers a
+// lookup of a missing child with a blank child of that name, and GetComponent of a missing
+// concrete component with a blank one added on demand.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_components = new List<Component>();
+		internal bool m_activeSelf = true;
+		internal bool m_placeholder;
+		internal bool m_asset;
+		internal bool m_dontDestroyOnLoad;
+		internal bool m_destroying;
+		Transform m_transform;
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name) : this(name, false, false)
+		{
+		}
+
+		public GameObject(string name, params Type[] components) : this(name, false, false)
+		{
+			foreach (Type type in components)
+			{
+				AddComponent(type);
+			}
+		}
+
+		internal GameObject(string name, bool placeholder, bool asset)
+		{
+			this.name = name;
+			m_placeholder = placeholder;
+			m_asset = asset;
+			// UI objects carry a RectTransform in place of the Transform; here every object does.
+			m_transform = new RectTransform();
+			Attach(m_transform);
+			if (!asset)
+			{
+				FrameLoop.Register(this);
+			}
+		}
+
+		public Transform transform
+		{
+			get { return m_transform; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public int layer { get; set; }
+
+		public string tag { get; set; } = "Untagged";
+
+		public bool activeSelf
+		{
+			get { return m_activeSelf; }
+		}
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (m_asset || m_destroyed)
+				{
+					return false;
+				}
+				for (Transform t = m_transform; t != null; t = t.m_parent)
+				{
+					if (!t.m_gameObject.m_activeSelf || t.m_gameObject.m_destroying)
+					{
+						return false;
+					}
+				}
+				return true;
+			}
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_destroyed || m_activeSelf == value)
+			{
+				return;
+			}
+			bool before = activeInHierarchy;
+			m_activeSelf = value;
+			if (activeInHierarchy != before)
+			{
+				Propagate(!before);
+			}
+		}
+
+		// Runs the lifecycle of this object and its descendants whose activeInHierarchy changed.
+		internal void Propagate(bool active)
+		{
+			if (!m_activeSelf)
+			{
+				return;
+			}
+			foreach (Component c in m_components.ToArray())
+			{
+				if (c.IsAlive && c.m_gameObject == this && activeInHierarchy == active)
+				{
+					if (active)
+					{
+						c.OnActivated();
+					}
+					else
+					{
+						c.OnDeactivated();
+					}
+				}
+			}
+			foreach (Transform child in m_transform.m_children.ToArray())
+			{
+				child.m_gameObject.Propagate(active);
+			}
+		}
+
+		void Attach(Component c)
+		{
+			c.m_gameObject = this;
+			m_components.Add(c);
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type type)
+		{
+			if (typeof(Transform).IsAssignableFrom(type))
+			{
+				return m_transform;
+			}
+			Component c = (Component)Activator.CreateInstance(type, true);
+			Attach(c);
+			c.OnAttached();
+			if (activeInHierarchy)
+			{
+				c.OnActivated();
+			}
+			return c;
+		}
+
+		internal static bool IsBlankable(Type type)
+		{
+			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters
+				&& type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+		}
+
+		public T GetComponent<T>()
+		{
+			return (T)(object)GetComponent(typeof(T));
+		}
+
+		public Component GetComponent(Type type)
+		{
+			if (m_destroyed)
+			{
+				return null;
+			}
+			foreach (Component c in m_components)
+			{
+				if (type.IsInstanceOfType(c) && c.IsAlive)
+				{
+					return c;
+				}
+			}
+			if (m_placeholder && IsBlankable(type))
+			{
+				return AddComponent(type);
+			}
+			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return m_components.OfType<T>().Where(c => ((Component)(object)c).IsAlive).ToArray();
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			T found = GetComponentsInChildren<T>(false).FirstOrDefault();
+			return found != null ? found : GetComponent<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return GetComponentsInChildren<T>(false);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			Collect(this, includeInactive, list);
+			return list.ToArray();
+		}
+
+		static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+		{
+			if (!includeInactive && !go.activeInHierarchy && !go.m_asset)
+			{
+				return;
+			}
+			list.AddRange(go.GetComponents<T>());
+			foreach (Transform child in go.m_transform.m_children)
+			{
+				Collect(child.m_gameObject, includeInactive, list);
+			}
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return GetComponentsInParent<T>().FirstOrDefault();
+		}
+
+		public T[] GetComponentsInParent<T>()
+		{
+			List<T> list = new List<T>();
+			for (Transform t = m_transform; t != null; t = t.m_parent)
+			{
+				list.AddRange(t.m_gameObject.GetComponents<T>());
+			}
+			return list.ToArray();
+		}
+
+		internal void RemoveComponent(Component c)
+		{
+			m_components.Remove(c);
+		}
+
+		// Finds an active object by name, or by a '/' path from a root object.
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in FrameLoop.AllObjects())
+			{
+				if (!go.activeInHierarchy)
+				{
+					continue;
+				}
+				if (name.Contains("/"))
+				{
+					string path = name.TrimStart('/');
+					int slash = path.IndexOf('/');
+					if (go.m_transform.m_parent == null && go.name == path.Substring(0, slash))
+					{
+						Transform t = go.m_transform.FindExisting(path.Substring(slash + 1));
+						if (t != null && t.gameObject.activeInHierarchy)
+						{
+							return t.gameObject;
+						}
+					}
+				}
+				else if (go.name == name)
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,308 @@
+// Stand-in for the Unity engine: MonoBehaviour with Unity's lifecycle (Awake inside AddComponent
+// or on first activation, OnEnable/OnDisable with the active state, Start before the first Update,
+// Update, LateUpdate, OnDestroy), coroutines and Invoke. The script's messages are found by name,
+// as Unity does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool m_awoken;
+		internal bool m_started;
+		bool m_onEnableCalled;
+
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+		static readonly string[] MessageNames = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy" };
+
+		static Dictionary<string, MethodInfo> MessagesOf(Type type)
+		{
+			Dictionary<string, MethodInfo> found;
+			if (s_messages.TryGetValue(type, out found))
+			{
+				return found;
+			}
+			found = new Dictionary<string, MethodInfo>();
+			foreach (string n in MessageNames)
+			{
+				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					MethodInfo m = t.GetMethod(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					if (m != null)
+					{
+						found[n] = m;
+						break;
+					}
+				}
+			}
+			s_messages[type] = found;
+			return found;
+		}
+
+		internal bool HasMessage(string n)
+		{
+			return MessagesOf(GetType()).ContainsKey(n);
+		}
+
+		// Runs one message; an exception is logged, as Unity does, and the frame goes on.
+		internal void Send(string n)
+		{
+			MethodInfo m;
+			if (!MessagesOf(GetType()).TryGetValue(n, out m))
+			{
+				return;
+			}
+			try
+			{
+				IEnumerator routine = m.Invoke(this, null) as IEnumerator;
+				if (routine != null)
+				{
+					StartCoroutine(routine);
+				}
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+			}
+		}
+
+		internal override void OnAttached()
+		{
+			FrameLoop.Register(this);
+		}
+
+		internal override void OnActivated()
+		{
+			if (!m_awoken)
+			{
+				m_awoken = true;
+				Send("Awake");
+				if (!IsAlive || !m_gameObject.activeInHierarchy)
+				{
+					return;
+				}
+			}
+			if (enabled && !m_onEnableCalled)
+			{
+				m_onEnableCalled = true;
+				Send("OnEnable");
+			}
+		}
+
+		internal override void OnDeactivated()
+		{
+			FrameLoop.StopCoroutines(this);
+			if (m_onEnableCalled)
+			{
+				m_onEnableCalled = false;
+				Send("OnDisable");
+			}
+		}
+
+		internal override void OnEnabledChanged()
+		{
+			if (m_gameObject == null || !m_gameObject.activeInHierarchy || !m_awoken)
+			{
+				return;
+			}
+			if (enabled && !m_onEnableCalled)
+			{
+				m_onEnableCalled = true;
+				Send("OnEnable");
+			}
+			else if (!enabled && m_onEnableCalled)
+			{
+				m_onEnableCalled = false;
+				Send("OnDisable");
+			}
+		}
+
+		internal override void OnDestroyed()
+		{
+			if (m_onEnableCalled)
+			{
+				m_onEnableCalled = false;
+				Send("OnDisable");
+			}
+			FrameLoop.StopCoroutines(this);
+			FrameLoop.CancelInvokes(this, null);
+			if (m_awoken)
+			{
+				Send("OnDestroy");
+			}
+		}
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null)
+			{
+				throw new NullReferenceException("routine is null");
+			}
+			if (!IsAlive || m_gameObject == null || !m_gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive");
+				return null;
+			}
+			return FrameLoop.StartCoroutine(this, routine);
+		}
+
+		public Coroutine StartCoroutine(string methodName)
+		{
+			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			return StartCoroutine((IEnumerator)m.Invoke(this, null));
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			FrameLoop.StopCoroutine(this, routine, null);
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			FrameLoop.StopCoroutine(this, null, routine);
+		}
+
+		public void StopAllCoroutines()
+		{
+			FrameLoop.StopCoroutines(this);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			FrameLoop.AddInvoke(this, methodName, time, -1f);
+		}
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			FrameLoop.AddInvoke(this, methodName, time, repeatRate);
+		}
+
+		public void CancelInvoke()
+		{
+			FrameLoop.CancelInvokes(this, null);
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			FrameLoop.CancelInvokes(this, methodName);
+		}
+
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+	}
+
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour m_owner;
+		internal readonly IEnumerator m_routine;
+		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+		internal object m_waitingOn;
+		internal int m_frame;
+		internal float m_resumeAt;
+		internal bool m_done;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			m_owner = owner;
+			m_routine = routine;
+			m_stack.Push(routine);
+		}
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float m_seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			m_seconds = seconds;
+		}
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+
+		public object Current
+		{
+			get { return null; }
+		}
+
+		public bool MoveNext()
+		{
+			return keepWaiting;
+		}
+
+		public virtual void Reset()
+		{
+		}
+	}
+
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		readonly float m_until;
+
+		public WaitForSecondsRealtime(float time)
+		{
+			m_until = Time.realtimeSinceStartup + time;
+		}
+
+		public override bool keepWaiting
+		{
+			get { return Time.realtimeSinceStartup < m_until; }
+		}
+	}
+
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> m_predicate;
+
+		public WaitUntil(Func<bool> predicate)
+		{
+			m_predicate = predicate;
+		}
+
+		public override bool keepWaiting
+		{
+			get { return !m_predicate(); }
+		}
+	}
+
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		readonly Func<bool> m_predicate;
+
+		public WaitWhile(Func<bool> predicate)
+		{
+			m_predicate = predicate;
+		}
+
+		public override bool keepWaiting
+		{
+			get { return m_predicate(); }
+		}
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; } = true;
+
+		public float progress
+		{
+			get { return isDone ? 1f : 0f; }
+		}
+	}
+}

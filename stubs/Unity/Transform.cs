@@ -1,0 +1,301 @@
+// Stand-in for the Unity engine: Transform and RectTransform, a hierarchy with sibling order
+// and plain values (world position follows the parents' positions and scales; no rotation maths,
+// no layout).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform m_parent;
+		internal readonly List<Transform> m_children = new List<Transform>();
+		Vector3 m_localPosition = Vector3.zero;
+		Vector3 m_localScale = Vector3.one;
+
+		internal Transform()
+		{
+		}
+
+		public virtual Vector3 localPosition
+		{
+			get { return m_localPosition; }
+			set { m_localPosition = value; }
+		}
+
+		public Vector3 localScale
+		{
+			get { return m_localScale; }
+			set { m_localScale = value; }
+		}
+
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
+
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return localRotation; }
+			set { localRotation = value; }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return localEulerAngles; }
+			set { localEulerAngles = value; }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
+		}
+
+		public Vector3 position
+		{
+			get { return m_parent == null ? localPosition : m_parent.position + Vector3.Scale(m_parent.lossyScale, localPosition); }
+			set
+			{
+				if (m_parent == null)
+				{
+					localPosition = value;
+					return;
+				}
+				Vector3 s = m_parent.lossyScale;
+				Vector3 d = value - m_parent.position;
+				localPosition = new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
+			}
+		}
+
+		static float Div(float a, float b)
+		{
+			return b == 0f ? 0f : a / b;
+		}
+
+		public Transform parent
+		{
+			get { return m_parent; }
+			set { SetParent(value, true); }
+		}
+
+		public Transform root
+		{
+			get { return m_parent == null ? this : m_parent.root; }
+		}
+
+		public int childCount
+		{
+			get { return m_children.Count; }
+		}
+
+		public void SetParent(Transform p)
+		{
+			SetParent(p, true);
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (p == m_parent || m_gameObject.m_destroyed)
+			{
+				return;
+			}
+			for (Transform t = p; t != null; t = t.m_parent)
+			{
+				if (t == this)
+				{
+					return;
+				}
+			}
+			Vector3 world = position;
+			Vector3 worldScale = lossyScale;
+			bool before = m_gameObject.activeInHierarchy;
+			if (m_parent != null)
+			{
+				m_parent.m_children.Remove(this);
+			}
+			m_parent = p;
+			if (p != null)
+			{
+				p.m_children.Add(this);
+			}
+			if (worldPositionStays)
+			{
+				position = world;
+				Vector3 s = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3(Div(worldScale.x, s.x), Div(worldScale.y, s.y), Div(worldScale.z, s.z));
+			}
+			if (m_gameObject.activeInHierarchy != before)
+			{
+				m_gameObject.Propagate(!before);
+			}
+		}
+
+		public Transform GetChild(int index)
+		{
+			return m_children[index];
+		}
+
+		public int GetSiblingIndex()
+		{
+			return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
+		}
+
+		public void SetSiblingIndex(int index)
+		{
+			if (m_parent == null)
+			{
+				return;
+			}
+			List<Transform> list = m_parent.m_children;
+			list.Remove(this);
+			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+		}
+
+		public void SetAsFirstSibling()
+		{
+			SetSiblingIndex(0);
+		}
+
+		public void SetAsLastSibling()
+		{
+			SetSiblingIndex(int.MaxValue);
+		}
+
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; t != null; t = t.m_parent)
+			{
+				if (t == p)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// Finds a child by name or by a '/' path of names. Under a placeholder a missing child is
+		// made blank, so a view's lookup by name finds what its prefab would hold.
+		public Transform Find(string n)
+		{
+			Transform t = this;
+			foreach (string part in n.Split('/'))
+			{
+				if (part.Length == 0)
+				{
+					continue;
+				}
+				Transform next = t.ChildNamed(part);
+				if (next == null)
+				{
+					if (!t.m_gameObject.m_placeholder || t.m_gameObject.m_destroyed)
+					{
+						return null;
+					}
+					GameObject blank = new GameObject(part, true, t.m_gameObject.m_asset);
+					blank.transform.SetParent(t, false);
+					next = blank.transform;
+				}
+				t = next;
+			}
+			return t;
+		}
+
+		internal Transform FindExisting(string n)
+		{
+			Transform t = this;
+			foreach (string part in n.Split('/'))
+			{
+				if (part.Length > 0 && (t = t.ChildNamed(part)) == null)
+				{
+					return null;
+				}
+			}
+			return t;
+		}
+
+		Transform ChildNamed(string n)
+		{
+			foreach (Transform child in m_children)
+			{
+				if (child.name == n)
+				{
+					return child;
+				}
+			}
+			return null;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return m_children.ToArray().GetEnumerator();
+		}
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			return position + Vector3.Scale(lossyScale, p);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 s = lossyScale;
+			Vector3 d = p - position;
+			return new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
+		}
+	}
+
+	public sealed class RectTransform : Transform
+	{
+		public enum Edge
+		{
+			Left = 0,
+			Right = 1,
+			Top = 2,
+			Bottom = 3
+		}
+
+		public enum Axis
+		{
+			Horizontal = 0,
+			Vertical = 1
+		}
+
+		public Vector2 sizeDelta { get; set; }
+
+		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+
+		public Vector2 offsetMin { get; set; }
+
+		public Vector2 offsetMax { get; set; }
+
+		// Anchors are not laid out here: the anchored position is the local position's x and y.
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(localPosition.x, localPosition.y); }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+
+		public Rect rect
+		{
+			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+		}
+
+		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+		{
+			bool horizontal = edge == Edge.Left || edge == Edge.Right;
+			SetSizeWithCurrentAnchors(horizontal ? Axis.Horizontal : Axis.Vertical, size);
+		}
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+		}
+	}
+}

@@ -1,0 +1,551 @@
+// Stand-in for the Unity engine: UnityEngine.UI. Components keep their state and fire their
+// events; nothing is drawn and nothing is laid out (layout groups and the canvas scaler hold
+// values). Text sizes are a plain estimate from the character count and font size.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		public virtual Color color { get; set; } = Color.white;
+
+		public virtual Material material { get; set; }
+
+		public virtual Material materialForRendering
+		{
+			get { return material; }
+		}
+
+		public bool raycastTarget { get; set; } = true;
+
+		public RectTransform rectTransform
+		{
+			get { return (RectTransform)transform; }
+		}
+
+		public virtual void SetNativeSize()
+		{
+		}
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+		public bool maskable { get; set; } = true;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type
+		{
+			Simple = 0,
+			Sliced = 1,
+			Tiled = 2,
+			Filled = 3
+		}
+
+		float m_fillAmount = 1f;
+
+		public Sprite sprite { get; set; }
+
+		public Type type { get; set; }
+
+		public float fillAmount
+		{
+			get { return m_fillAmount; }
+			set { m_fillAmount = Mathf.Clamp01(value); }
+		}
+	}
+
+	public class Text : MaskableGraphic
+	{
+		string m_text = string.Empty;
+
+		public virtual string text
+		{
+			get { return m_text; }
+			set { m_text = value ?? string.Empty; }
+		}
+
+		public Font font { get; set; }
+
+		public int fontSize { get; set; } = 14;
+
+		public TextAnchor alignment { get; set; }
+
+		public bool supportRichText { get; set; } = true;
+
+		public virtual float preferredWidth
+		{
+			get { return TextSize.Width(m_text, fontSize); }
+		}
+
+		public virtual float preferredHeight
+		{
+			get { return TextSize.Height(m_text, fontSize); }
+		}
+	}
+
+	// The plain size estimate: half the font size a character, one font size a line.
+	internal static class TextSize
+	{
+		public static float Width(string text, float fontSize)
+		{
+			string[] lines = (text ?? string.Empty).Split('\n');
+			return lines.Max(l => l.Length) * fontSize * 0.5f;
+		}
+
+		public static float Height(string text, float fontSize)
+		{
+			return (text ?? string.Empty).Split('\n').Length * fontSize;
+		}
+	}
+
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+	{
+		public enum Transition
+		{
+			None = 0,
+			ColorTint = 1,
+			SpriteSwap = 2,
+			Animation = 3
+		}
+
+		Graphic m_targetGraphic;
+
+		public bool interactable { get; set; } = true;
+
+		public Transition transition { get; set; } = Transition.ColorTint;
+
+		// A placeholder's target graphic is its own Image, as a prefab's button would have.
+		public Graphic targetGraphic
+		{
+			get
+			{
+				if (m_targetGraphic == null && gameObject != null && gameObject.m_placeholder)
+				{
+					m_targetGraphic = GetComponent<Image>();
+				}
+				return m_targetGraphic;
+			}
+			set { m_targetGraphic = value; }
+		}
+
+		public Image image
+		{
+			get { return targetGraphic as Image; }
+			set { targetGraphic = value; }
+		}
+
+		public virtual bool IsInteractable()
+		{
+			return interactable;
+		}
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+		}
+
+		public virtual void OnPointerUp(PointerEventData eventData)
+		{
+		}
+
+		public virtual void OnPointerEnter(PointerEventData eventData)
+		{
+		}
+
+		public virtual void OnPointerExit(PointerEventData eventData)
+		{
+		}
+	}
+
+	public class Button : Selectable, IPointerClickHandler
+	{
+		public class ButtonClickedEvent : UnityEvent
+		{
+		}
+
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+			{
+				onClick.Invoke();
+			}
+		}
+	}
+
+	public class Toggle : Selectable, IPointerClickHandler
+	{
+		public class ToggleEvent : UnityEvent<bool>
+		{
+		}
+
+		bool m_isOn;
+		ToggleGroup m_group;
+
+		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+		public ToggleGroup group
+		{
+			get { return m_group; }
+			set
+			{
+				if (m_group != null)
+				{
+					m_group.m_toggles.Remove(this);
+				}
+				m_group = value;
+				if (value != null)
+				{
+					value.m_toggles.Add(this);
+					if (m_isOn)
+					{
+						value.TurnOthersOff(this, true);
+					}
+				}
+			}
+		}
+
+		public bool isOn
+		{
+			get { return m_isOn; }
+			set { Set(value, true); }
+		}
+
+		public void SetIsOnWithoutNotify(bool value)
+		{
+			Set(value, false);
+		}
+
+		void Set(bool value, bool notify)
+		{
+			if (m_isOn == value)
+			{
+				return;
+			}
+			m_isOn = value;
+			if (value && m_group != null)
+			{
+				m_group.TurnOthersOff(this, notify);
+			}
+			if (notify)
+			{
+				onValueChanged.Invoke(value);
+			}
+		}
+
+		// A copied toggle rejoins its group; a blank toggle of a placeholder joins the ToggleGroup
+		// of its parent, as the toggles of a tab bar do in a prefab.
+		internal override void OnAttached()
+		{
+			base.OnAttached();
+			Transform parent = transform.parent;
+			if (m_group != null && !m_group.m_toggles.Contains(this))
+			{
+				m_group.m_toggles.Add(this);
+			}
+			else if (gameObject.m_placeholder && m_group == null && parent != null)
+			{
+				group = parent.gameObject.GetComponents<ToggleGroup>().FirstOrDefault();
+			}
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable())
+			{
+				return;
+			}
+			if (m_isOn && m_group != null && !m_group.allowSwitchOff)
+			{
+				return;
+			}
+			isOn = !m_isOn;
+		}
+	}
+
+	public class ToggleGroup : UIBehaviour
+	{
+		internal readonly List<Toggle> m_toggles = new List<Toggle>();
+
+		public bool allowSwitchOff { get; set; }
+
+		internal void TurnOthersOff(Toggle on, bool notify)
+		{
+			foreach (Toggle t in m_toggles.ToArray())
+			{
+				if (t != on && t.isOn)
+				{
+					if (notify)
+					{
+						t.isOn = false;
+					}
+					else
+					{
+						t.SetIsOnWithoutNotify(false);
+					}
+				}
+			}
+		}
+
+		// A blank group of a placeholder takes the blank toggles already under it.
+		internal override void OnAttached()
+		{
+			base.OnAttached();
+			if (gameObject.m_placeholder)
+			{
+				foreach (Transform child in transform)
+				{
+					foreach (Toggle t in child.gameObject.GetComponents<Toggle>())
+					{
+						if (t.group == null)
+						{
+							t.group = this;
+						}
+					}
+				}
+			}
+		}
+
+		public bool AnyTogglesOn()
+		{
+			return m_toggles.Any(t => t.isOn);
+		}
+
+		public IEnumerable<Toggle> ActiveToggles()
+		{
+			return m_toggles.Where(t => t.isOn);
+		}
+
+		public void SetAllTogglesOff()
+		{
+			foreach (Toggle t in m_toggles.ToArray())
+			{
+				t.isOn = false;
+			}
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		public class OnChangeEvent : UnityEvent<string>
+		{
+		}
+
+		public class SubmitEvent : UnityEvent<string>
+		{
+		}
+
+		string m_text = string.Empty;
+		int m_characterLimit;
+
+		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+
+		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+
+		public TouchScreenKeyboardType keyboardType { get; set; }
+
+		public int characterLimit
+		{
+			get { return m_characterLimit; }
+			set
+			{
+				m_characterLimit = Math.Max(0, value);
+				text = m_text;
+			}
+		}
+
+		public string text
+		{
+			get { return m_text; }
+			set
+			{
+				string v = value ?? string.Empty;
+				if (m_characterLimit > 0 && v.Length > m_characterLimit)
+				{
+					v = v.Substring(0, m_characterLimit);
+				}
+				if (v == m_text)
+				{
+					return;
+				}
+				m_text = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		public class SliderEvent : UnityEvent<float>
+		{
+		}
+
+		float m_value;
+		float m_minValue;
+		float m_maxValue = 1f;
+		bool m_wholeNumbers;
+
+		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+		public float minValue
+		{
+			get { return m_minValue; }
+			set
+			{
+				m_minValue = value;
+				Set(m_value, true);
+			}
+		}
+
+		public float maxValue
+		{
+			get { return m_maxValue; }
+			set
+			{
+				m_maxValue = value;
+				Set(m_value, true);
+			}
+		}
+
+		public bool wholeNumbers
+		{
+			get { return m_wholeNumbers; }
+			set
+			{
+				m_wholeNumbers = value;
+				Set(m_value, true);
+			}
+		}
+
+		public float value
+		{
+			get { return m_value; }
+			set { Set(value, true); }
+		}
+
+		public float normalizedValue
+		{
+			get { return m_maxValue == m_minValue ? 0f : (m_value - m_minValue) / (m_maxValue - m_minValue); }
+			set { this.value = m_minValue + Mathf.Clamp01(value) * (m_maxValue - m_minValue); }
+		}
+
+		void Set(float input, bool notify)
+		{
+			float v = Mathf.Clamp(input, Math.Min(m_minValue, m_maxValue), Math.Max(m_minValue, m_maxValue));
+			if (m_wholeNumbers)
+			{
+				v = Mathf.Round(v);
+			}
+			if (v == m_value)
+			{
+				return;
+			}
+			m_value = v;
+			if (notify)
+			{
+				onValueChanged.Invoke(v);
+			}
+		}
+	}
+
+	public class ScrollRect : UIBehaviour
+	{
+		public class ScrollRectEvent : UnityEvent<Vector2>
+		{
+		}
+
+		Vector2 m_normalizedPosition = new Vector2(0f, 1f);
+
+		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+
+		public RectTransform content { get; set; }
+
+		public RectTransform viewport { get; set; }
+
+		public bool horizontal { get; set; } = true;
+
+		public bool vertical { get; set; } = true;
+
+		public Vector2 normalizedPosition
+		{
+			get { return m_normalizedPosition; }
+			set
+			{
+				if (value == m_normalizedPosition)
+				{
+					return;
+				}
+				m_normalizedPosition = value;
+				onValueChanged.Invoke(value);
+			}
+		}
+
+		public float horizontalNormalizedPosition
+		{
+			get { return m_normalizedPosition.x; }
+			set { normalizedPosition = new Vector2(value, m_normalizedPosition.y); }
+		}
+
+		public float verticalNormalizedPosition
+		{
+			get { return m_normalizedPosition.y; }
+			set { normalizedPosition = new Vector2(m_normalizedPosition.x, value); }
+		}
+	}
+
+	public abstract class LayoutGroup : UIBehaviour
+	{
+		public TextAnchor childAlignment { get; set; }
+	}
+
+	public class GridLayoutGroup : LayoutGroup
+	{
+		public enum Constraint
+		{
+			Flexible = 0,
+			FixedColumnCount = 1,
+			FixedRowCount = 2
+		}
+
+		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+
+		public Vector2 spacing { get; set; }
+
+		public Constraint constraint { get; set; }
+
+		public int constraintCount { get; set; } = 2;
+	}
+
+	public class CanvasScaler : UIBehaviour
+	{
+		public enum ScaleMode
+		{
+			ConstantPixelSize = 0,
+			ScaleWithScreenSize = 1,
+			ConstantPhysicalSize = 2
+		}
+
+		public enum ScreenMatchMode
+		{
+			MatchWidthOrHeight = 0,
+			Expand = 1,
+			Shrink = 2
+		}
+
+		public ScaleMode uiScaleMode { get; set; }
+
+		public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+
+		public ScreenMatchMode screenMatchMode { get; set; }
+	}
+
+	public class GraphicRaycaster : BaseRaycaster
+	{
+	}
+}
