@@ -32,22 +32,11 @@ namespace UnityEngine
 	{
 		static string s_persistentDataPath;
 
-		// The editor of the desktop it runs on, so the game takes its editor paths.
+		// An editor, so the game takes its editor paths: the macOS editor on macOS, else the Windows
+		// editor, as the game's code knows only those two.
 		public static RuntimePlatform platform
 		{
-			get
-			{
-				if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-				{
-					return RuntimePlatform.WindowsEditor;
-				}
-				return RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXEditor : RuntimePlatform.LinuxEditor;
-			}
-		}
-
-		public static bool isEditor
-		{
-			get { return true; }
+			get { return RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXEditor : RuntimePlatform.WindowsEditor; }
 		}
 
 		// GAME_DATA_PATH when set, else a folder under the user's home (or the temp folder).
@@ -96,8 +85,6 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 
-		public static bool runInBackground { get; set; }
-
 		public static void OpenURL(string url)
 		{
 			Debug.Log("Application.OpenURL: " + url);
@@ -140,11 +127,6 @@ namespace UnityEngine
 		public static void LogWarning(object message)
 		{
 			Write(Console.Out, message);
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write(Console.Out, string.Format(format, args));
 		}
 
 		public static void LogError(object message)
@@ -226,17 +208,6 @@ namespace UnityEngine
 			return TryGet(key, JsonValueKind.Number, out v) && v.TryGetInt32(out i) ? i : defaultValue;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, value);
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			JsonElement v;
-			return TryGet(key, JsonValueKind.Number, out v) ? v.GetSingle() : defaultValue;
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Set(key, value ?? string.Empty);
@@ -246,32 +217,6 @@ namespace UnityEngine
 		{
 			JsonElement v;
 			return TryGet(key, JsonValueKind.String, out v) ? v.GetString() : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			lock (s_lock)
-			{
-				return Values.ContainsKey(key);
-			}
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (s_lock)
-			{
-				Values.Remove(key);
-				Save();
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			lock (s_lock)
-			{
-				Values.Clear();
-				Save();
-			}
 		}
 
 		public static void Save()
@@ -345,14 +290,6 @@ namespace UnityEngine
 					index = s_layers.Count - 1;
 				}
 				return index;
-			}
-		}
-
-		public static string LayerToName(int layer)
-		{
-			lock (s_layers)
-			{
-				return layer >= 0 && layer < s_layers.Count ? s_layers[layer] : string.Empty;
 			}
 		}
 	}

@@ -13,11 +13,6 @@ namespace UnityEngine
 	{
 		readonly byte[] m_bytes;
 
-		public TextAsset(string text)
-		{
-			m_bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
-		}
-
 		internal TextAsset(byte[] bytes)
 		{
 			m_bytes = bytes;
@@ -40,59 +35,14 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-
-		public virtual int height { get; set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
-		internal Texture2D()
-		{
-		}
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name)
-		{
-			return new Shader { name = name };
-		}
 	}
 
 	public class Material : Object
 	{
-		public Material(Shader shader)
-		{
-			this.shader = shader;
-			name = shader == null ? string.Empty : shader.name;
-		}
-
-		public Material(Material source)
-		{
-			shader = source.shader;
-			name = source.name;
-		}
-
-		internal Material()
-		{
-		}
-
-		public Shader shader { get; set; }
 	}
 
 	public class AudioClip : Object
 	{
-		public float length
-		{
-			get { return 0f; }
-		}
 	}
 
 	public class Font : Object
@@ -123,11 +73,6 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (systemTypeInstance == typeof(TextAsset))
@@ -143,12 +88,7 @@ namespace UnityEngine
 
 		public static ResourceRequest LoadAsync(string path)
 		{
-			return new ResourceRequest { m_asset = Load(path) };
-		}
-
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object
-		{
-			return new ResourceRequest { m_asset = Load<T>(path) };
+			return new ResourceRequest { m_asset = Load(path, typeof(Object)) };
 		}
 
 		static TextAsset LoadText(string path)

@@ -52,13 +52,11 @@ namespace UnityEngine
 			made.Add(go);
 			go.m_activeSelf = source.m_activeSelf;
 			go.layer = source.layer;
-			go.tag = source.tag;
 			map[source] = go;
 			map[source.transform] = go.transform;
 			RectTransform from = (RectTransform)source.transform, to = (RectTransform)go.transform;
 			to.localPosition = from.localPosition;
 			to.localScale = from.localScale;
-			to.localRotation = from.localRotation;
 			to.sizeDelta = from.sizeDelta;
 			to.pivot = from.pivot;
 			to.anchorMin = from.anchorMin;
@@ -67,7 +65,7 @@ namespace UnityEngine
 			to.offsetMax = from.offsetMax;
 			foreach (Component c in source.m_components)
 			{
-				if (c is Transform || !c.IsAlive)
+				if (c is Transform || !c.Exists)
 				{
 					continue;
 				}
@@ -78,7 +76,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in source.transform.m_children)
 			{
-				if (child.gameObject.IsAlive)
+				if (child.gameObject.Exists)
 				{
 					CopyTree(child.gameObject, map, made).transform.SetParent(go.transform, false);
 				}
@@ -98,7 +96,7 @@ namespace UnityEngine
 				bool own = t.Assembly == stand_in;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = own || (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false);
+					bool serialized = own || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
 					object value;
 					if (serialized && !f.IsInitOnly && TryCopy(f.GetValue(from), f.FieldType, map, out value))
 					{

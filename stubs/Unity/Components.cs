@@ -90,32 +90,21 @@ namespace UnityEngine
 	{
 	}
 
-	public class RuntimeAnimatorController : Object
-	{
-	}
-
-	// Keeps the state it was told to play; there are no clips to run.
+	// There are no clips to run: playing a state does nothing.
 	public class Animator : Behaviour
 	{
 		public float speed { get; set; } = 1f;
 
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
-		public string currentState { get; private set; }
-
 		public void Play(string stateName)
 		{
-			Play(stateName, -1, float.NegativeInfinity);
 		}
 
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
-			currentState = stateName;
 		}
 
 		public void PlayInFixedTime(string stateName, int layer, float fixedTime)
 		{
-			currentState = stateName;
 		}
 
 		public void Update(float deltaTime)
@@ -158,7 +147,8 @@ namespace UnityEngine
 		}
 	}
 
-	// Keeps its play state; no sound is made. A clip has no length, so a one-shot ends at once.
+	// Keeps its play state; no sound is made. A blank clip has no length, so only a looping clip
+	// stays playing.
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
@@ -168,8 +158,6 @@ namespace UnityEngine
 		public bool mute { get; set; }
 
 		public bool loop { get; set; }
-
-		public bool playOnAwake { get; set; } = true;
 
 		public bool isPlaying { get; private set; }
 
@@ -181,19 +169,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			isPlaying = false;
-		}
-
-		public void Pause()
-		{
-			isPlaying = false;
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): tweens and sequences advanced by the engine stand-in's frame
-// loop. A tween waits its delay, moves its value over its duration with its ease, loops, then
-// applies its end value and fires OnComplete; a sequence runs its tweens and callbacks in time
+// loop. A tween moves its value over its duration with its ease, loops, then applies its end
+// value and fires OnComplete; a sequence runs its tweens and callbacks in time
 // order. A tween whose target was destroyed is killed silently.
 using System;
 using System.Collections.Generic;
@@ -33,7 +33,6 @@ namespace DG.Tweening
 
 	public abstract class Tween
 	{
-		internal float m_delay;
 		internal int m_loops = 1;
 		internal LoopType m_loopType;
 		internal object m_target;
@@ -57,7 +56,7 @@ namespace DG.Tweening
 
 		internal float FullDuration
 		{
-			get { return m_delay + (m_loops < 0 ? Duration : Duration * m_loops); }
+			get { return m_loops < 0 ? Duration : Duration * m_loops; }
 		}
 
 		internal static void Fire(TweenCallback callback)
@@ -82,17 +81,17 @@ namespace DG.Tweening
 			Goto(m_elapsed);
 		}
 
-		// Brings the tween to a time from its start (delay included), firing what it passes.
+		// Brings the tween to a time from its start, firing what it passes.
 		internal void Goto(float elapsed)
 		{
-			if (m_completed || elapsed < m_delay)
+			if (m_completed)
 			{
 				return;
 			}
 			float d = Duration;
 			bool infinite = m_loops < 0;
 			int loops = infinite ? int.MaxValue : Math.Max(1, m_loops);
-			int loop = d > 0f ? (int)Math.Floor((elapsed - m_delay) / d) : (infinite ? 0 : loops);
+			int loop = d > 0f ? (int)Math.Floor(elapsed / d) : (infinite ? 0 : loops);
 			while (m_loopIndex < loop && m_loopIndex < loops)
 			{
 				Render(Mirror(m_loopIndex, d));
@@ -109,7 +108,7 @@ namespace DG.Tweening
 				Fire(m_onComplete);
 				return;
 			}
-			Render(Mirror(m_loopIndex, d > 0f ? elapsed - m_delay - loop * d : 0f));
+			Render(Mirror(m_loopIndex, d > 0f ? elapsed - loop * d : 0f));
 			Fire(m_onUpdate);
 		}
 
@@ -343,7 +342,7 @@ namespace DG.Tweening
 			s_tweens.RemoveAll(t => !t.m_active);
 		}
 
-		public static int Kill(object targetOrId, bool complete = false)
+		internal static int Kill(object targetOrId, bool complete)
 		{
 			int count = 0;
 			foreach (Tween t in s_tweens.ToArray())
@@ -387,12 +386,6 @@ namespace DG.Tweening
 		public static T SetRelative<T>(this T t) where T : Tweener
 		{
 			t.m_relative = true;
-			return t;
-		}
-
-		public static T SetDelay<T>(this T t, float delay) where T : Tween
-		{
-			t.m_delay = delay;
 			return t;
 		}
 

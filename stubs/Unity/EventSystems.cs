@@ -83,18 +83,6 @@ namespace UnityEngine.EventSystems
 	{
 		public BaseEventData(EventSystem eventSystem)
 		{
-			currentInputModule = eventSystem == null ? null : eventSystem.GetComponent<BaseInputModule>();
-		}
-
-		public BaseInputModule currentInputModule { get; private set; }
-
-		public GameObject selectedObject { get; set; }
-
-		public bool used { get; private set; }
-
-		public void Use()
-		{
-			used = true;
 		}
 	}
 
@@ -113,21 +101,7 @@ namespace UnityEngine.EventSystems
 
 		public Vector2 position { get; set; }
 
-		public Vector2 delta { get; set; }
-
-		public Vector2 pressPosition { get; set; }
-
-		public GameObject pointerEnter { get; set; }
-
-		public GameObject pointerPress { get; set; }
-
-		public GameObject pointerDrag { get; set; }
-
 		public InputButton button { get; set; }
-
-		public int clickCount { get; set; } = 1;
-
-		public bool dragging { get; set; }
 	}
 
 	public interface IEventSystemHandler

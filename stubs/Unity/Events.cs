@@ -9,8 +9,6 @@ namespace UnityEngine.Events
 
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
 	public abstract class UnityEventBase
 	{
 		internal readonly List<Delegate> m_listeners = new List<Delegate>();
@@ -33,11 +31,6 @@ namespace UnityEngine.Events
 			m_listeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			m_listeners.Remove(call);
-		}
-
 		public void Invoke()
 		{
 			foreach (Delegate d in Snapshot())
@@ -52,11 +45,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			m_listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			m_listeners.Remove(call);
 		}
 
 		public void Invoke(T0 arg0)

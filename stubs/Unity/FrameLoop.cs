@@ -35,7 +35,7 @@ namespace UnityEngine
 			Time.Advance(deltaTime);
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 			{
-				if (b.IsAlive && !b.m_started && b.m_awoken && b.isActiveAndEnabled)
+				if (b.Exists && !b.m_started && b.m_awoken && b.isActiveAndEnabled)
 				{
 					b.m_started = true;
 					b.Send("Start");
@@ -113,7 +113,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 			{
-				if (b.IsAlive && b.m_started && b.isActiveAndEnabled && b.HasMessage(message))
+				if (b.Exists && b.m_started && b.isActiveAndEnabled && b.HasMessage(message))
 				{
 					b.Send(message);
 				}
@@ -363,7 +363,7 @@ namespace UnityEngine
 				{
 					e.at = e.rate > 0f ? e.at + e.rate : Time.time + 0.0001f;
 				}
-				if (!e.owner.IsAlive)
+				if (!e.owner.Exists)
 				{
 					s_invokes.Remove(e);
 					continue;
@@ -392,8 +392,6 @@ namespace UnityEngine
 
 		public static float deltaTime { get; private set; }
 
-		public static float unscaledTime { get; private set; }
-
 		public static float unscaledDeltaTime { get; private set; }
 
 		public static float realtimeSinceStartup { get; private set; }
@@ -406,7 +404,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
@@ -414,7 +411,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}
@@ -428,11 +425,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName)
-		{
-			FrameLoop.RequestSceneLoad();
-		}
-
-		public static void LoadScene(int sceneBuildIndex)
 		{
 			FrameLoop.RequestSceneLoad();
 		}

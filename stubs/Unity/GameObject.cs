@@ -26,14 +26,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name, params Type[] components) : this(name, false, false)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		internal GameObject(string name, bool placeholder, bool asset)
 		{
 			this.name = name;
@@ -59,8 +51,6 @@ namespace UnityEngine
 		}
 
 		public int layer { get; set; }
-
-		public string tag { get; set; } = "Untagged";
 
 		public bool activeSelf
 		{
@@ -100,16 +90,13 @@ namespace UnityEngine
 			}
 		}
 
-		// Runs the lifecycle of this object and its descendants whose activeInHierarchy changed.
+		// Runs the lifecycle of this object and of its descendants whose activeInHierarchy changed
+		// with it.
 		internal void Propagate(bool active)
 		{
-			if (!m_activeSelf)
-			{
-				return;
-			}
 			foreach (Component c in m_components.ToArray())
 			{
-				if (c.IsAlive && c.m_gameObject == this && activeInHierarchy == active)
+				if (c.Exists && c.m_gameObject == this && activeInHierarchy == active)
 				{
 					if (active)
 					{
@@ -123,7 +110,10 @@ namespace UnityEngine
 			}
 			foreach (Transform child in m_transform.m_children.ToArray())
 			{
-				child.m_gameObject.Propagate(active);
+				if (child.m_gameObject.m_activeSelf)
+				{
+					child.m_gameObject.Propagate(active);
+				}
 			}
 		}
 
@@ -173,7 +163,7 @@ namespace UnityEngine
 			}
 			foreach (Component c in m_components)
 			{
-				if (type.IsInstanceOfType(c) && c.IsAlive)
+				if (type.IsInstanceOfType(c) && c.Exists)
 				{
 					return c;
 				}
@@ -187,37 +177,27 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>()
 		{
-			return m_components.OfType<T>().Where(c => ((Component)(object)c).IsAlive).ToArray();
+			return m_components.OfType<T>().Where(c => ((Component)(object)c).Exists).ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			T found = GetComponentsInChildren<T>(false).FirstOrDefault();
-			return found != null ? found : GetComponent<T>();
-		}
-
+		// The components of the active objects at and under this one.
 		public T[] GetComponentsInChildren<T>()
 		{
-			return GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
 			List<T> list = new List<T>();
-			Collect(this, includeInactive, list);
+			Collect(this, list);
 			return list.ToArray();
 		}
 
-		static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+		static void Collect<T>(GameObject go, List<T> list)
 		{
-			if (!includeInactive && !go.activeInHierarchy && !go.m_asset)
+			if (!go.activeInHierarchy && !go.m_asset)
 			{
 				return;
 			}
 			list.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.m_transform.m_children)
 			{
-				Collect(child.m_gameObject, includeInactive, list);
+				Collect(child.m_gameObject, list);
 			}
 		}
 

@@ -80,7 +80,7 @@ namespace UnityEngine
 			{
 				m_awoken = true;
 				Send("Awake");
-				if (!IsAlive || !m_gameObject.activeInHierarchy)
+				if (!Exists || !m_gameObject.activeInHierarchy)
 				{
 					return;
 				}
@@ -141,18 +141,12 @@ namespace UnityEngine
 			{
 				throw new NullReferenceException("routine is null");
 			}
-			if (!IsAlive || m_gameObject == null || !m_gameObject.activeInHierarchy)
+			if (!Exists || m_gameObject == null || !m_gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive");
 				return null;
 			}
 			return FrameLoop.StartCoroutine(this, routine);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 
 		public void StopCoroutine(Coroutine routine)
@@ -188,11 +182,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			FrameLoop.CancelInvokes(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 
@@ -281,28 +270,11 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			m_predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return m_predicate(); }
-		}
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; } = true;
-
-		public float progress
+		public bool isDone
 		{
-			get { return isDone ? 1f : 0f; }
+			get { return true; }
 		}
 	}
 }

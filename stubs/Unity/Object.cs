@@ -16,7 +16,7 @@ namespace UnityEngine
 			set { m_name = value ?? string.Empty; }
 		}
 
-		internal bool IsAlive
+		internal bool Exists
 		{
 			get { return !m_destroyed; }
 		}
@@ -80,29 +80,7 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original, parent, false);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = Instantiate(original);
-			Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Instantiate(original, null, false);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+		static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{
 			if (original == null)
 			{
@@ -140,12 +118,6 @@ namespace UnityEngine
 		public static void DestroyObject(Object obj)
 		{
 			Destroy(obj, 0f);
-		}
-
-		[Obsolete("use Object.Destroy instead.")]
-		public static void DestroyObject(Object obj, float t)
-		{
-			Destroy(obj, t);
 		}
 
 		public static void DestroyImmediate(Object obj)
@@ -193,25 +165,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return m_gameObject.GetComponentInChildren<T>();
 		}
 
 		public T GetComponentInParent<T>()
@@ -219,19 +175,9 @@ namespace UnityEngine
 			return m_gameObject.GetComponentInParent<T>();
 		}
 
-		public T[] GetComponents<T>()
-		{
-			return m_gameObject.GetComponents<T>();
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_gameObject.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return m_gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 
 		public T[] GetComponentsInParent<T>()

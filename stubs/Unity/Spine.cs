@@ -11,7 +11,7 @@ namespace Spine
 {
 	public class Animation
 	{
-		public Animation(string name, float duration)
+		internal Animation(string name, float duration)
 		{
 			Name = name;
 			Duration = duration;
@@ -19,22 +19,23 @@ namespace Spine
 
 		public string Name { get; private set; }
 
-		public float Duration { get; set; }
+		public float Duration { get; private set; }
 	}
 
+	// A placeholder's skeleton data holds no animations.
 	public class SkeletonData
 	{
-		public List<Animation> Animations { get; } = new List<Animation>();
+		internal readonly List<Animation> m_animations = new List<Animation>();
 
 		public Animation FindAnimation(string animationName)
 		{
-			return Animations.Find(a => a.Name == animationName);
+			return m_animations.Find(a => a.Name == animationName);
 		}
 	}
 
 	public class Skeleton
 	{
-		public Skeleton(SkeletonData data)
+		internal Skeleton(SkeletonData data)
 		{
 			Data = data;
 		}
@@ -46,23 +47,12 @@ namespace Spine
 	{
 		internal float m_delay;
 		internal int m_completions;
+		internal float m_time;
+		internal TrackEntry m_next;
 
 		public Animation Animation { get; internal set; }
 
-		public int TrackIndex { get; internal set; }
-
 		public bool Loop { get; set; }
-
-		public float TrackTime { get; set; }
-
-		public TrackEntry Next { get; internal set; }
-
-		public event AnimationState.TrackEntryDelegate Complete;
-
-		internal void FireComplete()
-		{
-			Complete?.Invoke(this);
-		}
 	}
 
 	public class AnimationState
@@ -73,14 +63,12 @@ namespace Spine
 		readonly SkeletonData m_data;
 		readonly Dictionary<int, TrackEntry> m_tracks = new Dictionary<int, TrackEntry>();
 
-		public AnimationState(SkeletonData data)
+		internal AnimationState(SkeletonData data)
 		{
 			m_data = data;
 		}
 
-		public event TrackEntryDelegate Start;
 		public event TrackEntryDelegate Complete;
-		public event TrackEntryDelegate End;
 
 		Animation Find(string animationName)
 		{
@@ -89,14 +77,8 @@ namespace Spine
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			TrackEntry current;
-			if (m_tracks.TryGetValue(trackIndex, out current))
-			{
-				End?.Invoke(current);
-			}
-			TrackEntry entry = new TrackEntry { Animation = Find(animationName), TrackIndex = trackIndex, Loop = loop };
+			TrackEntry entry = new TrackEntry { Animation = Find(animationName), Loop = loop };
 			m_tracks[trackIndex] = entry;
-			Start?.Invoke(entry);
 			return entry;
 		}
 
@@ -107,40 +89,25 @@ namespace Spine
 			{
 				return SetAnimation(trackIndex, animationName, loop);
 			}
-			while (last.Next != null)
+			while (last.m_next != null)
 			{
-				last = last.Next;
+				last = last.m_next;
 			}
-			TrackEntry entry = new TrackEntry { Animation = Find(animationName), TrackIndex = trackIndex, Loop = loop };
+			TrackEntry entry = new TrackEntry { Animation = Find(animationName), Loop = loop };
 			// A delay of zero or less counts from the end of the entry before.
 			entry.m_delay = delay <= 0f ? Math.Max(0f, last.Animation.Duration + delay) : delay;
-			last.Next = entry;
+			last.m_next = entry;
 			return entry;
 		}
 
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			TrackEntry entry;
-			return m_tracks.TryGetValue(trackIndex, out entry) ? entry : null;
-		}
-
-		public void ClearTracks()
-		{
-			foreach (TrackEntry entry in new List<TrackEntry>(m_tracks.Values))
-			{
-				End?.Invoke(entry);
-			}
-			m_tracks.Clear();
-		}
-
-		public void Update(float delta)
+		internal void Update(float delta)
 		{
 			foreach (KeyValuePair<int, TrackEntry> pair in new List<KeyValuePair<int, TrackEntry>>(m_tracks))
 			{
 				TrackEntry entry = pair.Value;
-				entry.TrackTime += delta;
+				entry.m_time += delta;
 				float duration = entry.Animation.Duration;
-				int completed = duration > 0f ? (int)(entry.TrackTime / duration) : 1;
+				int completed = duration > 0f ? (int)(entry.m_time / duration) : 1;
 				if (!entry.Loop)
 				{
 					completed = Math.Min(completed, 1);
@@ -148,16 +115,14 @@ namespace Spine
 				if (completed > entry.m_completions)
 				{
 					entry.m_completions = completed;
-					entry.FireComplete();
 					Complete?.Invoke(entry);
 				}
-				TrackEntry next = entry.Next;
-				if (next != null && GetCurrent(pair.Key) == entry && entry.TrackTime >= next.m_delay)
+				TrackEntry next = entry.m_next;
+				TrackEntry current;
+				if (next != null && m_tracks.TryGetValue(pair.Key, out current) && current == entry && entry.m_time >= next.m_delay)
 				{
-					End?.Invoke(entry);
 					m_tracks[pair.Key] = next;
-					next.TrackTime = entry.TrackTime - next.m_delay;
-					Start?.Invoke(next);
+					next.m_time = entry.m_time - next.m_delay;
 				}
 			}
 		}

@@ -1,5 +1,5 @@
 // Stand-in for TextMesh Pro (TMPro): TextMeshProUGUI keeps its text, colour and materials; its
-// preferred size is the same plain estimate as the engine stand-in's Text.
+// preferred width is the same plain estimate as the engine stand-in's Text.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,11 +27,6 @@ namespace TMPro
 		public float preferredWidth
 		{
 			get { return TextSize.Width(m_text, fontSize); }
-		}
-
-		public float preferredHeight
-		{
-			get { return TextSize.Height(m_text, fontSize); }
 		}
 	}
 

@@ -30,26 +30,6 @@ namespace UnityEngine
 			set { m_localScale = value; }
 		}
 
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
-		public Quaternion rotation
-		{
-			get { return localRotation; }
-			set { localRotation = value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return localEulerAngles; }
-			set { localEulerAngles = value; }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
@@ -139,11 +119,6 @@ namespace UnityEngine
 			return m_children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (m_parent == null)
@@ -163,18 +138,6 @@ namespace UnityEngine
 		public void SetAsLastSibling()
 		{
 			SetSiblingIndex(int.MaxValue);
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-			{
-				if (t == p)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		// Finds a child by name or by a '/' path of names. Under a placeholder a missing child is
@@ -233,18 +196,6 @@ namespace UnityEngine
 		{
 			return m_children.ToArray().GetEnumerator();
 		}
-
-		public Vector3 TransformPoint(Vector3 p)
-		{
-			return position + Vector3.Scale(lossyScale, p);
-		}
-
-		public Vector3 InverseTransformPoint(Vector3 p)
-		{
-			Vector3 s = lossyScale;
-			Vector3 d = p - position;
-			return new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
-		}
 	}
 
 	public sealed class RectTransform : Transform
@@ -255,12 +206,6 @@ namespace UnityEngine
 			Right = 1,
 			Top = 2,
 			Bottom = 3
-		}
-
-		public enum Axis
-		{
-			Horizontal = 0,
-			Vertical = 1
 		}
 
 		public Vector2 sizeDelta { get; set; }
@@ -290,12 +235,7 @@ namespace UnityEngine
 		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
 		{
 			bool horizontal = edge == Edge.Left || edge == Edge.Right;
-			SetSizeWithCurrentAnchors(horizontal ? Axis.Horizontal : Axis.Vertical, size);
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+			sizeDelta = horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
 		}
 	}
 }

@@ -34,24 +34,13 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable { get; set; } = true;
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type
-		{
-			Simple = 0,
-			Sliced = 1,
-			Tiled = 2,
-			Filled = 3
-		}
-
 		float m_fillAmount = 1f;
 
 		public Sprite sprite { get; set; }
-
-		public Type type { get; set; }
 
 		public float fillAmount
 		{
@@ -70,13 +59,7 @@ namespace UnityEngine.UI
 			set { m_text = value ?? string.Empty; }
 		}
 
-		public Font font { get; set; }
-
 		public int fontSize { get; set; } = 14;
-
-		public TextAnchor alignment { get; set; }
-
-		public bool supportRichText { get; set; } = true;
 
 		public virtual float preferredWidth
 		{
@@ -205,7 +188,7 @@ namespace UnityEngine.UI
 					value.m_toggles.Add(this);
 					if (m_isOn)
 					{
-						value.TurnOthersOff(this, true);
+						value.TurnOthersOff(this);
 					}
 				}
 			}
@@ -214,15 +197,10 @@ namespace UnityEngine.UI
 		public bool isOn
 		{
 			get { return m_isOn; }
-			set { Set(value, true); }
+			set { Set(value); }
 		}
 
-		public void SetIsOnWithoutNotify(bool value)
-		{
-			Set(value, false);
-		}
-
-		void Set(bool value, bool notify)
+		void Set(bool value)
 		{
 			if (m_isOn == value)
 			{
@@ -231,12 +209,9 @@ namespace UnityEngine.UI
 			m_isOn = value;
 			if (value && m_group != null)
 			{
-				m_group.TurnOthersOff(this, notify);
+				m_group.TurnOthersOff(this);
 			}
-			if (notify)
-			{
-				onValueChanged.Invoke(value);
-			}
+			onValueChanged.Invoke(value);
 		}
 
 		// A copied toggle rejoins its group; a blank toggle of a placeholder joins the ToggleGroup
@@ -275,20 +250,13 @@ namespace UnityEngine.UI
 
 		public bool allowSwitchOff { get; set; }
 
-		internal void TurnOthersOff(Toggle on, bool notify)
+		internal void TurnOthersOff(Toggle on)
 		{
 			foreach (Toggle t in m_toggles.ToArray())
 			{
-				if (t != on && t.isOn)
+				if (t != on)
 				{
-					if (notify)
-					{
-						t.isOn = false;
-					}
-					else
-					{
-						t.SetIsOnWithoutNotify(false);
-					}
+					t.isOn = false;
 				}
 			}
 		}
@@ -309,24 +277,6 @@ namespace UnityEngine.UI
 						}
 					}
 				}
-			}
-		}
-
-		public bool AnyTogglesOn()
-		{
-			return m_toggles.Any(t => t.isOn);
-		}
-
-		public IEnumerable<Toggle> ActiveToggles()
-		{
-			return m_toggles.Where(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff()
-		{
-			foreach (Toggle t in m_toggles.ToArray())
-			{
-				t.isOn = false;
 			}
 		}
 	}
@@ -399,7 +349,7 @@ namespace UnityEngine.UI
 			set
 			{
 				m_minValue = value;
-				Set(m_value, true);
+				Set(m_value);
 			}
 		}
 
@@ -409,7 +359,7 @@ namespace UnityEngine.UI
 			set
 			{
 				m_maxValue = value;
-				Set(m_value, true);
+				Set(m_value);
 			}
 		}
 
@@ -419,23 +369,17 @@ namespace UnityEngine.UI
 			set
 			{
 				m_wholeNumbers = value;
-				Set(m_value, true);
+				Set(m_value);
 			}
 		}
 
 		public float value
 		{
 			get { return m_value; }
-			set { Set(value, true); }
+			set { Set(value); }
 		}
 
-		public float normalizedValue
-		{
-			get { return m_maxValue == m_minValue ? 0f : (m_value - m_minValue) / (m_maxValue - m_minValue); }
-			set { this.value = m_minValue + Mathf.Clamp01(value) * (m_maxValue - m_minValue); }
-		}
-
-		void Set(float input, bool notify)
+		void Set(float input)
 		{
 			float v = Mathf.Clamp(input, Math.Min(m_minValue, m_maxValue), Math.Max(m_minValue, m_maxValue));
 			if (m_wholeNumbers)
@@ -447,10 +391,7 @@ namespace UnityEngine.UI
 				return;
 			}
 			m_value = v;
-			if (notify)
-			{
-				onValueChanged.Invoke(v);
-			}
+			onValueChanged.Invoke(v);
 		}
 	}
 
@@ -463,14 +404,6 @@ namespace UnityEngine.UI
 		Vector2 m_normalizedPosition = new Vector2(0f, 1f);
 
 		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-
-		public RectTransform content { get; set; }
-
-		public RectTransform viewport { get; set; }
-
-		public bool horizontal { get; set; } = true;
-
-		public bool vertical { get; set; } = true;
 
 		public Vector2 normalizedPosition
 		{
@@ -506,18 +439,9 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Constraint
-		{
-			Flexible = 0,
-			FixedColumnCount = 1,
-			FixedRowCount = 2
-		}
-
 		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 
 		public Vector2 spacing { get; set; }
-
-		public Constraint constraint { get; set; }
 
 		public int constraintCount { get; set; } = 2;
 	}

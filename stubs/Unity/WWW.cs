@@ -20,12 +20,7 @@ namespace UnityEngine
 			m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
 		}
 
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString());
-		}
-
-		public byte[] data
+		internal byte[] data
 		{
 			get
 			{
@@ -43,7 +38,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient s_client = new HttpClient();
 		readonly object m_lock = new object();
@@ -51,25 +46,10 @@ namespace UnityEngine
 		string m_error;
 		byte[] m_bytes = new byte[0];
 
-		public WWW(string url)
-		{
-			this.url = url;
-			Send(HttpMethod.Get, null);
-		}
-
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
-			Send(HttpMethod.Post, form.data);
+			Send(url, form.data);
 		}
-
-		public WWW(string url, byte[] postData)
-		{
-			this.url = url;
-			Send(postData == null ? HttpMethod.Get : HttpMethod.Post, postData);
-		}
-
-		public string url { get; private set; }
 
 		public bool isDone
 		{
@@ -127,7 +107,7 @@ namespace UnityEngine
 			return baseUrl.TrimEnd('/') + "/" + uri.PathAndQuery.TrimStart('/');
 		}
 
-		void Send(HttpMethod method, byte[] body)
+		void Send(string url, byte[] body)
 		{
 			string mapped = MapUrl(url);
 			if (mapped == null)
@@ -135,12 +115,9 @@ namespace UnityEngine
 				Finish(null, "Cannot connect to destination host (GAME_HTTP_BASE is not set)");
 				return;
 			}
-			HttpRequestMessage request = new HttpRequestMessage(method, mapped);
-			if (body != null)
-			{
-				request.Content = new ByteArrayContent(body);
-				request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-			}
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, mapped);
+			request.Content = new ByteArrayContent(body);
+			request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
 			Task.Run(async () =>
 			{
 				try
@@ -167,13 +144,9 @@ namespace UnityEngine
 				m_done = true;
 			}
 		}
-
-		public void Dispose()
-		{
-		}
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public void CallStatic(string methodName, params object[] args)
 		{
@@ -182,10 +155,6 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			return default(T);
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 
