@@ -238,9 +238,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1280;
+		public static int width { get; } = 1280;
 
-		public static int height { get; set; } = 720;
+		public static int height { get; } = 720;
 	}
 
 	// No device input here: the pointer is where the last pointer event sent to an object put it,
