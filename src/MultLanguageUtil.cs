@@ -51,6 +51,22 @@ public class LanguageVo
         tw = txt;
         en = txt;
     }
+
+    /// <summary>
+    /// Formats this object in place, as MultLanguageUtil.Format does, and returns it.
+    /// </summary>
+    public LanguageVo Format(params object[] args)
+    {
+        return MultLanguageUtil.Format(this, args);
+    }
+
+    /// <summary>
+    /// Returns a new object; this one is left unchanged.
+    /// </summary>
+    public LanguageVo Append(LanguageVo suffix)
+    {
+        return MultLanguageUtil.Append(this, suffix);
+    }
 }
 
 public class MultLanguageUtil

@@ -67,7 +67,7 @@ public class RoleSkillView : UIView
 
         int roleId = GetRoleId(m_curIndex);
 
-        RoleTemplateVo role = RoleCfg.GetRole(roleId);
+        RoleTemplate role = RoleCfg.GetRole(roleId);
         string animatorName = role.animator;
         GameObject roleCom = PathUtil.GetRole(animatorName);
         if (roleCom != null)

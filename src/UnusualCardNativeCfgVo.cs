@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class UnusualCardNativeCfgVo
+{
+	[SerializeField] public int id;
+}
