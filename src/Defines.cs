@@ -91,7 +91,8 @@ public enum UIMode
     DoNothing,
     HideOther,
     NeedBack,
-    NoNeedBack
+    NoNeedBack,
+    NoMode
 }
 
 //@界面遮挡类型@
@@ -441,6 +442,20 @@ public enum enLang
     EN,
 }
 
+/// <summary>
+/// The voice pack of the characters. The first five keep enLang's values; SmartFox is the default
+/// pack, used until the player picks one.
+/// </summary>
+public enum enVoiceType
+{
+    None,
+    Zh_CN,
+    Zh_HK,
+    Zh_TW,
+    EN,
+    SmartFox,
+}
+
 public enum enMessageTab
 {
     //表情界面的index
@@ -623,7 +638,9 @@ public enum enColor
     Orange = 8,
     Gray = 9,
     LightYellow = 10,
-    LightBlue = 11
+    LightBlue = 11,
+    Dark_Green = 12,
+    Deep_Red = 13
 }
 
 /// <summary>

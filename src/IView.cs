@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the views that UIMgr shows.
+/// </summary>
+public interface IView
+{
+}

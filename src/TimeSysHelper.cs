@@ -1,0 +1,33 @@
+using System;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the device's clock, "HH:mm", on its text node, updated when the minute changes.
+/// </summary>
+public class TimeSysHelper : MonoBehaviour
+{
+    private string m_shown;
+
+    void Update()
+    {
+        string now = DateTime.Now.ToString("HH:mm");
+        if (now == m_shown)
+        {
+            return;
+        }
+        m_shown = now;
+        TextMeshProUGUI tmp = GetComponent<TextMeshProUGUI>();
+        if (tmp != null)
+        {
+            tmp.text = now;
+            return;
+        }
+        Text text = GetComponent<Text>();
+        if (text != null)
+        {
+            text.text = now;
+        }
+    }
+}
