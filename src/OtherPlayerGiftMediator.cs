@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using Wanderer.GameFrame.GSharp;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using Game;
 
 public class OtherPlayerGiftMediator : Mediator, IMediator
 {
