@@ -32,13 +32,12 @@ public class MultiLangText : MonoBehaviour
         {
             return;
         }
-        TextMeshProUGUI tmp = GetComponent<TextMeshProUGUI>();
-        if (tmp != null)
+        // Only the text components already on the node are set.
+        foreach (TextMeshProUGUI tmp in GetComponents<TextMeshProUGUI>())
         {
             tmp.text = str;
         }
-        Text text = GetComponent<Text>();
-        if (text != null)
+        foreach (Text text in GetComponents<Text>())
         {
             text.text = str;
         }

@@ -18,14 +18,11 @@ public class TimeSysHelper : MonoBehaviour
             return;
         }
         m_shown = now;
-        TextMeshProUGUI tmp = GetComponent<TextMeshProUGUI>();
-        if (tmp != null)
+        foreach (TextMeshProUGUI tmp in GetComponents<TextMeshProUGUI>())
         {
             tmp.text = now;
-            return;
         }
-        Text text = GetComponent<Text>();
-        if (text != null)
+        foreach (Text text in GetComponents<Text>())
         {
             text.text = now;
         }
