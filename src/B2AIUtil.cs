@@ -2514,8 +2514,8 @@ public class B2AIUtil : IAIUtil
             List<CardListVo> pairs = GetAllCardSuit_Pair(tmp, null);
             foreach (CardListVo pair in pairs)
             {
-                // Each pair is appended to the trips' card list and saved as one five-card suit.
-                List<CardVo> threeCards = threeSuit.GetCards();
+                // Each pair is appended to a copy of the trips and saved as one five-card suit.
+                List<CardVo> threeCards = new List<CardVo>(threeSuit.GetCards());
                 foreach(CardVo card in pair.GetCards())
                 {
                     threeCards.Add(card);
