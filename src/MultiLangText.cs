@@ -33,11 +33,11 @@ public class MultiLangText : MonoBehaviour
             return;
         }
         // Only the text components already on the node are set.
-        foreach (TextMeshProUGUI tmp in GetComponents<TextMeshProUGUI>())
+        foreach (TextMeshProUGUI tmp in gameObject.GetComponents<TextMeshProUGUI>())
         {
             tmp.text = str;
         }
-        foreach (Text text in GetComponents<Text>())
+        foreach (Text text in gameObject.GetComponents<Text>())
         {
             text.text = str;
         }

@@ -4,9 +4,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Turns a horizontal ScrollRect on the same node into pages, one per child of its content. A
-/// swipe moves one page in its direction and reports (page count, current page) through
-/// OnPageChanged; MoveToPage moves without reporting.
+/// Turns a horizontal ScrollRect on the same node into pages, one per child of its content (the
+/// scroll view's Viewport/Content). A swipe moves one page in its direction and reports (page
+/// count, current page) through OnPageChanged; MoveToPage moves without reporting.
 /// </summary>
 public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 {
@@ -22,7 +22,11 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     private int PageCount
     {
-        get { return ScrollRect.content.childCount; }
+        get
+        {
+            Transform content = transform.Find("Viewport/Content");
+            return content == null ? 0 : content.childCount;
+        }
     }
 
     public void MoveToPage(int index)

@@ -18,11 +18,11 @@ public class TimeSysHelper : MonoBehaviour
             return;
         }
         m_shown = now;
-        foreach (TextMeshProUGUI tmp in GetComponents<TextMeshProUGUI>())
+        foreach (TextMeshProUGUI tmp in gameObject.GetComponents<TextMeshProUGUI>())
         {
             tmp.text = now;
         }
-        foreach (Text text in GetComponents<Text>())
+        foreach (Text text in gameObject.GetComponents<Text>())
         {
             text.text = now;
         }
