@@ -110,7 +110,7 @@ namespace Server
 				gameStat = u.GameStat,
 				buff = new { doubleExp = 0, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
 				todayBankruptcyAidCount = 0,
-				inGame = false,
+				inGame = u.InGame,
 				items = u.BagItems(),
 				initialized = u.Initialized,
 				autoNextGame = u.AutoNextGame,
