@@ -40,6 +40,7 @@ public class ProtocolMgr
         m_pending.Add(new ProtocolRes<WorkInfoRes>("coolieInfo", null, res => Retrieve<WorkProxy>(WorkProxy.NAME).OnRecv(res)));
         m_pending.Add(new ProtocolRes<SkillInfosRes>("skillInfo", null, res => Retrieve<SkillProxy>(SkillProxy.NAME).OnRecv(res)));
         m_pending.Add(new ProtocolRes<TreasureInfoRes>("treasureInfo", null, res => Retrieve<TreasureProxy>(TreasureProxy.NAME).OnRecv(res)));
+        m_pending.Add(new ProtocolRes<RoleInfoRes>("roleInfo", null, res => Retrieve<RoleProxy>(RoleProxy.NAME).OnRecv(res)));
         m_pending.Add(new ProtocolRes<ThemeInfoRes>("themeInfo", null, res => Retrieve<ThemeProxy>(ThemeProxy.NAME).OnRecv(res.result)));
         m_pending.Add(new ProtocolRes<CustomDateAllInfoRes>("customDateAllInfo", null, res => Retrieve<GuideProxy>(GuideProxy.NAME).OnRecv(res.result.list)));
         m_pending.Add(new ProtocolRes<CupRaceInfoRes>("cupRaceInfo", null, res => Retrieve<CupProxy>(CupProxy.NAME).OnRecv(res)));

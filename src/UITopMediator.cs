@@ -52,11 +52,11 @@ public class UITopMediator : Mediator, IMediator
                 case "VIEW_INIT_COIN_GEN":
                     View.SetTopCurrency(false);
                     break;
-                // On the main hall entrance the counts jump straight to the new totals. Elsewhere,
-                // or with no hall mediator, they scroll and may play the gain clip.
+                // On the hall's main entrance, from login, the counts jump straight to the new
+                // totals. Elsewhere, or with no hall mediator, they scroll and may play the gain clip.
                 case "VIEW_UPDATE_COIN_GEN":
                     HallMediator _mediator = (HallMediator)AppFacade.Instance.RetrieveMediator(HallMediator.NAME);
-                    if (_mediator != null && _mediator.View.entranceType == enEntranceType.Main)
+                    if (_mediator != null && _mediator.View.entranceType == GameConst.EntranceType.type_fromLogin)
                     {
                         View.SetTopCurrency(false);
                         return;

@@ -45,7 +45,7 @@ namespace Server
 				return new { token };
 			});
 
-			server.Handle("userGet", (s, req) => new { result = UserInfo(s.User) });
+			server.Handle("userGet", (s, req) => new { result = UserInfo(server, s.User) });
 
 			server.Handle("userImportantInfo", (s, req) =>
 			{
@@ -79,8 +79,10 @@ namespace Server
 		}
 
 		/// <summary>The client's UserResResult.</summary>
-		static object UserInfo(UserRecord u)
+		static object UserInfo(GameServer server, UserRecord u)
 		{
+			// First, since it also puts a user whose role ran out back on a default role.
+			JObject talentGrid = RoleHandlers.TalentGrid(server, u);
 			return new
 			{
 				uid = u.Uid,
@@ -114,7 +116,7 @@ namespace Server
 				items = u.BagItems(),
 				initialized = u.Initialized,
 				autoNextGame = u.AutoNextGame,
-				talentGrid = new JObject(),
+				talentGrid,
 				log = new { rate = 0, share = 0 },
 				enableNotification = true,
 				skillPoint = u.SkillPoint,

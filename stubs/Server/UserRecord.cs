@@ -124,7 +124,7 @@ namespace Server
 				country = Country,
 				lastDateline = LastDateline,
 				gameStat = GameStat,
-				talentGrid = new JObject(),
+				talentGrid = RoleHandlers.TalentGrid(server, this),
 			};
 		}
 	}

@@ -1,0 +1,8 @@
+/// <summary>
+/// A seat's coins after a talent changed them at the table.
+/// </summary>
+public class TalentEffectCoin
+{
+    public int player;
+    public int coin;
+}
