@@ -629,8 +629,6 @@ public class CommonTableProxy : Proxy
                 ret.cards = new List<MsgCard>();
                 return ret;
             }
-            // StraightWith13 has no outgoing name here and falls to pass, although OnMoved accepts
-            // "one_dragon" from the server.
             switch (meld.Rule)
             {
                 case enB2Rule.Single:
@@ -656,6 +654,9 @@ public class CommonTableProxy : Proxy
                     break;
                 case enB2Rule.StraightFlush:
                     ret.type = "straight_flush";
+                    break;
+                case enB2Rule.StraightWith13:
+                    ret.type = "one_dragon";
                     break;
                 default:
                     ret.type = "pass";

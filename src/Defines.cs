@@ -373,6 +373,8 @@ public enum enPlayerGameState
 {
     //无状态
     Nothing,
+    // The same "no state" under the name PlayMediator gives it.
+    None = Nothing,
     //为空
     Empty,
     //已准备
@@ -464,6 +466,8 @@ public enum enMessageTab
 {
     //表情界面的index
     Emoji = 0,
+    // The sticker tab under the name MessageViewMediator gives it.
+    Emoj = Emoji,
     //聊天文本输入界面的index
     Text = 1,
 }
@@ -806,6 +810,12 @@ public enum TableType
     ClassicsRoom,   //经典房
     PersonaRoom,    //标签房
     CupRoom,    //梭哈杯赛房
+    // The classic room under the other names its callers use: four seats filled by the quick
+    // match, coins as the table's currency, continue and revenge between hands.
+    ClassicRoom = ClassicsRoom,
+    ClassicFourPlayerRoom = ClassicsRoom,
+    Normal = ClassicsRoom,
+    AB = ClassicsRoom,
 }
 
 public enum enCupRaceStage

@@ -83,8 +83,9 @@ public class PlayMeView : MonoBehaviour
     {
         Debug.Log("我开始出牌了");
         ClearPlayCards();
-        // The clock is started even when the control panel stays closed below.
-        B2TableUtil.StartClock(m_clockGo, m_TimerHelper, timeout);
+        // The clock is started even when the control panel stays closed below; the player's own
+        // clock sounds in its last seconds, the other seats' clocks are silent.
+        B2TableUtil.StartClock(m_clockGo, m_TimerHelper, timeout, true);
 
         Player p = MgrHelper.Table.GetPlayer(enTableSite.Me);
         //最后出1单的时候有个孤注一掷的提示

@@ -47,10 +47,12 @@ public class SceneUtil
     }
 
     /// <summary>
-    /// The common view opens first, since the kind's view reads its mediator when it activates.
+    /// The table manager learns the kind first, since the views read it when they activate; the
+    /// common view opens next, since the kind's view reads its mediator when it activates.
     /// </summary>
     private static void ShowTable(TableType tableType)
     {
+        MgrHelper.Table.SetTableType(tableType);
         UIMgr uiMgr = SingletonMonoBehaviour<UIMgr>.Instance;
         uiMgr.Show<CommonTableView>();
         switch (tableType)
