@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Hall;
 
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
@@ -91,5 +92,163 @@ public class ChatNoticeList
     {
         isRead = true;
         noticeList = new List<ChatNoticeInfo>();
+    }
+}
+
+/// <summary>
+/// Hall chat: the recent messages of the public and guild channels, the players whose private
+/// messages wait to be read, the player's chat settings, and the requests. The server sends each
+/// message to the channel's online players, the sender included, as the push chatMessage_s.
+/// Private messages go to ChatFile's history under the other player's uid.
+/// </summary>
+public class ChatProxy : Proxy
+{
+    public new const string NAME = "ChatProxy";
+
+    public ChatNoticeList PublicMsgCache { get; private set; }
+
+    public ChatNoticeList GuilidMsgCache { get; private set; }
+
+    public ChatSettingInfoResult Setting { get; private set; }
+
+    private List<int> m_privateUnread = new List<int>();
+
+    // The private chat's player of the last message sent: the sender's own message comes back
+    // without it.
+    private int m_privateUid;
+
+    public ChatProxy() : base(NAME)
+    {
+        PublicMsgCache = new ChatNoticeList();
+        GuilidMsgCache = new ChatNoticeList();
+        NetHelper.Instance.Register("chatMessage_s", OnChatMessage);
+    }
+
+    /// <summary>
+    /// Channels travel as the lower-case names of enChatChannel: "announcement", "public",
+    /// "private", "guild".
+    /// </summary>
+    public enChatChannel GetChannel(string channel)
+    {
+        enChatChannel value;
+        return Enum.TryParse(channel, true, out value) ? value : enChatChannel.None;
+    }
+
+    public void AddPublicMsgCache(ChatNoticeInfo info)
+    {
+        PublicMsgCache.noticeList.Add(info);
+        PublicMsgCache.isRead = false;
+    }
+
+    public void ClearGuildCache()
+    {
+        GuilidMsgCache = new ChatNoticeList();
+    }
+
+    /// <summary>
+    /// A player whose private messages wait to be read, 0 for none.
+    /// </summary>
+    public int GetAnyPlayerIdMsg2Read()
+    {
+        return m_privateUnread.Count > 0 ? m_privateUnread[0] : 0;
+    }
+
+    public void SetPlayerPrivateIsRead(int uid)
+    {
+        m_privateUnread.Remove(uid);
+    }
+
+    #region 协议
+
+    /// <summary>
+    /// uid is the private chat's player, 0 on the other channels. A text the server refuses shows
+    /// its error.
+    /// </summary>
+    public void SendMessage(int uid, enChatChannel channel, enChatType type, string text, int emojiId)
+    {
+        ChatMsgReq req = new ChatMsgReq();
+        req.uid = uid.ToString();
+        req.channel = channel.ToString().ToLower();
+        req.messageType = type.ToString().ToLower();
+        req.text = text;
+        req.emojiId = emojiId;
+        if (channel == enChatChannel.Private)
+        {
+            m_privateUid = uid;
+        }
+        NetHelper.Instance.Send<ChatMsgRes>("chatSendMessage", req, res =>
+        {
+            if (res.result.result != "OK")
+            {
+                TipsNoticeView.Instance.ShowTipsRed(ErrorCodeCfg.GetErrorCodeWithLang(res.result.result));
+            }
+        });
+    }
+
+    public void SendSettingInfo()
+    {
+        NetHelper.Instance.Send<ChatSettingInfoRes>("chatSettingInfo", null, res =>
+        {
+            Setting = res.result;
+        });
+    }
+
+    private void OnChatMessage(NetMsg msg)
+    {
+        ChatNoticeInfo info = new ChatNoticeInfo();
+        info.dateline = TJTimeMgr.Instance.GetServerTime();
+        info.res = JsonUtil.DeserializeJsonToObject<ChatNoticeRes>(msg.res.payload);
+        switch (GetChannel(info.res.channel))
+        {
+            case enChatChannel.Public:
+                AddPublicMsgCache(info);
+                NotiMsgVo notiMsg = new NotiMsgVo();
+                notiMsg.name = info.res.userProfile.name;
+                notiMsg.message = info.res.text;
+                AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_CHAT_MESSAGE, notiMsg);
+                break;
+            case enChatChannel.Guild:
+                GuilidMsgCache.noticeList.Add(info);
+                GuilidMsgCache.isRead = false;
+                break;
+            case enChatChannel.Private:
+                AddPrivateRecord(info);
+                break;
+        }
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_HALL_UPDATE_INFO);
+        AppFacade.Instance.SendNotification(NotiConst.VIEW_CHAT_NOTICE_MESSAGE, info);
+    }
+
+    #endregion
+
+    /// <summary>
+    /// A stranger's message keeps the stranger in the chat window's list.
+    /// </summary>
+    private void AddPrivateRecord(ChatNoticeInfo info)
+    {
+        UserProxy userProxy = AppFacade.Instance.RetrieveProxy(UserProxy.NAME) as UserProxy;
+        BriefUserInfoVo sender = info.res.userProfile;
+        bool isMe = sender.uid == userProxy.UserInfo.uid;
+        int uid = isMe ? m_privateUid : sender.uid;
+
+        ChatRecord record = new ChatRecord();
+        record.uid = sender.uid;
+        record.text = info.res.text ?? string.Empty;
+        record.emojiId = info.res.emojiId;
+        record.time = info.dateline;
+        ChatFile.AddRecord(uid, record);
+
+        if (!isMe)
+        {
+            FriendProxy friendProxy = AppFacade.Instance.RetrieveProxy(FriendProxy.NAME) as FriendProxy;
+            if (!friendProxy.IsFriend(uid))
+            {
+                ChatFile.AddStrange(sender);
+            }
+            if (!m_privateUnread.Contains(uid))
+            {
+                m_privateUnread.Add(uid);
+            }
+        }
     }
 }

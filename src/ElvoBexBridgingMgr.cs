@@ -240,6 +240,19 @@ public class ElvoBexBridgingMgr
         m_editor?.GetOfferCount();
     }
 
+    /// <summary>
+    /// The SDK's billing of a product for the server's purchase pid; the answer (SdkPurchaseComplete)
+    /// comes only from the SDK.
+    /// </summary>
+    public void PurchaseBilling(enPurchaseSType type, string productId, string pid, PurchaseBillingCallback callback)
+    {
+        m_callbacks[TouchMethodConst.PurchaseBilling] = json => callback(json);
+        m_android?.PurchaseBilling(type, productId, pid);
+        m_ios?.PurchaseBilling(type, productId, pid);
+        m_webGL?.PurchaseBilling(type, productId, pid);
+        m_editor?.PurchaseBilling(type, productId, pid);
+    }
+
     public void GetBatteryLevel()
     {
         m_android?.GetBatteryLevel();

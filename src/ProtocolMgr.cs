@@ -45,6 +45,8 @@ public class ProtocolMgr
         m_pending.Add(new ProtocolRes<CupRaceInfoRes>("cupRaceInfo", null, res => Retrieve<CupProxy>(CupProxy.NAME).OnRecv(res)));
         m_pending.Add(new ProtocolRes<LimitPurchaseRes>("timeLimitPurchaseInfo", null, res => Retrieve<MidautumnProxy>(MidautumnProxy.NAME).OnRecv(res.result.activity)));
         m_pending.Add(new ProtocolRes<LimitActivityInfo>("limitActivityInfo", null, res => Retrieve<LimitActivityProxy>(LimitActivityProxy.NAME).OnRecv(res.result.activity)));
+        m_pending.Add(new ProtocolRes<MailListRes>("mailList", null, res => Retrieve<MailProxy>(MailProxy.NAME).OnRecv(res)));
+        m_pending.Add(new ProtocolRes<DailyBuffRes>("dailyBuffInfo", null, res => Retrieve<DailyBuffProxy>(DailyBuffProxy.NAME).OnRecv(res)));
         foreach (BaseProtocol protocol in m_pending.ToArray())
         {
             NetHelper.Instance.Send<string>(protocol.GetAction(), protocol.GetPayLoad(), protocol.Recv);

@@ -440,7 +440,7 @@ public class StoreCfgAction
     public StoreCfgVo storeCfg;
     public System.Action action;
 
-    public StoreCfgAction(StoreCfgVo cfg, System.Action act)
+    public StoreCfgAction(StoreCfgVo cfg, System.Action act = null)
     {
         storeCfg = cfg;
         action = act;

@@ -1,8 +1,6 @@
 // Stand-in for the game's server: the info actions of the login batch and the hall's first
 // requests, each answered from the user's record (empty lists where the user has nothing yet).
-// The hall also sends the store's (StoreProxy.SendPurchaseGet, SendStoreInfo) and the chat
-// settings' (ChatProxy.SendSettingInfo) requests: their handlers belong in a StoreHandlers.cs and a
-// ChatHandlers.cs of their own once those proxies name the actions.
+// The store's, the chat's, the mails' and the daily buff's are in handler files of their own.
 using System;
 using System.Collections.Generic;
 using System.Linq;
