@@ -71,7 +71,7 @@ public class ScrollDynamicContent : MonoBehaviour
     /// <summary>
     /// init
     /// </summary>
-    public void Init(int dataCount, bool isInvite = false)
+    public void Init(int dataCount = 0, bool isInvite = false)
     {
         if (goItemPrefab == null && ItemName != string.Empty)
         {

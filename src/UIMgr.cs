@@ -220,7 +220,7 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
     /// <summary>
     /// Data is set before Awake, Active and Refresh, so all three can read it.
     /// </summary>
-    public void Show<T>(object data, bool hideWithDestroy = false) where T : UIView, new()
+    public T Show<T>(object data, bool hideWithDestroy = false) where T : UIView, new()
     {
         var t = typeof(T);
         var name = t.ToString();
@@ -241,7 +241,7 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
         if (string.IsNullOrEmpty(name) || target == null)
         {
             Debug.LogError("[UI] show page error with :" + name + " maybe null instance.");
-            return;
+            return null;
         }
 
         target.Data = data;
@@ -261,7 +261,7 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
             if (node == null)
             {
                 TipsNoticeView.Instance.ShowTipsRed("UI预设" + target.UIPath + "制作中",0);
-                return;
+                return null;
             }
 
             if (!string.IsNullOrEmpty(target.UIName))
@@ -282,6 +282,7 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
         // Refresh runs last, after the language and textures are applied.
         target.Refresh();
         AppFacade.Instance.SendNotification("VIEW_OPEN", target.UIPath);
+        return (T)target;
     }
 
     /// <summary>

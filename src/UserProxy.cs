@@ -446,7 +446,7 @@ public class UserProxy : Proxy, IProxy
 
 			string rewardTxt = ItemUtil.GetRewardTips(res.result.reward);
 			string tips = string.Format(I18nCfg.GetI18nWithLang("txt_reward_obtain_tips"), rewardTxt);
-			SingletonMonoBehaviour<TipsNoticeView>.Instance.ShowTipsGreen(tips);
+			TipsNoticeView.Instance.ShowTipsGreen(tips);
 		});
 	}
 

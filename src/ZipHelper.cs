@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;//引用SharpZipLib的名称空间
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Static helpers that pack a folder into a zip and unpack zip data onto disk.
