@@ -230,9 +230,11 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
+		// GAME_DEVICE_NAME stands for another machine's name (the editor SDK bridge picks its test
+		// user by it); read at each call so a test can switch users.
 		public static string deviceName
 		{
-			get { return Environment.MachineName; }
+			get { return Environment.GetEnvironmentVariable("GAME_DEVICE_NAME") ?? Environment.MachineName; }
 		}
 	}
 
