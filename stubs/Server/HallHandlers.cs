@@ -27,8 +27,6 @@ namespace Server
 				UserRecord u = s.User;
 				return new { result = new { loginDay = Math.Min(u.LoginDays, 7), rewardedDays = u.SevenLoginRewardedDays } };
 			});
-			server.Handle("friendInfo", (s, req) => new { result = new { friends = Profiles(server, s.User.Friends), invitation = new JArray() } });
-			server.Handle("blackListInfo", (s, req) => new { result = new { blackList = Profiles(server, s.User.BlackList) } });
 			// The player is in no guild: guild null, Gid 0 on the client.
 			server.Handle("guildUserInfo", (s, req) => new { result = new { guild = (object)null, role = string.Empty, joinDateline = 0, totalContribution = 0, requestedGuilds = new JArray(), contribution = new JObject() } });
 			server.Handle("coolieInfo", (s, req) => new { result = new { workinfos = s.User.Works, dateline = GameServer.Now } });
@@ -79,7 +77,7 @@ namespace Server
 			}
 		}
 
-		static List<object> Profiles(GameServer server, List<int> uids)
+		internal static List<object> Profiles(GameServer server, List<int> uids)
 		{
 			return uids.Select(server.Users.Get).Where(u => u != null).Select(u => u.Profile(server)).ToList();
 		}
