@@ -125,6 +125,7 @@ namespace Server
 				lastDateline = LastDateline,
 				gameStat = GameStat,
 				talentGrid = RoleHandlers.TalentGrid(server, this),
+				treasure = Enumerable.Range(1, 3).Select(type => EquippedTreasures.FirstOrDefault(e => (int)e["type"] == type) ?? JToken.FromObject(new { type, level = 0 })).ToList(),
 			};
 		}
 	}
