@@ -161,7 +161,7 @@ public static class PlayerHost
 		{
 			sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
 		}
-		if (tmp != null && tmp.text.Length > 0)
+		if (tmp != null && tmp.text.Length > 0 && (text == null || text.text != tmp.text))
 		{
 			sb.Append(" \"").Append(tmp.text.Replace("\n", "\\n")).Append('"');
 		}

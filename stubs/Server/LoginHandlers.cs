@@ -1,11 +1,15 @@
 // Stand-in for the game's server: the connection and login actions, the user's own record
-// (userGet, userImportantInfo, itemList, userInitialize) and the server configuration (userConfig).
+// (userGet, userImportantInfo, itemList, userInitialize) and the server configuration (userConfig);
+// the announcement pushed at login.
 using Newtonsoft.Json.Linq;
 
 namespace Server
 {
 	public class LoginHandlers : IHandlerArea
 	{
+		/// <summary>The operators' announcement, pushed as announceMessage_s at each login: the hall's marquee shows it.</summary>
+		public const string Announcement = "Welcome to the B2 tables!";
+
 		public void Register(GameServer server)
 		{
 			// The heartbeat; the client reads nothing from the reply but its id and dateline.
@@ -42,6 +46,7 @@ namespace Server
 				{
 					s.User.OnLogin();
 				}
+				s.AfterReply = () => s.Send("announceMessage_s", string.Empty, new { content = new { cn = Announcement, hk = Announcement, tw = Announcement, en = Announcement } });
 				return new { token };
 			});
 

@@ -30,6 +30,9 @@ namespace Server
 
 		public GameServer Server { get; }
 
+		/// <summary>Run once after the reply to the request being handled: pushes that the request causes follow its reply.</summary>
+		public Action AfterReply { get; set; }
+
 		/// <summary>The logged-in user's uid; 0 until userLogin.</summary>
 		public int Uid { get; set; }
 
@@ -83,6 +86,9 @@ namespace Server
 				reply = Error("SERVER_FAILURE", e.Message);
 			}
 			Send(action, (string)msg["messageId"] ?? string.Empty, reply);
+			Action after = AfterReply;
+			AfterReply = null;
+			after?.Invoke();
 		}
 
 		static object Error(string code, string message)

@@ -12,7 +12,12 @@ namespace TMPro
 		public virtual string text
 		{
 			get { return m_text; }
-			set { m_text = value ?? string.Empty; }
+			set { m_text = value ?? string.Empty; SharedText.Set(this, m_text); }
+		}
+
+		internal void SetShared(string value)
+		{
+			m_text = value;
 		}
 
 		public float fontSize { get; set; } = 36f;

@@ -56,7 +56,12 @@ namespace UnityEngine.UI
 		public virtual string text
 		{
 			get { return m_text; }
-			set { m_text = value ?? string.Empty; }
+			set { m_text = value ?? string.Empty; SharedText.Set(this, m_text); }
+		}
+
+		internal void SetShared(string value)
+		{
+			m_text = value;
 		}
 
 		public int fontSize { get; set; } = 14;
@@ -69,6 +74,27 @@ namespace UnityEngine.UI
 		public virtual float preferredHeight
 		{
 			get { return TextSize.Height(m_text, fontSize); }
+		}
+	}
+
+	// A placeholder's node stands for one text, though the code's lookups may have conjured both a
+	// Text and a TextMeshPro text on it: writing either shows the string in both.
+	internal static class SharedText
+	{
+		public static void Set(Component written, string value)
+		{
+			if (!written.gameObject.m_placeholder)
+			{
+				return;
+			}
+			foreach (Component c in written.gameObject.m_components)
+			{
+				if (c != written)
+				{
+					(c as Text)?.SetShared(value);
+					(c as TMPro.TMP_Text)?.SetShared(value);
+				}
+			}
 		}
 	}
 

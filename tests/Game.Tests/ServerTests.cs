@@ -31,7 +31,7 @@ public class ServerTests : IDisposable
 		server.Stop();
 	}
 
-	/// <summary>Sends one request frame from a raw socket and reads the next frame back.</summary>
+	/// <summary>Sends one request frame from a raw socket and reads frames back, passing over pushes, up to the reply.</summary>
 	JObject Call(string action, object payload, string messageId)
 	{
 		var req = new { action, payload = JsonConvert.SerializeObject(payload), messageId, replyMessageId = "", hash = "", dateline = 0 };
@@ -45,11 +45,16 @@ public class ServerTests : IDisposable
 		NetworkStream stream = client.GetStream();
 		stream.Write(head);
 		stream.Write(body.ToArray());
-		stream.ReadExactly(head);
-		byte[] reply = new byte[BinaryPrimitives.ReadInt32BigEndian(head)];
-		stream.ReadExactly(reply);
-		using GZipStream unzip = new GZipStream(new MemoryStream(reply), CompressionMode.Decompress);
-		JObject msg = JObject.Parse(new StreamReader(unzip).ReadToEnd());
+		JObject msg;
+		do
+		{
+			stream.ReadExactly(head);
+			byte[] reply = new byte[BinaryPrimitives.ReadInt32BigEndian(head)];
+			stream.ReadExactly(reply);
+			using GZipStream unzip = new GZipStream(new MemoryStream(reply), CompressionMode.Decompress);
+			msg = JObject.Parse(new StreamReader(unzip).ReadToEnd());
+		}
+		while ((string)msg["replyMessageId"] == string.Empty);
 		Assert.Equal(messageId, (string)msg["replyMessageId"]);
 		Assert.Equal(JTokenType.String, msg["payload"].Type);
 		return msg;

@@ -1,6 +1,6 @@
 // The start as a player runs it, through Main, the frame loop, the real client and the server
-// stand-in: the loading chain, "tap to start", the hall with the server's record shown, and the
-// network-error path without a server.
+// stand-in: the loading chain, "tap to start", the hall with the server's record and its
+// announcement shown, and the network-error path without a server.
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +36,8 @@ public class StartTests
 			Assert.Equal(user.Name, game.Text("ui_hall/node_top/txt_name"));
 			Assert.Equal(user.Coin.ToString(), game.Text("UI_Top/node_content/txt_coin"));
 			Assert.Equal(user.Gem.ToString(), game.Text("UI_Top/node_content/txt_gem"));
+			// The announcement pushed at login waits in the marquee's queue until the hall shows it.
+			Assert.True(game.RunUntil(() => game.Text("UI_Notice/txt_notice") == Server.LoginHandlers.Announcement, 2));
 		}
 	}
 }
