@@ -45,19 +45,21 @@ namespace UnityEngine
 		bool m_done;
 		string m_error;
 		byte[] m_bytes = new byte[0];
+		readonly int m_frame = Time.frameCount;
 
 		public WWW(string url, WWWForm form)
 		{
 			Send(url, form.data);
 		}
 
+		// As in the engine, a request is done at the earliest in the frame after the one that sent it.
 		public bool isDone
 		{
 			get
 			{
 				lock (m_lock)
 				{
-					return m_done;
+					return m_done && Time.frameCount > m_frame;
 				}
 			}
 		}

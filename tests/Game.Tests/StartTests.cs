@@ -8,7 +8,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void WithoutAServerTheChainReachesTheConfigCallAndShowsTheNetworkError()
+	public void WithoutAServerTheConfigCallShowsTheNetworkErrorUntilItIsRetried()
 	{
 		using (GameSession game = new GameSession(withServer: false))
 		{
@@ -18,6 +18,11 @@ public class StartTests
 			Assert.Equal("加載資源24%", game.Text("UI_Launch/txt_state"));
 			Assert.Equal(I18nCfg.ContactService, game.Text("UI_MessageBox(Clone)/txt_content_2"));
 			Assert.False(game.Find("UI_Launch").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			// Its button restarts the loading at the waiting panel, which tries again and fails again.
+			game.Execute("click UI_MessageBox(Clone)/btn_middle");
+			Assert.NotNull(game.Find("UI_Launch/UILoading/Anim_waiting"));
+			Assert.True(game.RunUntil(() => game.Find("UI_MessageBox(Clone)") != null, 10));
 		}
 	}
 
