@@ -137,6 +137,10 @@ public sealed class GameSession : IDisposable
 	public void Dispose()
 	{
 		ResetGame(null);
+		if (Directory.Exists(DataPath))
+		{
+			Directory.Delete(DataPath, true);
+		}
 	}
 
 	/// <summary>
