@@ -145,12 +145,13 @@ public class SocialMediator : Mediator
 	}
 	/// <summary>
 	/// Same redraw as OnUpdateFriend but with needReset false, and without touching the selection
-	/// or the request tip.
+	/// or the request tip; the empty hint follows the list.
 	/// </summary>
 	public void UpdateFriend()
 	{
 		FriendProxy fp = AppFacade.Instance.RetrieveProxy (FriendProxy.NAME) as FriendProxy;
 		View.OnUpdateFriend (fp.GetFriendList(), fp.GetFriendMax(), fp.GetFriendList().Count, false);
+		CheckFriends (SocialTab.Friend);
 	}
 	private void OnUpdateEnemy()
 	{

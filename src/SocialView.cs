@@ -46,10 +46,11 @@ public class SocialView : UIView
 		m_friendView.InitView ();
 		m_friendTog = GoHelper.Get<Toggle> (this.transform, "tog_friend");
 		// m_curTab changes only here and in the two listeners below, so the current tab follows
-		// whichever toggle turns on.
+		// whichever toggle turns on, and its page shows.
 		m_friendTog.onValueChanged.AddListener ((bool isOn) => {
 			if (isOn) {
 				m_curTab = SocialTab.Friend;
+				SelectTog (SocialTab.Friend);
 				MgrHelper.Sound.PlayOnClick();
 				AppFacade.Instance.SendNotification(NotiConst.VIEW_SOCIAL_UPDATE_FRIEND_LIST);
 			}
@@ -65,6 +66,7 @@ public class SocialView : UIView
 		m_enemyTog.onValueChanged.AddListener ((bool isOn) => {
 			if (isOn) {
 				m_curTab = SocialTab.Enemy;
+				SelectTog (SocialTab.Enemy);
 				MgrHelper.Sound.PlayOnClick();
 				AppFacade.Instance.SendNotification(NotiConst.VIEW_SOCIAL_UPDATE_ENEMY_LIST);
 			}
@@ -80,6 +82,7 @@ public class SocialView : UIView
 		m_blackTog.onValueChanged.AddListener ((bool isOn) => {
 			if (isOn) {
 				m_curTab = SocialTab.Black;
+				SelectTog (SocialTab.Black);
 				MgrHelper.Sound.PlayOnClick();
 				AppFacade.Instance.SendNotification(NotiConst.VIEW_SOCIAL_UPDATE_BLACK_LIST);
 			}
