@@ -154,6 +154,10 @@ public sealed class GameSession : IDisposable
 		NetHelper net = (NetHelper)netField.GetValue(null);
 		if (net != null)
 		{
+			// The socket's read callback stops at GameType None; one already past that check is
+			// let finish before Disconnect drops the buffers it writes to.
+			NetHelper.GameType = enGameNetType.None;
+			Thread.Sleep(50);
 			net.Disconnect();
 			SocketMgr socketMgr = (SocketMgr)typeof(NetHelper).GetField("m_socketMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 			Thread heart = (Thread)typeof(SocketMgr).GetField("m_thread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socketMgr);
