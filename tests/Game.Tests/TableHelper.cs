@@ -52,6 +52,7 @@ static class TableHelper
     {
         AppFacade facade = AppFacade.Instance;
         facade.RemoveMgr("B2TableMgr");
+        FrameLoop.Step(0f); // the old table goes at the frame's end, as in Unity, with any move it still owes
         B2TableMgr table = facade.AddMgr<B2TableMgr>("B2TableMgr");
         facade.RemoveProxy(CommonTableProxy.NAME);
         Proxy = new CommonTableProxy();
