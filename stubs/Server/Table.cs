@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
 namespace Server
@@ -255,7 +256,17 @@ namespace Server
 				Push(seats, "requestNext_s", new { player = seat.Player, next = stays });
 				if (!stays)
 				{
-					Drop(seat, next ? "coin" : "leave");
+					// After the reply: the client takes a room end that follows its request as the cue to queue anew.
+					Task.Delay(ReplyGap).ContinueWith(_ =>
+					{
+						lock (sync)
+						{
+							if (seat.User == user)
+							{
+								Drop(seat, next ? "coin" : "leave");
+							}
+						}
+					});
 					return;
 				}
 				seat.Next = true;
