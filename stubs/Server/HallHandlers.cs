@@ -31,12 +31,8 @@ namespace Server
 			server.Handle("blackListInfo", (s, req) => new { result = new { blackList = Profiles(server, s.User.BlackList) } });
 			// The player is in no guild: guild null, Gid 0 on the client.
 			server.Handle("guildUserInfo", (s, req) => new { result = new { guild = (object)null, role = string.Empty, joinDateline = 0, totalContribution = 0, requestedGuilds = new JArray(), contribution = new JObject() } });
-			server.Handle("coolieInfo", (s, req) => new { result = new { workinfos = s.User.Works, dateline = GameServer.Now } });
-			server.Handle("skillInfo", (s, req) =>
-			{
-				UserRecord u = s.User;
-				return new { result = new { skills = u.Skills, nextRefreshDataline = 0, costGem = u.SkillResetCostGem, remainCoin = u.SkillRemainCoin } };
-			});
+			server.Handle("coolieInfo", (s, req) => new { result = WorkHandlers.Info(server, s.User) });
+			server.Handle("skillInfo", (s, req) => new { result = SkillHandlers.Info(server, s.User) });
 			server.Handle("treasureInfo", (s, req) =>
 			{
 				UserRecord u = s.User;

@@ -50,7 +50,7 @@ namespace Server
 			server.Handle("userImportantInfo", (s, req) =>
 			{
 				UserRecord u = s.User;
-				return new { result = new { exp = u.Exp, level = u.Level, coin = u.Coin, gem = u.Gem, skillPoint = u.SkillPoint, racePoint = u.RacePoint, availableTitle = new JArray(), items = u.BagItems() } };
+				return new { result = new { exp = u.Exp, level = u.Level, coin = u.Coin, gem = u.Gem, skillPoint = u.SkillPoint, racePoint = u.RacePoint, availableTitle = u.AvailableTitles(), items = u.BagItems() } };
 			});
 
 			// ItemListReq{} → ItemListRes{result:[BagItemVo]}: the bag, in the login batch.
@@ -108,7 +108,7 @@ namespace Server
 				country = u.Country,
 				registerDateline = u.RegisterDateline,
 				lastDateline = u.LastDateline,
-				availableTitle = new JArray(),
+				availableTitle = u.AvailableTitles(),
 				gameStat = u.GameStat,
 				buff = new { doubleExp = 0, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
 				todayBankruptcyAidCount = 0,
@@ -117,8 +117,8 @@ namespace Server
 				initialized = u.Initialized,
 				autoNextGame = u.AutoNextGame,
 				talentGrid,
-				log = new { rate = 0, share = 0 },
-				enableNotification = true,
+				log = new { rate = u.RateDateline, share = u.ShareDateline },
+				enableNotification = u.EnableNotification,
 				skillPoint = u.SkillPoint,
 				racePoint = u.RacePoint,
 			};

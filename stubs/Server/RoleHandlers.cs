@@ -102,6 +102,7 @@ namespace Server
 							{
 								record.endDateline = (record.Exists() ? record.endDateline : GameServer.Now) + expire;
 							}
+							Marquee.JustGot(server, u, "role", typeId);
 							return new object();
 						}
 					}

@@ -18,7 +18,7 @@ namespace Server
 
 		/// <summary>
 		/// Adds a reward to the record: currency 1 is coins, 2 gems; items go to the
-		/// bag. The caller holds the record's lock.
+		/// bag; a title is won for good. The caller holds the record's lock.
 		/// </summary>
 		public void AddReward(RewardRecord reward)
 		{
@@ -39,6 +39,10 @@ namespace Server
 					Items.Add(item);
 				}
 				item.Quantity += reward.quantity;
+			}
+			else if (reward.type == "title")
+			{
+				GrantTitle(reward.typeId);
 			}
 			else
 			{

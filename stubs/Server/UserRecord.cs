@@ -67,10 +67,8 @@ namespace Server
 		/// <summary>Achievements by key "achievement_{id}", each {value:{level_0..level_5}, level}.</summary>
 		public JObject Achievements = new JObject();
 		public List<SkillState> Skills = new List<SkillState>();
-		public int SkillResetCostGem;
 		public long SkillRemainCoin;
-		/// <summary>Work, treasure and theme lists, in the shapes of the client's WorkInfo, TreasureEquipInfo, TreasureInfo, RarityRefreshTime and ThemeVo.</summary>
-		public JArray Works = new JArray();
+		/// <summary>Treasure and theme lists, in the shapes of the client's TreasureEquipInfo, TreasureInfo, RarityRefreshTime and ThemeVo.</summary>
 		public JArray EquippedTreasures = new JArray();
 		public JArray Treasures = new JArray();
 		public JArray RarityRefreshTimes = new JArray();
