@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the info actions of the login batch and the hall's first
 // requests, each answered from the user's record (empty lists where the user has nothing yet).
-// The store's, the chat's, the mails' and the daily buff's are in handler files of their own.
+// The store's, the chat's, the mails', the daily buff's and the activities' are in handler files of
+// their own.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,14 +53,9 @@ namespace Server
 				var me = new { status = string.Empty, score = 0, goldScore = 0, rank = 0, riseRankScore = 0, param = 0, aidUsedNum = 0 };
 				return new { result = new { typeId = 0, status = "closed", info, me } };
 			});
-			// No time-limited purchase and no limited activity run on this stand-in.
-			server.Handle("timeLimitPurchaseInfo", (s, req) => new { result = new { activity = (object)null } });
-			server.Handle("limitActivityInfo", (s, req) => new { result = new { activity = new JArray() } });
-			server.Handle("limitActivityDetail", (s, req) => throw new GameError("LIMIT_ACTIVITY_NOT_FOUND", "no limited activity " + req.Get<int>("id")));
 
 			server.Handle("loginRewardInfo", (s, req) => new { result = LoginReward(s.User) });
 			server.Handle("onlineRewardInfo", (s, req) => new { result = new { level = s.User.OnlineRewardLevel } });
-			server.Handle("purchaseRewardInfo", (s, req) => new { result = new { rewardedIds = s.User.PurchaseRewardIds } });
 			// Donations are counted by UTC day over all users.
 			server.Handle("donationInfo", (s, req) => new { result = new { sumCoin = server.Users.All().Sum(u => Donated(u, GameServer.Now / 86400)) } });
 			server.Handle("donationGetYesterdayRank", (s, req) =>

@@ -50,7 +50,11 @@ namespace Server
 							throw new GameError("STORE_SOLD_OUT", $"good {id} is sold out");
 						}
 						int cost = price.currency_quantity * quantity;
-						if (price.currency_type == 1 ? u.Coin < cost : u.Gem < cost)
+						// Coins the user lacks are filled up with gems at the store's gem2coin, as the
+						// client's CoinLessView offers before it sends the buy again.
+						int rate = (int?)server.ServCfg["Store"]["gem2coin"] ?? 100;
+						int fill = price.currency_type == 1 && u.Coin < cost ? (cost - u.Coin + rate - 1) / rate : 0;
+						if (price.currency_type == 1 ? u.Gem < fill : u.Gem < cost)
 						{
 							throw new GameError(price.currency_type == 1 ? "COIN_NOT_ENOUGH" : "GEM_NOT_ENOUGH", $"{cost} needed");
 						}
@@ -58,7 +62,8 @@ namespace Server
 						product.ForEach(u.AddReward);
 						if (price.currency_type == 1)
 						{
-							u.Coin -= cost;
+							u.Gem -= fill;
+							u.Coin += fill * rate - cost;
 						}
 						else
 						{
@@ -169,7 +174,7 @@ namespace Server
 			};
 		}
 
-		static List<RewardRecord> Rewards(JToken rewards, int times)
+		public static List<RewardRecord> Rewards(JToken rewards, int times)
 		{
 			return rewards.Select(r => new RewardRecord { type = (string)r["type"], typeId = (int)r["type_id"], quantity = (int)r["quantity"] * times }).ToList();
 		}
