@@ -110,7 +110,7 @@ namespace Server
 				lastDateline = u.LastDateline,
 				availableTitle = new JArray(),
 				gameStat = u.GameStat,
-				buff = new { doubleExp = 0, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
+				buff = new { doubleExp = u.DoubleExp, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
 				todayBankruptcyAidCount = 0,
 				inGame = u.InGame,
 				items = u.BagItems(),

@@ -19,6 +19,7 @@ namespace Server
 			Coin = StartCoin;
 			Gem = StartGem;
 			RegisterDateline = GameServer.Now;
+			GiveStartItems();
 		}
 
 		public int Uid;

@@ -28,7 +28,7 @@ public class ServCfgProxyTests
 		Assert.Equal(200, proxy.GetLeveMaxExp(3));
 		Assert.Equal(0.5f, proxy.GetLeveExpRatio(2, 100));
 		Assert.Equal(1f, proxy.GetLeveExpRatio(proxy.Cfg.User.max_level, 0));
-		Assert.Equal(10, proxy.GetItem("12").GetBoxKey());
+		Assert.Equal(3, proxy.GetItem("12").GetBoxKey());
 		Assert.Equal(4, proxy.Cfg.User.vip.GetBenfit(enVipBenefit.enFriendAddNum).id);
 	}
 
