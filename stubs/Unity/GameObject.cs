@@ -130,12 +130,32 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			return AddComponent(type, false);
+		}
+
+		// A blank script of a placeholder comes as from the prefab: each of its serialized object
+		// references (a public or [SerializeField] GameObject or component field of the game's
+		// own classes) points at a blank child named after the field, set before Awake.
+		Component AddComponent(Type type, bool blank)
+		{
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
 				return m_transform;
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
+			for (Type t = type; blank && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
+					if (serialized && !f.IsInitOnly && f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || IsBlankable(f.FieldType)))
+					{
+						GameObject child = m_transform.Find(f.Name).gameObject;
+						f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(f.FieldType));
+					}
+				}
+			}
 			c.OnAttached();
 			if (activeInHierarchy)
 			{
@@ -170,7 +190,7 @@ namespace UnityEngine
 			}
 			if (m_placeholder && IsBlankable(type))
 			{
-				return AddComponent(type);
+				return AddComponent(type, true);
 			}
 			return null;
 		}
