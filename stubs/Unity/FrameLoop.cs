@@ -69,7 +69,7 @@ namespace UnityEngine
 				s_sceneLoadPending = false;
 				foreach (GameObject go in AllObjects())
 				{
-					if (go.transform.parent == null && !go.m_dontDestroyOnLoad)
+					if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad)
 					{
 						DestroyNow(go);
 					}
@@ -86,7 +86,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in AllObjects())
 			{
-				if (go.transform.parent == null)
+				if (go.transform.m_parent == null)
 				{
 					DestroyNow(go);
 				}

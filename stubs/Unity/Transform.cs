@@ -10,6 +10,7 @@ namespace UnityEngine
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_parent;
+		internal bool m_conjured;
 		internal readonly List<Transform> m_children = new List<Transform>();
 		Vector3 m_localPosition = Vector3.zero;
 		Vector3 m_localScale = Vector3.one;
@@ -56,9 +57,22 @@ namespace UnityEngine
 			return b == 0f ? 0f : a / b;
 		}
 
+		// A node conjured under a placeholder is set in a blank row of its own ("<name>_row") when
+		// the game first asks for its parent, as a prefab's widget is shown or hidden with its row.
 		public Transform parent
 		{
-			get { return m_parent; }
+			get
+			{
+				if (m_conjured)
+				{
+					m_conjured = false;
+					Transform row = new GameObject(name + "_row", true, m_gameObject.m_asset).transform;
+					row.SetParent(m_parent, false);
+					row.SetSiblingIndex(m_parent.m_children.IndexOf(this));
+					SetParent(row, false);
+				}
+				return m_parent;
+			}
 			set { SetParent(value, true); }
 		}
 
@@ -161,6 +175,7 @@ namespace UnityEngine
 					GameObject blank = new GameObject(part, true, t.m_gameObject.m_asset);
 					blank.transform.SetParent(t, false);
 					next = blank.transform;
+					next.m_conjured = true;
 				}
 				t = next;
 			}

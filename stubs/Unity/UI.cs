@@ -245,7 +245,7 @@ namespace UnityEngine.UI
 		internal override void OnAttached()
 		{
 			base.OnAttached();
-			Transform parent = transform.parent;
+			Transform parent = transform.m_parent;
 			if (m_group != null && !m_group.m_toggles.Contains(this))
 			{
 				m_group.m_toggles.Add(this);
