@@ -18,9 +18,21 @@ namespace Server
 			server.Handle("missionInfo", (s, req) =>
 			{
 				UserRecord u = s.User;
+				lock (u)
+				{
+					Progress.NewDay(server, u);
+				}
 				return new { result = new { activity = u.MissionActivity, rewardedActivity = u.RewardedActivity, status = u.Missions } };
 			});
-			server.Handle("achievementInfo", (s, req) => new { result = new { status = s.User.Achievements } });
+			server.Handle("achievementInfo", (s, req) =>
+			{
+				UserRecord u = s.User;
+				lock (u)
+				{
+					Progress.Achievements(server, u);
+				}
+				return new { result = new { status = u.Achievements } };
+			});
 			server.Handle("signInInfo", (s, req) => new { result = SignIn(s.User) });
 			server.Handle("sevenLoginInfo", (s, req) =>
 			{
@@ -112,7 +124,7 @@ namespace Server
 		/// once today's is taken). Datelines are local wall-clock seconds; the client takes
 		/// userTimeZoneOffset off before showing them.
 		/// </summary>
-		static object LoginReward(UserRecord u)
+		public static object LoginReward(UserRecord u)
 		{
 			int today = u.Today;
 			int day = u.LoginRewardDay == today ? today + 1 : today;

@@ -41,6 +41,7 @@ namespace Server
 				lock (s.User)
 				{
 					s.User.OnLogin();
+					Progress.OnLogin(server, s.User);
 				}
 				return new { token };
 			});
@@ -91,7 +92,7 @@ namespace Server
 				title = u.Title,
 				exp = u.Exp,
 				level = u.Level,
-				unrewardLevels = new JArray(),
+				unrewardLevels = u.UnrewardedLevels,
 				gem = u.Gem,
 				coin = u.Coin,
 				trophy = u.Trophy,
@@ -111,7 +112,7 @@ namespace Server
 				availableTitle = new JArray(),
 				gameStat = u.GameStat,
 				buff = new { doubleExp = 0, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
-				todayBankruptcyAidCount = 0,
+				todayBankruptcyAidCount = u.TodayBankruptcyAidCount,
 				inGame = u.InGame,
 				items = u.BagItems(),
 				initialized = u.Initialized,

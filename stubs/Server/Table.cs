@@ -424,6 +424,7 @@ namespace Server
 			foreach (Seat seat in seats)
 			{
 				UserRecord u = seat.User;
+				int exp;
 				lock (u)
 				{
 					u.Coin += change[seat];
@@ -441,6 +442,7 @@ namespace Server
 					u.LastHandWon = seat == win;
 					u.LastHandCurrency = change[seat];
 					u.SkillOpen = true;
+					exp = Progress.HandSettled(server, u, seat == win);
 				}
 				seat.Accumulated += change[seat];
 				var result = new
@@ -452,7 +454,7 @@ namespace Server
 					doubleExp = false,
 					isBankruptcy = u.Coin < bankruptcy,
 					currency = change[seat],
-					exp = 0,
+					exp,
 					treasure = (object)null,
 					reward = new JArray(),
 					luckySkillReward = new JArray(),

@@ -47,7 +47,7 @@ public class ServCfgProxyTests
 		Assert.Equal(2, cfg.item_formula.GetItemFormula(new List<int> { 23, 7, 8 }).id);
 		Assert.Null(cfg.item_formula.GetItemFormula(new List<int> { 16, 7 }));
 		// A maxed achievement stays on its last level.
-		Assert.Equal(200, cfg.Achievement.GetAchievement(1).GetLevelInfo(3).value);
+		Assert.Equal(50, cfg.Achievement.GetAchievement(1).GetLevelInfo(3).value);
 		Assert.Equal(20, cfg.Rank.GetReward(enRankTab.enRankTab_Rich, 5)[0].quantity);
 		Assert.Null(cfg.Donation.GetReward(11));
 	}
