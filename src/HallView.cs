@@ -1257,6 +1257,10 @@ public class HallView : UIView
             UIMgr.Instance.Show<BoonView>();
         });
 
+        //每日buff
+        m_btnDailyBuff = GoHelper.Get<TButton>(btnLeft, "btn_daily_buff");
+        m_btnDailyBuff.onClick.AddListener(() => UIMgr.Instance.Show<DailyBuffView>());
+
         //显示vip
         AddBtnEvent(btnLeft, "btn_vip", () =>
         {

@@ -54,8 +54,11 @@ namespace Server
 			}
 		}
 
+		/// <summary>Seconds the server's clock runs ahead of the machine's: how a test gets past a wait or into the next day.</summary>
+		public static int ClockShift;
+
 		/// <summary>Server time in Unix seconds, the unit of every dateline.</summary>
-		public static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		public static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockShift;
 
 		/// <summary>Registers the handler of an action; two areas claiming one action is an error.</summary>
 		public void Handle(string action, ActionHandler handler)

@@ -212,6 +212,39 @@ namespace UnityEngine.UI
 				m_group.TurnOthersOff(this);
 			}
 			onValueChanged.Invoke(value);
+			ShowTab(value);
+		}
+
+		// A blank tab toggle "tog_X" of a placeholder shows the nearest "node_X" of its view while it
+		// is on and hides it while off, as the tab's listener set in a prefab does.
+		void ShowTab(bool on)
+		{
+			if (!gameObject.m_placeholder || !name.StartsWith("tog_"))
+			{
+				return;
+			}
+			for (Transform t = transform.parent; t != null && t.gameObject.m_placeholder; t = t.parent)
+			{
+				Transform node = Descendant(t, "node_" + name.Substring(4));
+				if (node != null)
+				{
+					node.gameObject.SetActive(on);
+					return;
+				}
+			}
+		}
+
+		static Transform Descendant(Transform t, string n)
+		{
+			foreach (Transform child in t.m_children)
+			{
+				Transform found = child.name == n ? child : Descendant(child, n);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		// A copied toggle rejoins its group; a blank toggle of a placeholder joins the ToggleGroup
