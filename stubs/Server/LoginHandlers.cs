@@ -45,6 +45,7 @@ namespace Server
 				lock (s.User)
 				{
 					s.User.OnLogin();
+					Progress.OnLogin(server, s.User);
 				}
 				s.AfterReply = () => s.Send("announceMessage_s", string.Empty, new { content = new { cn = Announcement, hk = Announcement, tw = Announcement, en = Announcement } });
 				return new { token };
@@ -96,7 +97,7 @@ namespace Server
 				title = u.Title,
 				exp = u.Exp,
 				level = u.Level,
-				unrewardLevels = new JArray(),
+				unrewardLevels = u.UnrewardedLevels,
 				gem = u.Gem,
 				coin = u.Coin,
 				trophy = u.Trophy,
@@ -116,7 +117,7 @@ namespace Server
 				availableTitle = u.AvailableTitles(),
 				gameStat = u.GameStat,
 				buff = new { doubleExp = u.DoubleExp, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
-				todayBankruptcyAidCount = 0,
+				todayBankruptcyAidCount = u.TodayBankruptcyAidCount,
 				inGame = u.InGame,
 				items = u.BagItems(),
 				initialized = u.Initialized,
