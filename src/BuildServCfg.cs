@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Guild buildings by level; coin is the total invested to reach a level.
+/// Guild buildings by level; coin is the total invested that passes a level (reaches the next).
 /// </summary>
 public class BuildServCfg
 {

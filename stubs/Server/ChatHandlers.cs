@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the hall chat. A message goes as the push chatMessage_s to the
 // channel's online users, the sender included: "public" to everyone online, "private" to the
-// other user unless they blacklisted the sender. No user is in a guild here, so "guild" is
-// refused.
+// other user unless they blacklisted the sender, "guild" to the members of the sender's guild
+// (refused without one).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -41,7 +41,7 @@ namespace Server
 				}
 				else
 				{
-					throw new GameError("NOT_IN_GUILD", "no guild chat without a guild");
+					to = server.Guilds.MembersOf(u.Uid) ?? throw new GameError("NOT_IN_GUILD", "no guild chat without a guild");
 				}
 
 				var message = new { channel, messageType, text, emojiId = req.Get<int>("emojiId"), userProfile = u.Profile(server) };

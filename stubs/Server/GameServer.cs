@@ -39,6 +39,7 @@ namespace Server
 		public int HttpPort { get; private set; }
 		public int TcpPort { get; private set; }
 		public UserStore Users { get; } = new UserStore();
+		public GuildStore Guilds { get; } = new GuildStore();
 		/// <summary>The server configuration sent by userConfig: Data/servcfg.json, or {} without it.</summary>
 		public JToken ServCfg { get; private set; }
 		public string ServCfgMd5 { get; private set; }

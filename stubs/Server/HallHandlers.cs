@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the info actions of the login batch and the hall's first
 // requests, each answered from the user's record (empty lists where the user has nothing yet).
-// The store's, the chat's, the mails' and the daily buff's are in handler files of their own.
+// The store's, the chat's, the mails', the daily buff's and the guilds' are in handler files of their own.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,8 +29,6 @@ namespace Server
 			});
 			server.Handle("friendInfo", (s, req) => new { result = new { friends = Profiles(server, s.User.Friends), invitation = new JArray() } });
 			server.Handle("blackListInfo", (s, req) => new { result = new { blackList = Profiles(server, s.User.BlackList) } });
-			// The player is in no guild: guild null, Gid 0 on the client.
-			server.Handle("guildUserInfo", (s, req) => new { result = new { guild = (object)null, role = string.Empty, joinDateline = 0, totalContribution = 0, requestedGuilds = new JArray(), contribution = new JObject() } });
 			server.Handle("coolieInfo", (s, req) => new { result = new { workinfos = s.User.Works, dateline = GameServer.Now } });
 			server.Handle("skillInfo", (s, req) =>
 			{
