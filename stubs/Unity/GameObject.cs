@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: GameObject with its components, active state and lifecycle.
 // A placeholder (an object loaded from a prefab path, which does not exist here) answers a
 // lookup of a missing child with a blank child of that name, and GetComponent of a missing
-// concrete component with a blank one added on demand.
+// concrete component with a blank one added on demand; the game's serialized references of a blank
+// component (a GameObject or component field) are blank children named after the fields.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -130,12 +131,21 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			return AddComponent(type, false);
+		}
+
+		Component AddComponent(Type type, bool blank)
+		{
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
 				return m_transform;
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
+			if (blank)
+			{
+				FillReferences(c);
+			}
 			c.OnAttached();
 			if (activeInHierarchy)
 			{
@@ -170,9 +180,29 @@ namespace UnityEngine
 			}
 			if (m_placeholder && IsBlankable(type))
 			{
-				return AddComponent(type);
+				return AddComponent(type, true);
 			}
 			return null;
+		}
+
+		// What the prefab would have set on a blank component of the game: each unset public or
+		// [SerializeField] field of a GameObject or component type refers to a blank child of the
+		// field's name (or that child's component).
+		void FillReferences(Component c)
+		{
+			for (Type t = c.GetType(); t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
+					if (!serialized || f.GetValue(c) != null || !(f.FieldType == typeof(GameObject) || IsBlankable(f.FieldType)))
+					{
+						continue;
+					}
+					Transform child = m_transform.Find(f.Name);
+					f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(f.FieldType));
+				}
+			}
 		}
 
 		public T[] GetComponents<T>()
