@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the info actions of the login batch and the hall's first
 // requests, each answered from the user's record (empty lists where the user has nothing yet).
-// The store's, the chat's, the mails', the daily buff's and the activities' are in handler files of
-// their own.
+// The store's, the chat's, the mails', the daily buff's, the activities' and the guilds' are in
+// handler files of their own.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,8 +40,6 @@ namespace Server
 				UserRecord u = s.User;
 				return new { result = new { loginDay = Math.Min(u.LoginDays, 7), rewardedDays = u.SevenLoginRewardedDays } };
 			});
-			// The player is in no guild: guild null, Gid 0 on the client.
-			server.Handle("guildUserInfo", (s, req) => new { result = new { guild = (object)null, role = string.Empty, joinDateline = 0, totalContribution = 0, requestedGuilds = new JArray(), contribution = new JObject() } });
 			server.Handle("coolieInfo", (s, req) => new { result = WorkHandlers.Info(server, s.User) });
 			server.Handle("skillInfo", (s, req) => new { result = SkillHandlers.Info(server, s.User) });
 			server.Handle("treasureInfo", (s, req) =>
