@@ -39,6 +39,7 @@ namespace Server
 		public int HttpPort { get; private set; }
 		public int TcpPort { get; private set; }
 		public UserStore Users { get; } = new UserStore();
+		public GuildStore Guilds { get; } = new GuildStore();
 		/// <summary>The server configuration sent by userConfig: Data/servcfg.json, or {} without it.</summary>
 		public JToken ServCfg { get; private set; }
 		public string ServCfgMd5 { get; private set; }
@@ -54,8 +55,11 @@ namespace Server
 			}
 		}
 
+		/// <summary>Seconds the server's clock runs ahead of the machine's: how a test gets past a wait or into the next day.</summary>
+		public static int ClockShift;
+
 		/// <summary>Server time in Unix seconds, the unit of every dateline.</summary>
-		public static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		public static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockShift;
 
 		/// <summary>Registers the handler of an action; two areas claiming one action is an error.</summary>
 		public void Handle(string action, ActionHandler handler)
