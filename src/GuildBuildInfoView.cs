@@ -431,12 +431,14 @@ public class GuildBuildInfoView : UIView
         m_togInfo = GoHelper.Get<Toggle>(transform, "tog_info");
         var togRank = GoHelper.Get<Toggle>(transform, "tog_rank");
 
-        // Clears the list and asks the server for this building's ranking; rows are built only
-        // once the reply arrives.
+        // Shows the rank panel, clears the list and asks the server for this building's ranking;
+        // rows are built only once the reply arrives.
         togRank.onValueChanged.AddListener((bool isOn) =>
         {
             if (isOn)
             {
+                m_panRank.gameObject.SetActive(true);
+                m_panInfo.gameObject.SetActive(false);
                 GuildProxy guildProxy = (GuildProxy)AppFacade.Instance.RetrieveProxy(GuildProxy.NAME);
                 m_contentDynamic.Init();
                 guildProxy.SendIntributeRank(guildProxy.Gid, m_buildInvestInfo.info.typeId, () =>
@@ -452,6 +454,8 @@ public class GuildBuildInfoView : UIView
         {
             if (isOn)
             {
+                m_panInfo.gameObject.SetActive(true);
+                m_panRank.gameObject.SetActive(false);
                 MgrHelper.Sound.PlayOnClick();
             }
         });

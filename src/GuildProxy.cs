@@ -508,8 +508,8 @@ public class GuildProxy : Proxy, IProxy
         req.introduction = introduction;
         NetHelper.Instance.Send("guildUpdateIntroduction", req, delegate (GuildUpdateIntroductionRes res)
         {
-            // The view gets the submitted text and the local Info.introduction is not updated
-            // here.
+            // The view gets the submitted text, and the guild info keeps it for the next redraw.
+            Info.profile.introduction = introduction;
             AppFacade.Instance.SendNotification("view_guild_send_update_introduction_res", introduction);
             act();
         });

@@ -278,12 +278,16 @@ public class GuildTaskView : UIView
 
     private void InitAwakeToggle()
     {
-        // toggle的初始化
+        // toggle的初始化, each tab showing its panel
+        Transform panTask = GoHelper.Get<Transform>(transform, "pan_task");
+        Transform panAssist = GoHelper.Get<Transform>(transform, "pan_assist_task");
         m_togTask = GoHelper.Get<Toggle>(transform, "tog_task");
         m_togTask.onValueChanged.AddListener((bool bOn) =>
         {
             if (bOn)
             {
+                panTask.gameObject.SetActive(true);
+                panAssist.gameObject.SetActive(false);
                 MgrHelper.Sound.PlayOnClick();
                 AppFacade.Instance.SendNotification("view_guild_task_tab_task");
             }
@@ -294,6 +298,8 @@ public class GuildTaskView : UIView
         {
             if (bOn)
             {
+                panAssist.gameObject.SetActive(true);
+                panTask.gameObject.SetActive(false);
                 MgrHelper.Sound.PlayOnClick();
                 AppFacade.Instance.SendNotification("view_guild_assist_task_tab_task");
             }

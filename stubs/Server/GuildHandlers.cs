@@ -4,10 +4,10 @@
 // passes on the lead (becoming a member) and disbands. Coins invested in a building raise its level
 // while they reach its row's coin (the total that passes that level) and a higher row exists.
 // Missions count by day (UTC): mission 1 hands played, 2 hands won (the table's game stats), 3
-// investments. A public mission counts the members' day and gives its activity once done; each
-// member opens the activity boxes it reaches once a day. A personal mission is offered to each
-// member, advanced once accepted by the host's and assistants' counters, and rewards each of them.
-// Rewards of type "guild" go to the guild's coins.
+// investments. A public mission counts the members' day (from joining, or from the day's first
+// count) and gives its activity once done; each member opens the activity boxes it reaches once a
+// day. A personal mission is offered to each member, advanced once accepted by the host's and
+// assistants' counters, and rewards each of them. Rewards of type "guild" go to the guild's coins.
 using System;
 using System.Collections.Generic;
 using System.Linq;

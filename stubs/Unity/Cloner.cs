@@ -51,6 +51,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(source.name, source.m_placeholder, true);
 			made.Add(go);
 			go.m_activeSelf = source.m_activeSelf;
+			go.m_template = source.m_template;
 			go.layer = source.layer;
 			map[source] = go;
 			map[source.transform] = go.transform;

@@ -2,7 +2,9 @@
 // A placeholder (an object loaded from a prefab path, which does not exist here) answers a
 // lookup of a missing child with a blank child of that name, and GetComponent of a missing
 // concrete component with a blank one added on demand; the game's serialized references of a blank
-// component (a GameObject or component field) are blank children named after the fields.
+// component (a GameObject or component field) are blank children named after the fields. A
+// GameObject so referred to is a template (a list's item prefab): it and its copies carry the
+// engine's components but none of the game's own MonoBehaviours, which the code adds itself.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +16,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_placeholder;
+		internal bool m_template;
 		internal bool m_asset;
 		internal bool m_dontDestroyOnLoad;
 		internal bool m_destroying;
@@ -160,6 +163,16 @@ namespace UnityEngine
 				&& type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
+		// A MonoBehaviour of the game itself, not a game subclass of an engine component (a Button).
+		static bool IsGameBehaviour(Type type)
+		{
+			while (type.Assembly != typeof(GameObject).Assembly)
+			{
+				type = type.BaseType;
+			}
+			return type == typeof(MonoBehaviour);
+		}
+
 		public T GetComponent<T>()
 		{
 			return (T)(object)GetComponent(typeof(T));
@@ -178,7 +191,7 @@ namespace UnityEngine
 					return c;
 				}
 			}
-			if (m_placeholder && IsBlankable(type))
+			if (m_placeholder && IsBlankable(type) && !(m_template && IsGameBehaviour(type)))
 			{
 				return AddComponent(type, true);
 			}
@@ -200,6 +213,7 @@ namespace UnityEngine
 						continue;
 					}
 					Transform child = m_transform.Find(f.Name);
+					child.m_gameObject.m_template = f.FieldType == typeof(GameObject);
 					f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(f.FieldType));
 				}
 			}
