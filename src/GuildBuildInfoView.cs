@@ -431,7 +431,7 @@ public class GuildBuildInfoView : UIView
         m_togInfo = GoHelper.Get<Toggle>(transform, "tog_info");
         var togRank = GoHelper.Get<Toggle>(transform, "tog_rank");
 
-        // Shows the rank panel, clears the list and asks the server for this building's ranking;
+        // Shows the rank panel in place of the info tab's, clears the list and asks the server for this building's ranking;
         // rows are built only once the reply arrives.
         togRank.onValueChanged.AddListener((bool isOn) =>
         {
@@ -439,6 +439,7 @@ public class GuildBuildInfoView : UIView
             {
                 m_panRank.gameObject.SetActive(true);
                 m_panInfo.gameObject.SetActive(false);
+                m_togInfo.isOn = false;
                 GuildProxy guildProxy = (GuildProxy)AppFacade.Instance.RetrieveProxy(GuildProxy.NAME);
                 m_contentDynamic.Init();
                 guildProxy.SendIntributeRank(guildProxy.Gid, m_buildInvestInfo.info.typeId, () =>
@@ -456,6 +457,7 @@ public class GuildBuildInfoView : UIView
             {
                 m_panInfo.gameObject.SetActive(true);
                 m_panRank.gameObject.SetActive(false);
+                togRank.isOn = false;
                 MgrHelper.Sound.PlayOnClick();
             }
         });

@@ -278,7 +278,7 @@ public class GuildTaskView : UIView
 
     private void InitAwakeToggle()
     {
-        // toggle的初始化, each tab showing its panel
+        // toggle的初始化, each tab showing its panel and turning the other tab off
         Transform panTask = GoHelper.Get<Transform>(transform, "pan_task");
         Transform panAssist = GoHelper.Get<Transform>(transform, "pan_assist_task");
         m_togTask = GoHelper.Get<Toggle>(transform, "tog_task");
@@ -288,6 +288,7 @@ public class GuildTaskView : UIView
             {
                 panTask.gameObject.SetActive(true);
                 panAssist.gameObject.SetActive(false);
+                m_togAssist.isOn = false;
                 MgrHelper.Sound.PlayOnClick();
                 AppFacade.Instance.SendNotification("view_guild_task_tab_task");
             }
@@ -300,6 +301,7 @@ public class GuildTaskView : UIView
             {
                 panAssist.gameObject.SetActive(true);
                 panTask.gameObject.SetActive(false);
+                m_togTask.isOn = false;
                 MgrHelper.Sound.PlayOnClick();
                 AppFacade.Instance.SendNotification("view_guild_assist_task_tab_task");
             }
