@@ -19,6 +19,7 @@ namespace Server
 			Coin = StartCoin;
 			Gem = StartGem;
 			RegisterDateline = GameServer.Now;
+			GiveStartItems();
 		}
 
 		public int Uid;
@@ -67,10 +68,8 @@ namespace Server
 		/// <summary>Achievements by key "achievement_{id}", each {value:{level_0..level_5}, level}.</summary>
 		public JObject Achievements = new JObject();
 		public List<SkillState> Skills = new List<SkillState>();
-		public int SkillResetCostGem;
 		public long SkillRemainCoin;
-		/// <summary>Work, treasure and theme lists, in the shapes of the client's WorkInfo, TreasureEquipInfo, TreasureInfo, RarityRefreshTime and ThemeVo.</summary>
-		public JArray Works = new JArray();
+		/// <summary>Treasure and theme lists, in the shapes of the client's TreasureEquipInfo, TreasureInfo, RarityRefreshTime and ThemeVo.</summary>
 		public JArray EquippedTreasures = new JArray();
 		public JArray Treasures = new JArray();
 		public JArray RarityRefreshTimes = new JArray();
@@ -125,6 +124,7 @@ namespace Server
 				lastDateline = LastDateline,
 				gameStat = GameStat,
 				talentGrid = RoleHandlers.TalentGrid(server, this),
+				treasure = Enumerable.Range(1, 3).Select(type => EquippedTreasures.FirstOrDefault(e => (int)e["type"] == type) ?? JToken.FromObject(new { type, level = 0 })).ToList(),
 			};
 		}
 	}

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: GameObject with its components, active state and lifecycle.
 // A placeholder (an object loaded from a prefab path, which does not exist here) answers a
 // lookup of a missing child with a blank child of that name, and GetComponent of a missing
-// concrete component with a blank one added on demand; the game's serialized references of a blank
-// component (a GameObject or component field) are blank children named after the fields. A
-// GameObject so referred to is a template (a list's item prefab): it and its copies carry the
-// engine's components but none of the game's own MonoBehaviours, which the code adds itself.
+// concrete component with a blank one added on demand. A GameObject that a blank script refers to
+// is a template (a list's item prefab): it and its copies carry the engine's components but none
+// of the game's own MonoBehaviours, which the code adds itself.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -137,6 +136,9 @@ namespace UnityEngine
 			return AddComponent(type, false);
 		}
 
+		// A blank script of a placeholder comes as from the prefab: each of its serialized object
+		// references (a public or [SerializeField] GameObject or component field of the game's
+		// own classes) points at a blank child named after the field, set before Awake.
 		Component AddComponent(Type type, bool blank)
 		{
 			if (typeof(Transform).IsAssignableFrom(type))
@@ -145,9 +147,18 @@ namespace UnityEngine
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
-			if (blank)
+			for (Type t = type; blank && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
 			{
-				FillReferences(c);
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
+					if (serialized && !f.IsInitOnly && f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || IsBlankable(f.FieldType)))
+					{
+						GameObject child = m_transform.Find(f.Name).gameObject;
+						child.m_template = f.FieldType == typeof(GameObject);
+						f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(f.FieldType));
+					}
+				}
 			}
 			c.OnAttached();
 			if (activeInHierarchy)
@@ -196,27 +207,6 @@ namespace UnityEngine
 				return AddComponent(type, true);
 			}
 			return null;
-		}
-
-		// What the prefab would have set on a blank component of the game: each unset public or
-		// [SerializeField] field of a GameObject or component type refers to a blank child of the
-		// field's name (or that child's component).
-		void FillReferences(Component c)
-		{
-			for (Type t = c.GetType(); t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
-			{
-				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-				{
-					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
-					if (!serialized || f.GetValue(c) != null || !(f.FieldType == typeof(GameObject) || IsBlankable(f.FieldType)))
-					{
-						continue;
-					}
-					Transform child = m_transform.Find(f.Name);
-					child.m_gameObject.m_template = f.FieldType == typeof(GameObject);
-					f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(f.FieldType));
-				}
-			}
 		}
 
 		public T[] GetComponents<T>()
