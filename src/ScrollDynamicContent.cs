@@ -73,14 +73,6 @@ public class ScrollDynamicContent : MonoBehaviour
     /// </summary>
     public void Init(int dataCount = 0, bool isInvite = false)
     {
-        // Where no prefab wired the list (the engine stand-in's blank placeholders), it is its own
-        // content, scrolled by its parent's ScrollRect, and clones its first child as the item.
-        if (goItemPrefab == null && content == null)
-        {
-            content = (RectTransform)transform;
-            scrollRect = transform.parent.GetComponent<ScrollRect>();
-            goItemPrefab = (transform.childCount > 0 ? transform.GetChild(0) : transform.Find("item")).gameObject;
-        }
         if (goItemPrefab == null && ItemName != string.Empty)
         {
             Debug.LogError("异常:请检测<" + this.gameObject.name + ">对象上UIWarpContent对应ScrollRect、Content、GoItemPrefab 是否存在值...." + scrollRect + " _" + content + "_" + goItemPrefab);
