@@ -61,7 +61,7 @@ public class InviteFriendItem : MonoBehaviour {
         m_btnInvite = GoHelper.Get<Button>(transform, "btn_invte");
         m_btnInvite.onClick.AddListener(delegate{
             var proxy = AppFacade.Instance.RetrieveProxy(PersonalTableProxy.NAME) as PersonalTableProxy;
-            proxy.InviteReq(EnemyInfo.profile.uid, 1);
+            proxy.InviteReq(EnemyInfo.profile.uid, proxy.GetRoomNum());
         });
 
         m_btnInviteRoom = GoHelper.Get<Button>(transform, "btn_invte");

@@ -29,7 +29,7 @@ namespace Server
 		public bool IsBot => User.IsBot;
 	}
 
-	public class Table
+	public partial class Table
 	{
 		public const string MatchRoom = "match_room";
 		/// <summary>Bots move this many milliseconds after their turn comes (a random delay in the range); tests shorten it.</summary>
@@ -188,7 +188,7 @@ namespace Server
 				State = "start";
 				foreach (Seat seat in seats.Where(s => !s.IsBot))
 				{
-					server.Push(seat.User.Uid, "start_s", new { status = Status(seat.User) });
+					server.Push(seat.User.Uid, IsCustom ? "customRoomStart_s" : "start_s", new { status = Status(seat.User) });
 				}
 				State = "request_move";
 				RequestMove(turn);
@@ -201,7 +201,7 @@ namespace Server
 			lock (sync)
 			{
 				Seat me = SeatOf(viewer);
-				return JObject.FromObject(new
+				return WithRoom(JObject.FromObject(new
 				{
 					state = State,
 					bet = Bet,
@@ -213,7 +213,7 @@ namespace Server
 					history,
 					me = new { player = me.Player, doubleExp = false, countCard = false, historyRecord = false, highLevelAiAuto = false, cards = me.Hand },
 					enemys = new JArray(),
-				});
+				}));
 			}
 		}
 
@@ -280,7 +280,7 @@ namespace Server
 			lock (sync)
 			{
 				Seat seat = SeatOf(user);
-				if (seat != null)
+				if (seat != null && !LeaveRoom(seat))
 				{
 					Vacate(seat);
 				}
@@ -415,7 +415,8 @@ namespace Server
 
 		/// <summary>
 		/// Settles the hand (allMoved_s): each loser pays cards left × bet × multiple, at most all
-		/// their coins, to the winner; the records' coins and game stats follow.
+		/// their coins, to the winner (in a score room the same counts as scores, and coins stay); the
+		/// records' coins and game stats follow, and the hand's record.
 		/// </summary>
 		void End(Seat win)
 		{
@@ -427,7 +428,8 @@ namespace Server
 			{
 				lock (seat.User)
 				{
-					change[seat] = -Math.Min(seat.Hand.Count * Bet * multiple.multiple, seat.User.Coin);
+					int owed = seat.Hand.Count * Bet * multiple.multiple;
+					change[seat] = -(RoomType == CustomScore ? owed : Math.Min(owed, seat.User.Coin));
 				}
 			}
 			change[win] = -change.Values.Sum();
@@ -438,7 +440,7 @@ namespace Server
 				int exp;
 				lock (u)
 				{
-					u.Coin += change[seat];
+					u.Coin += RoomType == CustomScore ? 0 : change[seat];
 					u.GameStat.playCount++;
 					if (seat == win)
 					{
@@ -472,7 +474,13 @@ namespace Server
 				};
 				players.Add(new { player = seat.Player, cards = seat.Hand, result, accumulateCurrency = seat.Accumulated, accumulateExp = 0, resultCurrency = u.Coin, stamp = new JArray(), profile = u.Profile(server), isBot = seat.IsBot });
 			}
-			Push(seats, "allMoved_s", new { players, requestNext = true, requestNextDateline = GameServer.Now + NextTimeout, multiple });
+			Push(seats, "allMoved_s", new { players, requestNext = RoundsLeft, requestNextDateline = GameServer.Now + NextTimeout, multiple });
+			Record(change);
+			if (!RoundsLeft)
+			{
+				EndRoom();
+				return;
+			}
 			foreach (Seat bot in seats.Where(s => s.IsBot))
 			{
 				Push(seats, "requestNext_s", new { player = bot.Player, next = true });

@@ -18,7 +18,7 @@ using Xunit;
 public class SocialTests
 {
 	/// <summary>Another player on a raw socket: a new user, logged in; pushes are kept until asked for.</summary>
-	sealed class OtherUser : IDisposable
+	internal sealed class OtherUser : IDisposable
 	{
 		readonly TcpClient client = new TcpClient();
 		readonly List<JObject> pushes = new List<JObject>();

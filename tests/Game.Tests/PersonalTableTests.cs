@@ -1,0 +1,162 @@
+// Private rooms from the Player's start, one test a job: the player is the client in-process; the
+// other players are new users of the same server stand-in on raw sockets (SocialTests.OtherUser).
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Server;
+using UnityEngine;
+using Xunit;
+using OtherUser = SocialTests.OtherUser;
+
+[Collection(GameSession.Collection)]
+public class PersonalTableTests
+{
+	const string Room = "UI_PersonalTable(Clone)";
+	const string Box = "UI_MessageBox(Clone)";
+
+	public PersonalTableTests()
+	{
+		Table.BotDelayMin = 20;
+		Table.BotDelayMax = 60;
+		Table.DealDelay = 1500;
+	}
+
+	static bool HasTip(GameSession game, string text)
+	{
+		return game.RunUntil(() => GameObject.Find("UIRoot").transform.Find("TopRoot").Cast<Transform>().Any(t => t.name == "item_tips_notice" && PlayerHost.TextOf(t.gameObject) == text), 5);
+	}
+
+	static void Click(GameSession game, string path, string shows)
+	{
+		game.Execute("click " + path);
+		Assert.True(game.RunUntil(() => game.Find(shows) != null, 5), path + " does not show " + shows + "\n" + game.Execute("tree"));
+	}
+
+	/// <summary>The hall's game button, then the rooms' page.</summary>
+	static void OpenRooms(GameSession game)
+	{
+		Click(game, "ui_hall/node_right/btn_game_hall", "UI_SelectGame");
+		game.Execute("toggle UI_SelectGame/tog_room");
+	}
+
+	/// <summary>Creates the room by its button and the confirmation; the room's number as the table shows it.</summary>
+	static int Create(GameSession game, string button)
+	{
+		OpenRooms(game);
+		Click(game, "item_room/" + button, Box + "/btn_right");
+		game.Execute("click " + Box + "/btn_right");
+		Assert.True(game.RunUntil(() => game.Find(Room + "/txt_room_num") != null, 5), game.Execute("tree"));
+		Assert.Equal(game.User.Table.RoomNum, int.Parse(game.Text(Room + "/txt_room_num").Substring("Room ".Length)));
+		return game.User.Table.RoomNum;
+	}
+
+	static void KeyIn(GameSession game, string roomNum)
+	{
+		foreach (char digit in roomNum)
+		{
+			game.Execute("click item_room/btn_room_num" + digit);
+		}
+	}
+
+	[Fact]
+	public void ACoinRoomAndAScoreRoomAreCreatedAndShowTheirNumbers()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.LoginToHall();
+			UserRecord user = game.User;
+			int coin = user.Coin, gem = user.Gem;
+			int coinRoom = Create(game, "btn_coin_room");
+			Assert.Equal("Rounds left 10/10", game.Text(Room + "/txt_remaining"));
+			Assert.Equal("Coin table", game.Text("UI_CommonTable/txt_odds_1"));
+			Assert.Equal(coin - 500, user.Coin);
+
+			// The host's leaving closes the room and gives the coins back.
+			game.Execute("click UI_CommonTable/content_back");
+			Click(game, Box + "/btn_right", "ui_hall");
+			Assert.True(game.RunUntil(() => game.Find("ui_hall") != null && user.Table == null, 5), game.Execute("tree"));
+			Assert.Equal(coin, user.Coin);
+
+			int scoreRoom = Create(game, "btn_room_integral");
+			Assert.NotEqual(coinRoom, scoreRoom);
+			Assert.Equal("Score table", game.Text("UI_CommonTable/txt_odds_1"));
+			Assert.Equal(gem - 5, user.Gem);
+		}
+	}
+
+	[Fact]
+	public void ARoomIsJoinedByItsNumberAndAWrongNumberIsRefused()
+	{
+		using (GameSession game = new GameSession())
+		using (OtherUser host = new OtherUser())
+		{
+			int roomNum = (int)host.Call("customRoomCreate", new { roomType = "custom_score" })["result"]["roomNum"];
+			game.LoginToHall();
+			OpenRooms(game);
+			KeyIn(game, "012345");
+			Assert.True(HasTip(game, "No room has this number"));
+
+			game.Execute("click item_room/btn_room_reset");
+			KeyIn(game, roomNum.ToString());
+			Assert.True(game.RunUntil(() => game.Text(Room + "/txt_room_num") == "Room " + roomNum, 5), game.Execute("tree"));
+			Assert.Equal(game.User.Uid, (int)host.Push("playerQueue_s")["profile"]["uid"]);
+			Assert.Null(game.Find(Room + "/btn_invite"));
+		}
+	}
+
+	[Fact]
+	public void TheHostInvitesAFriendWhoJoinsAndIsKicked()
+	{
+		using (GameSession game = new GameSession())
+		using (OtherUser friend = new OtherUser())
+		{
+			game.LoginToHall();
+			game.User.Friends.Add(friend.Uid);
+			friend.Record.Friends.Add(game.User.Uid);
+			int roomNum = Create(game, "btn_room_integral");
+			Click(game, Room + "/btn_invite", "UI_Online(Clone)/content_room/item_0");
+			Assert.Equal(friend.Name, game.Text("UI_Online(Clone)/content_room/item_0/txt_name"));
+			game.Execute("click UI_Online(Clone)/content_room/item_0/btn_invte");
+			Assert.True(HasTip(game, "Invitation sent"));
+			Assert.True(game.RunUntil(() => game.Find("UI_Online(Clone)/content_room/item_0/img_invite") != null, 5));
+
+			// The invitation reaches the friend's client, who agrees and enters the room.
+			JObject invitation = friend.Push("customRoomInvite_s");
+			Assert.Equal((game.User.Uid, "custom_score"), ((int)invitation["uid"], (string)invitation["roomType"]));
+			Assert.Equal(roomNum, (int)friend.Call("customRoomInviteResponse", new { inviteId = (int)invitation["inviteId"], agree = true })["result"]["roomNum"]);
+			friend.Call("customRoomEnter", new { uid = friend.Uid, roomNum });
+			game.Execute("click UI_Online(Clone)/btn_close");
+			string seat = "UI_Play/" + (game.User.Table.SeatOf(friend.Record).Player == 2 ? "pan_next" : "pan_face");
+			Assert.True(game.RunUntil(() => game.Text(seat + "/player/player_name") == friend.Name, 5), game.Execute("tree"));
+
+			// Kicked, the friend hears it and the seat is free again.
+			string kick = Room + "/" + (seat.EndsWith("next") ? "btn_kicknext" : "btn_kickface");
+			Click(game, kick, Box + "/btn_right");
+			game.Execute("click " + Box + "/btn_right");
+			Assert.True(HasTip(game, "Player kicked"));
+			friend.Push("customRoomKick_s");
+			Assert.Null(friend.Record.Table);
+			Assert.Single(game.User.Table.Seats);
+			Assert.True(game.RunUntil(() => game.Text(seat + "/player/player_name") != friend.Name, 5), game.Execute("tree " + seat));
+		}
+	}
+
+	[Fact]
+	public void AnInvitationReachesTheHallAndIsAccepted()
+	{
+		using (GameSession game = new GameSession())
+		using (OtherUser host = new OtherUser())
+		{
+			game.LoginToHall();
+			int roomNum = (int)host.Call("customRoomCreate", new { roomType = "custom_coin" })["result"]["roomNum"];
+			Assert.True((bool)host.Call("customRoomInvite", new { uid = game.User.Uid, roomNum })["result"]);
+			Assert.True(game.RunUntil(() => game.Find("UI_InviteBox/btn_join") != null, 5), game.Execute("tree"));
+			Assert.Equal(host.Name + " invites you to a coins table", game.Text("UI_InviteBox/txt_display_1"));
+
+			game.Execute("click UI_InviteBox/btn_join");
+			Assert.True(game.RunUntil(() => game.Text(Room + "/txt_room_num") == "Room " + roomNum, 5), game.Execute("tree"));
+			JObject answer = host.Push("customRoomInviteResponse_s");
+			Assert.Equal((game.User.Uid, true), ((int)answer["uid"], (bool)answer["agree"]));
+			Assert.Equal(2, game.User.Table.Seats.Count);
+		}
+	}
+}
