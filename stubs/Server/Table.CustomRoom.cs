@@ -1,9 +1,10 @@
 // Stand-in for the game's server: what a private room adds to its table (Table.cs). The room has a
 // six-digit number, a host and a number of rounds (hands); its status tells them. Before the first
 // hand the host sends players away and a player who leaves frees the seat; the host starts it, and
-// bots take the empty seats. The host leaving closes the room for all. After the last round the room
-// ends. A score room settles scores and leaves coins alone. Every table keeps each hand's record for
-// its players (roomHistory): a match room's coins, a score room's scores by round.
+// bots take the empty seats. The host leaving closes the room for all. After the last round (in a
+// coin room also once the host is bankrupt) the room ends. A score room settles scores and leaves
+// coins alone. Every table keeps each hand's record for its players (roomHistory): a match room's
+// coins, a score room's scores by round.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -24,8 +25,11 @@ namespace Server
 
 		bool IsCustom => RoomNum > 0;
 
-		/// <summary>Another hand follows this one: always, but in a private room only while rounds are left.</summary>
-		bool RoundsLeft => !IsCustom || hands < MaxRound;
+		/// <summary>
+		/// Another hand follows this one: always, but in a private room only while rounds are left,
+		/// and in a coin room only while the host is not bankrupt (the client's HostSelfBankruptcy).
+		/// </summary>
+		bool RoundsLeft => !IsCustom || hands < MaxRound && (RoomType != CustomCoin || server.Users.Get(HostUid).Coin >= ((int?)server.ServCfg?["User"]?["Bankruptcy"]?["min_coin"] ?? 0));
 
 		/// <summary>The client's PersonalTableRespondStatus: the status with the room's round, host, number and type.</summary>
 		JObject WithRoom(JObject status)

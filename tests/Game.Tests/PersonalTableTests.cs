@@ -12,6 +12,8 @@ public class PersonalTableTests
 {
 	const string Room = "UI_PersonalTable(Clone)";
 	const string Box = "UI_MessageBox(Clone)";
+	const string Me = "UI_Play/pan_me";
+	const string Result = "UI_Result2(Clone)";
 
 	public PersonalTableTests()
 	{
@@ -84,22 +86,46 @@ public class PersonalTableTests
 	}
 
 	[Fact]
-	public void ARoomIsJoinedByItsNumberAndAWrongNumberIsRefused()
+	public void ARoomIsJoinedByItsNumberAWrongNumberOrAFullRoomRefusedAndTheHostsLeavingClosesIt()
 	{
 		using (GameSession game = new GameSession())
 		using (OtherUser host = new OtherUser())
+		using (OtherUser a = new OtherUser())
+		using (OtherUser b = new OtherUser())
+		using (OtherUser c = new OtherUser())
 		{
+			int gem = host.Record.Gem;
 			int roomNum = (int)host.Call("customRoomCreate", new { roomType = "custom_score" })["result"]["roomNum"];
+			foreach (OtherUser other in new[] { a, b, c })
+			{
+				other.Call("customRoomEnter", new { uid = other.Uid, roomNum });
+			}
 			game.LoginToHall();
 			OpenRooms(game);
 			KeyIn(game, "012345");
 			Assert.True(HasTip(game, "No room has this number"));
+			game.Execute("click item_room/btn_room_reset");
+			KeyIn(game, roomNum.ToString());
+			Assert.True(HasTip(game, "The room is full or has started"));
 
+			// A player who leaves before the start frees the seat.
+			c.Call("playerExitRoom", new { });
 			game.Execute("click item_room/btn_room_reset");
 			KeyIn(game, roomNum.ToString());
 			Assert.True(game.RunUntil(() => game.Text(Room + "/txt_room_num") == "Room " + roomNum, 5), game.Execute("tree"));
-			Assert.Equal(game.User.Uid, (int)host.Push("playerQueue_s")["profile"]["uid"]);
+			// The host hears of each player who sits down (a socket read times out when none comes).
+			while ((int)host.Push("playerQueue_s")["profile"]["uid"] != game.User.Uid)
+			{
+			}
 			Assert.Null(game.Find(Room + "/btn_invite"));
+
+			// The host's leaving closes the room for the others and gives the gems back.
+			host.Call("playerExitRoom", new { });
+			Assert.True(game.RunUntil(() => game.Text(Box + "/content_2/txt_content_2") == "The room was closed", 5), game.Execute("tree"));
+			game.Execute("click " + Box + "/btn_middle");
+			Assert.True(game.RunUntil(() => game.Find("ui_hall") != null && game.Find("UI_CommonTable") == null, 5), game.Execute("tree"));
+			Assert.Equal(gem, host.Record.Gem);
+			Assert.Null(game.User.Table);
 		}
 	}
 
@@ -157,6 +183,105 @@ public class PersonalTableTests
 			JObject answer = host.Push("customRoomInviteResponse_s");
 			Assert.Equal((game.User.Uid, true), ((int)answer["uid"], (bool)answer["agree"]));
 			Assert.Equal(2, game.User.Table.Seats.Count);
+		}
+	}
+
+	static bool MyTurn(GameSession game)
+	{
+		GameObject play = game.Find(Me + "/btn_hint");
+		return game.Find(Me + "/game_clock") != null && play != null && play.GetComponent<UnityEngine.UI.Button>().interactable;
+	}
+
+	/// <summary>My turns to the result, as the hint plays them (or the pass it makes).</summary>
+	static void PlayToResult(GameSession game)
+	{
+		while (game.RunUntil(() => MyTurn(game) || game.Find(Result) != null, 30) && game.Find(Result) == null)
+		{
+			game.Execute("click " + Me + "/btn_hint");
+			game.Execute("click " + Me + "/btn_play");
+			game.Execute("click " + Me + "/btn_pass");
+			Assert.True(game.RunUntil(() => !MyTurn(game), 5));
+		}
+		Assert.NotNull(game.Find(Result));
+	}
+
+	[Fact]
+	public void TheHostStartsAFullRoomAndPlaysItsRoundsToTheEnd()
+	{
+		using (GameSession game = new GameSession())
+		using (OtherUser a = new OtherUser())
+		using (OtherUser b = new OtherUser())
+		using (OtherUser c = new OtherUser())
+		{
+			game.LoginToHall();
+			UserRecord user = game.User;
+			int coin = user.Coin;
+			int roomNum = Create(game, "btn_room_integral");
+			user.Table.MaxRound = 2;
+			OtherUser[] others = { a, b, c };
+			foreach (OtherUser other in others)
+			{
+				other.Call("customRoomEnter", new { uid = other.Uid, roomNum });
+			}
+			Assert.True(game.RunUntil(() => game.Text(Room + "/txt_invite") == "Start", 5), game.Execute("tree " + Room));
+
+			// Started, the room's number goes; the others leave their seats to bots once dealt.
+			game.Execute("click " + Room + "/btn_invite");
+			foreach (OtherUser other in others)
+			{
+				Assert.Equal(1, (int)other.Push("customRoomStart_s")["status"]["curRound"]);
+				other.Call("playerExitRoom", new { });
+			}
+			Assert.True(game.RunUntil(() => game.Find(Room + "/txt_room_num") == null && game.Find(Room + "/btn_invite") == null, 5), game.Execute("tree " + Room));
+			PlayToResult(game);
+			Assert.Equal(coin, user.Coin);
+
+			PersonalTableProxy room = (PersonalTableProxy)AppFacade.Instance.RetrieveProxy(PersonalTableProxy.NAME);
+			game.Execute("click " + Result + "/btn_again_1");
+			Assert.True(game.RunUntil(() => game.Find(Result) == null && room.curRound == 2 && user.Table?.State == "request_move", 15), game.Execute("tree"));
+			PlayToResult(game);
+
+			// After the last round the room is over, and each round's scores are the player's records.
+			Assert.Null(user.Table);
+			Click(game, Result + "/btn_again_1", Box + "/btn_middle");
+			Assert.Equal("The room's rounds are used up", game.Text(Box + "/txt_content_2"));
+			game.Execute("click " + Box + "/btn_middle");
+			Assert.True(game.RunUntil(() => game.Find("ui_hall") != null && game.Find("UI_CommonTable") == null, 10), game.Execute("tree"));
+			Assert.Equal(new[] { 1, 2 }, user.ScoreRooms.Select(r => (int)r["round"]));
+			Assert.Equal(user.LastHandCurrency, (int)user.ScoreRooms[1]["players"].Single(p => (int)p["intro"]["uid"] == user.Uid)["score"]);
+			Assert.Equal(coin, user.Coin);
+		}
+	}
+
+	[Fact]
+	public void TheHandRecordsListTheHandsPlayed()
+	{
+		using (GameSession game = new GameSession())
+		using (OtherUser other = new OtherUser())
+		{
+			game.LoginToHall();
+			UserRecord user = game.User;
+			object Player(UserRecord u, int change) => new { coin = change, score = change, trophy = 0, intro = new { name = u.Name, uid = u.Uid, role = u.Role } };
+			user.MatchRooms.Add(JObject.FromObject(new { dateline = GameServer.Now, players = new[] { Player(other.Record, 180), Player(user, -180) } }));
+			user.ScoreRooms.Add(JObject.FromObject(new { round = 1, dateline = GameServer.Now, players = new[] { Player(other.Record, -7), Player(user, 7) } }));
+			OpenRooms(game);
+
+			// The match rooms' hands, mine first; a name opens that player's profile.
+			const string Match = "UI_HandRecord_1/content_handrecord/item_0/";
+			Click(game, "item_place/btn_hand_record", Match + "node_content2");
+			Assert.Equal((user.Name, "-180"), (game.Text(Match + "node_content1/txt_name"), game.Text(Match + "node_content1/node_number/txt_num")));
+			Assert.Equal((other.Name, "+180"), (game.Text(Match + "node_content2/txt_name"), game.Text(Match + "node_content2/node_number/txt_num")));
+			Click(game, Match + "node_content2/txt_name", "UI_OtherPlayerInfo/txt_userid");
+			Assert.True(game.RunUntil(() => game.Text("UI_OtherPlayerInfo/txt_name") == other.Name, 5));
+
+			// The score rooms' rounds.
+			game.Execute("click UI_OtherPlayerInfo/btn_close");
+			game.Execute("click UI_HandRecord_1/btn_close");
+			const string Score = "UI_HandRecord_2/content_handrecord/item_0/";
+			Click(game, "item_room/btn_hand_record", Score + "node_content2");
+			Assert.Equal("Rounds: 1", game.Text(Score + "txt_time"));
+			Assert.Equal((user.Name, "+7"), (game.Text(Score + "node_content1/txt_name"), game.Text(Score + "node_content1/txt_num")));
+			Assert.Equal((other.Name, "-7"), (game.Text(Score + "node_content2/txt_name"), game.Text(Score + "node_content2/txt_num")));
 		}
 	}
 }
