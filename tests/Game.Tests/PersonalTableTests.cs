@@ -215,7 +215,7 @@ public class PersonalTableTests
 		{
 			game.LoginToHall();
 			UserRecord user = game.User;
-			int coin = user.Coin;
+			int coin = user.Coin, records = user.ScoreRooms.Count;
 			int roomNum = Create(game, "btn_room_integral");
 			user.Table.MaxRound = 2;
 			OtherUser[] others = { a, b, c };
@@ -247,8 +247,8 @@ public class PersonalTableTests
 			Assert.Equal("The room's rounds are used up", game.Text(Box + "/txt_content_2"));
 			game.Execute("click " + Box + "/btn_middle");
 			Assert.True(game.RunUntil(() => game.Find("ui_hall") != null && game.Find("UI_CommonTable") == null, 10), game.Execute("tree"));
-			Assert.Equal(new[] { 1, 2 }, user.ScoreRooms.Select(r => (int)r["round"]));
-			Assert.Equal(user.LastHandCurrency, (int)user.ScoreRooms[1]["players"].Single(p => (int)p["intro"]["uid"] == user.Uid)["score"]);
+			Assert.Equal(new[] { 1, 2 }, user.ScoreRooms.Skip(records).Select(r => (int)r["round"]));
+			Assert.Equal(user.LastHandCurrency, (int)user.ScoreRooms.Last()["players"].Single(p => (int)p["intro"]["uid"] == user.Uid)["score"]);
 			Assert.Equal(coin, user.Coin);
 		}
 	}
