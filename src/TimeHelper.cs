@@ -38,7 +38,7 @@ public class TimeHelper
 
     /// <summary>
     /// A time left: a negative count is a permanent one, a day or more is counted in days
-    /// (rounded up), less is "hh:mm:ss". The prefix, when given, goes in front.
+    /// (rounded up), less is "hh:mm:ss". The prefix, when given, holds it as {0} ("{0} left").
     /// </summary>
     public static LanguageVo GetTimeStr(int seconds, LanguageVo prefix = null)
     {
@@ -56,7 +56,7 @@ public class TimeHelper
             string hms = TimeSpan2Hms(seconds);
             str = new LanguageVo(hms, hms, hms, hms);
         }
-        return prefix == null ? str : MultLanguageUtil.Append(prefix, str);
+        return prefix == null ? str : MultLanguageUtil.Format(new LanguageVo(prefix), str);
     }
 
     /// <summary>

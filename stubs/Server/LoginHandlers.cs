@@ -71,6 +71,7 @@ namespace Server
 					u.Role = req.Get<int>("role");
 					u.Name = req.Get<string>("name") ?? u.Name;
 					u.Initialized = true;
+					u.GrantTitle(UserHandlers.NewcomerTitle);
 				}
 				return new { result = true };
 			});

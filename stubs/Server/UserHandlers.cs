@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the user's own settings and marks: the title worn, the titles
-// won (by a reward of type "title", for good), the push switch, the locale, the rating and sharing
-// log, and the client's own key/value store (customDate…).
+// won (the newcomer's at the first-time setup and any reward of type "title", for good), the push
+// switch, the locale, the rating and sharing log, and the client's own key/value store (customDate…).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -37,6 +37,9 @@ namespace Server
 
 	public class UserHandlers : IHandlerArea
 	{
+		/// <summary>The title a player wins at the first-time setup (title.json: "For new players").</summary>
+		public const int NewcomerTitle = 1;
+
 		public void Register(GameServer server)
 		{
 			// UserUpdateTitleReq{title} → {}: wears a title the user has; 0 wears none.

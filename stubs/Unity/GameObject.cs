@@ -164,10 +164,13 @@ namespace UnityEngine
 			return c;
 		}
 
+		// A game script with a BindWidgets method is no part of a prefab: the views add it to a row
+		// themselves, and bind its widgets, when GetComponent finds none.
 		internal static bool IsBlankable(Type type)
 		{
 			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters
-				&& type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+				&& type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				&& type.GetMethod("BindWidgets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null;
 		}
 
 		public T GetComponent<T>()

@@ -134,6 +134,13 @@ public sealed class GameSession : IDisposable
 		Assert.True(RunUntil(() => Find("ui_hall") != null && Find("UI_Launch") == null, 10), "the hall does not open\n" + Execute("tree"));
 	}
 
+	/// <summary>Quits and starts the game again on the same data folder, as a player restarting it.</summary>
+	public void Restart()
+	{
+		ResetGame(DataPath);
+		new GameObject("Main").AddComponent<Main>();
+	}
+
 	public void Dispose()
 	{
 		ResetGame(null);
