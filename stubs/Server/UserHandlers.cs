@@ -1,8 +1,10 @@
-// Stand-in for the game's server: the user's own settings and marks: the title worn, the titles
-// won (the newcomer's at the first-time setup and any reward of type "title", for good), the push
-// switch, the locale, the rating and sharing log, and the client's own key/value store (customDate…).
+// Stand-in for the game's server: the user's own settings and marks: the name (a rename card's
+// use), the title worn, the titles won (the newcomer's at the first-time setup and any reward of
+// type "title", for good), the push switch, the locale, the rating and sharing log, and the
+// client's own key/value store (customDate…).
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace Server
 {
@@ -42,6 +44,18 @@ namespace Server
 
 		public void Register(GameServer server)
 		{
+			// ItemUseReq{id: a rename card, quantity 1, data:{name}} → RenameRes{result}: the new name.
+			ItemHandlers.Uses["rename"] = (u, row, quantity, req) =>
+			{
+				string name = (string)req.Get<JObject>("data")?["name"];
+				if (string.IsNullOrWhiteSpace(name))
+				{
+					throw new GameError("NAME_INVALID", "a name is needed");
+				}
+				u.Name = name;
+				return new { result = true };
+			};
+
 			// UserUpdateTitleReq{title} → {}: wears a title the user has; 0 wears none.
 			server.Handle("userUpdateTitle", (s, req) =>
 			{

@@ -126,6 +126,34 @@ public class ProfileTests
 	}
 
 	[Fact]
+	public void ARenameCardRenamesTheUserAndAnEmptyNameIsRefused()
+	{
+		using (GameSession game = new GameSession())
+		{
+			UserRecord user = Record();
+			lock (user)
+			{
+				user.Items.RemoveAll(i => i.TypeId == 1);
+				user.AddReward(new RewardRecord { type = "item", typeId = 1, quantity = 1 });
+			}
+			game.LoginToHall();
+			Open(game, "ui_hall/node_info", "UI_UserInfo");
+			Open(game, "UI_UserInfo/btn_modfiy_info", "UI_ModifyUserInfo");
+			game.Execute("type UI_ModifyUserInfo/node_name/img_bg_name ");
+			game.Execute("click UI_ModifyUserInfo/node_name/btn_modify");
+			AssertTip(game, "Enter a name");
+			Assert.Equal(1, user.ItemCount(1));
+
+			game.Execute("type UI_ModifyUserInfo/node_name/img_bg_name Renamed");
+			game.Execute("click UI_ModifyUserInfo/node_name/btn_modify");
+			AssertTip(game, I18nCfg.GetI18nWithLang("txt_modify_name_success"));
+			Assert.Equal("Renamed", user.Name);
+			Assert.Equal(0, user.ItemCount(1));
+			Assert.True(game.RunUntil(() => game.Text("ui_hall/node_top/txt_name") == "Renamed", 3));
+		}
+	}
+
+	[Fact]
 	public void TheRankingTabsListThePlayers()
 	{
 		using (GameSession game = new GameSession())
