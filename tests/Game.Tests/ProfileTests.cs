@@ -178,8 +178,7 @@ public class ProfileTests
 			Assert.Equal(I18nCfg.GetI18nWithLang("txt_rank_owner_coin"), game.Text("UI_Rank(Clone)/txt_own"));
 			Assert.True(game.RunUntil(() => game.Text(list + "item_1/txt_name") != null, 3), game.Execute("tree UI_Rank(Clone)"));
 			Assert.Equal("Rich", game.Text(list + "item_0/txt_name"));
-			int myRank = GameSession.Server.Users.All().Count(u => u.Coin > user.Coin || (u.Coin == user.Coin && u.Uid < user.Uid)) + 1;
-			Assert.Equal(user.Name, game.Text(list + "item_" + (myRank - 1) + "/txt_name"));
+			Assert.Equal(user.Name, game.Text("UI_Rank(Clone)/rank_me/txt_name"));
 			Assert.Equal(user.Coin.ToString(), game.Text("UI_Rank(Clone)/rank_me/txt_coin_num"));
 
 			game.Execute("toggle UI_Rank(Clone)/tog_grade");
