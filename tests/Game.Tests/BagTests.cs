@@ -11,8 +11,8 @@ using Xunit;
 [Collection(GameSession.Collection)]
 public class BagTests
 {
-	/// <summary>Logs in with the test user's record put back to a new user's bag and treasures.</summary>
-	static UserRecord LoginWithNewBag(GameSession game)
+	/// <summary>Logs in with the test user's record put back to a new user's bag and treasures, then changed.</summary>
+	static UserRecord LoginWithNewBag(GameSession game, Action<UserRecord> change = null)
 	{
 		UserRecord user;
 		GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out user);
@@ -27,6 +27,7 @@ public class BagTests
 			user.DoubleExp = 0;
 			user.Coin = UserRecord.StartCoin;
 			user.Gem = UserRecord.StartGem;
+			change?.Invoke(user);
 		}
 		game.LoginToHall();
 		return user;
@@ -36,6 +37,23 @@ public class BagTests
 	{
 		game.Execute("click " + button);
 		Assert.True(game.RunUntil(() => game.Find(view) != null, 5), view + " does not open\n" + game.Execute("tree"));
+	}
+
+	/// <summary>The compound window of a user who has only the counters 16 x2 and the small gems 101 x6.</summary>
+	static UserRecord OpenCompoundWithCountersAndGems(GameSession game)
+	{
+		UserRecord user = LoginWithNewBag(game, u => u.Items.RemoveAll(i => i.TypeId != 16 && i.TypeId != 101));
+		Open(game, "btn_composite", "UI_Composite");
+		return user;
+	}
+
+	/// <summary>
+	/// Shows a tab's panel as the prefab's toggle does, by a listener set in the inspector: the
+	/// blank prefab has none, and the code only hides the other panels.
+	/// </summary>
+	static void ShowPanel(GameSession game, string view, string panel)
+	{
+		game.Find(view).transform.Find(panel).gameObject.SetActive(true);
 	}
 
 	/// <summary>Waits for a tip with the text, as the Player's tree shows it.</summary>
@@ -55,13 +73,11 @@ public class BagTests
 			Assert.Equal(new[] { "2", "2", "2", "3", "6" }, counts);
 			Assert.Equal("Mystery box", game.Text("UI_Bag/all_right/txt_name_1"));
 
-			// The box tab holds the box alone (its node is shown by the prefab's toggle wiring, which
-			// the blank prefab lacks, so its list is read where the mediator filled it).
+			// The box tab holds the box alone.
 			game.Execute("toggle UI_Bag/tog_box");
-			Transform boxes = game.Find("UI_Bag").transform.Find("node_content/node_box/sv_box/content_box");
-			Assert.True(game.RunUntil(() => boxes.childCount == 4, 1));
-			Assert.Equal("2", PlayerHost.TextOf(boxes.GetChild(0).Find("pan_item_box_1/txt_icon_num").gameObject));
-			Assert.Equal("", PlayerHost.TextOf(boxes.GetChild(0).Find("pan_item_box_2/txt_icon_num").gameObject));
+			ShowPanel(game, "UI_Bag", "node_content/node_box");
+			Assert.Equal("2", game.Text("UI_Bag/content_box/item_box(Clone)/pan_item_box_1/txt_icon_num"));
+			Assert.Null(game.Find("UI_Bag/content_box/item_box(Clone)/pan_item_box_2/img_bg_icon2/img_icon_2"));
 
 			// Two boxes at once: the box window shows both boxes' coins and items.
 			game.Execute("click UI_Bag/node_use_num/+");
@@ -124,6 +140,142 @@ public class BagTests
 			Assert.Equal(UserRecord.StartCoin + 150, user.Coin);
 			Assert.Equal(0, user.ItemCount(24));
 			Assert.True(game.RunUntil(() => game.Text("UI_Bag/all_right/txt_name_1") == "Mystery box", 5));
+		}
+	}
+
+	[Fact]
+	public void ThreeSmallGemsCompoundIntoAGem()
+	{
+		using (GameSession game = new GameSession())
+		{
+			UserRecord user = OpenCompoundWithCountersAndGems(game);
+			// The grid is by type id: the counters, then the small gems; each click puts one gem in.
+			for (int i = 0; i < 3; i++)
+			{
+				game.Execute("click UI_Composite/content_material/pan_item_material_1(Clone)/img_bg_icon2");
+				game.Execute("wait 0.1");
+			}
+			Assert.Equal("3", game.Text("UI_Composite/content_material/pan_item_material_1(Clone)/img_bg_icon2/txt_icon_num"));
+			Assert.Equal("Gem *1", game.Text("UI_Composite/txt_aftercomposite"));
+			Assert.Equal("100%", game.Text("UI_Composite/txt_percentage"));
+
+			Open(game, "UI_Composite/btn_start_composite", "UI_Obtain");
+			Assert.Equal("Gem", game.Text("UI_Obtain/sv_icon/itme_mini_item(Clone)/txt_item_name"));
+			Assert.Equal(3, user.ItemCount(101));
+			Assert.Equal(1, user.ItemCount(102));
+			Assert.True(game.RunUntil(() => game.Text("UI_Composite/content_material/pan_item_material_1(Clone)/img_bg_icon3/txt_icon_num") == "1", 5));
+		}
+	}
+
+	[Fact]
+	public void ATreasureIsEquippedRerolledAndEvolvedAndAnotherSold()
+	{
+		using (GameSession game = new GameSession())
+		{
+			UserRecord user = LoginWithNewBag(game);
+			Open(game, "btn_treasure", "UI_Treasure");
+			// The bag is by rarity: the two top quality gold pots (ids 2, 1), the lucky bag, a gold pot.
+			string items = "UI_Treasure/content_treasure/content/item_";
+			Assert.True(game.RunUntil(() => game.Find(items + "3") != null, 5), game.Execute("tree UI_Treasure"));
+			Open(game, items + "0", "UI_Details2(Clone)");
+			Assert.Equal("Gold pot", game.Text("UI_Details2(Clone)/txt_name_treasure"));
+			game.Execute("click UI_Details2(Clone)/btn_equip");
+			AssertTip(game, "Equipped");
+			Assert.Equal(2, (int)user.EquippedTreasures[0]["treasure"]["treasureId"]);
+			// The bag keeps four cells; the last is now empty.
+			Assert.True(game.RunUntil(() => game.Find(items + "3/img_icon") == null, 5), game.Execute("tree UI_Treasure"));
+
+			// The lucky bag, now second, sells for its coins.
+			Open(game, items + "1", "UI_Details2(Clone)");
+			Assert.Equal("Lucky bag", game.Text("UI_Details2(Clone)/txt_name_treasure"));
+			Open(game, "UI_Details2(Clone)/btn_sell", "UI_MessageBox(Clone)");
+			Assert.Equal("Sell for 100 coins?", game.Text("UI_MessageBox(Clone)/txt_content_1"));
+			game.Execute("click UI_MessageBox(Clone)/btn_right");
+			Assert.True(game.RunUntil(() => user.Coin == UserRecord.StartCoin + 100 && game.Find(items + "2/img_icon") == null, 5), game.Execute("tree UI_Treasure"));
+
+			// A level reroll of the coin slot pays the level's coins: up one, or at level 1 no change.
+			game.Execute("toggle UI_Treasure/tog_lv");
+			ShowPanel(game, "UI_Treasure", "node_lv");
+			Assert.Equal("1", game.Text("UI_Treasure/node_lv/txt_lv_num_treasure"));
+			Assert.Equal("1000", game.Text("UI_Treasure/btn_scrubbing/txt_expend_num"));
+			game.Execute("click UI_Treasure/btn_scrubbing");
+			Assert.True(game.RunUntil(() => user.Coin == UserRecord.StartCoin + 100 - 1000, 5));
+			string level = user.EquippedTreasures[0]["level"].ToString();
+			Assert.Contains(level, new[] { "1", "2" });
+			Assert.True(game.RunUntil(() => game.Text("UI_Treasure/node_lv/txt_lv_num_treasure") == level, 5));
+
+			// At the top quality it evolves for the other top quality gold pot, and gets two attributes.
+			game.Execute("toggle UI_Treasure/tog_quality");
+			ShowPanel(game, "UI_Treasure", "node_quality");
+			Open(game, "UI_Treasure/pan_advanced/btn_advanced", "UI_Qualification");
+			game.Execute("click UI_Qualification/btn_equipment");
+			Assert.True(game.RunUntil(() => game.Find("UI_Treasure/pan_afteradvanced") != null, 5), game.Execute("tree UI_Treasure"));
+			JToken evolved = user.EquippedTreasures[0]["treasure"];
+			Assert.Equal(1, (int)evolved["exLevel"]);
+			Assert.Equal(new[] { 2, 3 }, user.Treasures.Select(t => (int)t["treasureId"]));
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.EndsWith(evolved["attr"][i]["attrValue"] + "%", game.Text("UI_Treasure/pan_attribute" + (i + 1) + "/txt_treasure_explan"));
+			}
+
+			// An attribute refresh for gems keeps the locked first attribute and pays for the lock too.
+			game.Execute("click UI_Treasure/pan_attribute1/btn_lock");
+			game.Execute("click UI_Treasure/pan_afteradvanced/btn_gem");
+			Assert.True(game.RunUntil(() => user.Gem == UserRecord.StartGem - 20 - 20, 5));
+			JToken refreshed = user.EquippedTreasures[0]["treasure"];
+			Assert.Equal(evolved["attr"][0].ToString(), refreshed["attr"][0].ToString());
+			Assert.NotEqual((int)refreshed["attr"][0]["attrType"], (int)refreshed["attr"][1]["attrType"]);
+			Assert.True(game.RunUntil(() => game.Text("UI_Treasure/pan_attribute2/txt_treasure_explan").EndsWith(refreshed["attr"][1]["attrValue"] + "%"), 5));
+		}
+	}
+
+	[Fact]
+	public void CompoundingNeedsTwoItemsOfAFormula()
+	{
+		using (GameSession game = new GameSession())
+		{
+			UserRecord user = OpenCompoundWithCountersAndGems(game);
+			string cells = "UI_Composite/content_material/pan_item_material_1(Clone)/";
+			game.Execute("click UI_Composite/btn_start_composite");
+			AssertTip(game, "Put items in first");
+			game.Execute("click " + cells + "img_bg_icon2");
+			game.Execute("wait 0.1");
+			game.Execute("click UI_Composite/btn_start_composite");
+			AssertTip(game, "Place at least two items");
+			game.Execute("click " + cells + "img_bg_icon1");
+			game.Execute("wait 0.1");
+			Assert.NotNull(game.Find("UI_Composite/img_bg_icon7/img_icon_3"));
+			game.Execute("click UI_Composite/btn_start_composite");
+			AssertTip(game, "No such recipe");
+			Assert.Equal(6, user.ItemCount(101));
+			Assert.Equal(2, user.ItemCount(16));
+		}
+	}
+
+	[Fact]
+	public void RefiningNeedsAnEquippedTreasureAndAdvancingASpareTopQualityOne()
+	{
+		using (GameSession game = new GameSession())
+		{
+			LoginWithNewBag(game, u => u.Treasures.RemoveAt(0));
+			Open(game, "btn_treasure", "UI_Treasure");
+			game.Execute("toggle UI_Treasure/tog_quality");
+			AssertTip(game, "This treasure cannot be refined");
+			Assert.StartsWith("tog_treasure [toggle on]", game.Execute("tree UI_Treasure/tog_treasure"));
+			// The blank prefab's tabs share no toggle group, so the refused one is turned back off.
+			game.Execute("toggle UI_Treasure/tog_quality");
+
+			// The only top quality gold pot equipped, none is left to advance with.
+			string items = "UI_Treasure/content_treasure/content/item_";
+			Assert.True(game.RunUntil(() => game.Find(items + "0/img_icon") != null, 5));
+			Open(game, items + "0", "UI_Details2(Clone)");
+			game.Execute("click UI_Details2(Clone)/btn_equip");
+			Assert.True(game.RunUntil(() => game.Text("UI_Treasure/txt_name_equip_1") == "Gold pot" && game.Find("UI_Treasure/img_bg_icon_1/img_bg_lv_1") != null, 5));
+			game.Execute("toggle UI_Treasure/tog_quality");
+			ShowPanel(game, "UI_Treasure", "node_quality");
+			game.Execute("click UI_Treasure/pan_advanced/btn_advanced");
+			AssertTip(game, "Not enough treasures to advance");
+			Assert.Null(game.Find("UI_Qualification"));
 		}
 	}
 }
