@@ -45,6 +45,7 @@ namespace Server
 				lock (s.User)
 				{
 					s.User.OnLogin();
+					Progress.OnLogin(server, s.User);
 				}
 				s.AfterReply = () => s.Send("announceMessage_s", string.Empty, new { content = new { cn = Announcement, hk = Announcement, tw = Announcement, en = Announcement } });
 				return new { token };
@@ -55,7 +56,7 @@ namespace Server
 			server.Handle("userImportantInfo", (s, req) =>
 			{
 				UserRecord u = s.User;
-				return new { result = new { exp = u.Exp, level = u.Level, coin = u.Coin, gem = u.Gem, skillPoint = u.SkillPoint, racePoint = u.RacePoint, availableTitle = new JArray(), items = u.BagItems() } };
+				return new { result = new { exp = u.Exp, level = u.Level, coin = u.Coin, gem = u.Gem, skillPoint = u.SkillPoint, racePoint = u.RacePoint, availableTitle = u.AvailableTitles(), items = u.BagItems() } };
 			});
 
 			// ItemListReq{} → ItemListRes{result:[BagItemVo]}: the bag, in the login batch.
@@ -96,7 +97,7 @@ namespace Server
 				title = u.Title,
 				exp = u.Exp,
 				level = u.Level,
-				unrewardLevels = new JArray(),
+				unrewardLevels = u.UnrewardedLevels,
 				gem = u.Gem,
 				coin = u.Coin,
 				trophy = u.Trophy,
@@ -105,25 +106,25 @@ namespace Server
 				vipEndDateline = 0,
 				vipPurchaseGem = 0,
 				vipGift = 0,
-				totalPurchaseGem = 0,
+				totalPurchaseGem = u.PaidGem,
 				inviteCode = u.Uid.ToString(),
 				invitedDateline = 0,
-				monthCardEndDateline = 0,
-				monthCardCollectDateline = 0,
+				monthCardEndDateline = u.MonthCardEndDateline,
+				monthCardCollectDateline = u.MonthCardCollectDateline,
 				country = u.Country,
 				registerDateline = u.RegisterDateline,
 				lastDateline = u.LastDateline,
-				availableTitle = new JArray(),
+				availableTitle = u.AvailableTitles(),
 				gameStat = u.GameStat,
 				buff = new { doubleExp = u.DoubleExp, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
-				todayBankruptcyAidCount = 0,
+				todayBankruptcyAidCount = u.TodayBankruptcyAidCount,
 				inGame = u.InGame,
 				items = u.BagItems(),
 				initialized = u.Initialized,
 				autoNextGame = u.AutoNextGame,
 				talentGrid,
-				log = new { rate = 0, share = 0 },
-				enableNotification = true,
+				log = new { rate = u.RateDateline, share = u.ShareDateline },
+				enableNotification = u.EnableNotification,
 				skillPoint = u.SkillPoint,
 				racePoint = u.RacePoint,
 			};

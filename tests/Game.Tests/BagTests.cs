@@ -47,15 +47,6 @@ public class BagTests
 		return user;
 	}
 
-	/// <summary>
-	/// Shows a tab's panel as the prefab's toggle does, by a listener set in the inspector: the
-	/// blank prefab has none, and the code only hides the other panels.
-	/// </summary>
-	static void ShowPanel(GameSession game, string view, string panel)
-	{
-		game.Find(view).transform.Find(panel).gameObject.SetActive(true);
-	}
-
 	/// <summary>Waits for a tip with the text, as the Player's tree shows it.</summary>
 	static void AssertTip(GameSession game, string text)
 	{
@@ -75,7 +66,6 @@ public class BagTests
 
 			// The box tab holds the box alone.
 			game.Execute("toggle UI_Bag/tog_box");
-			ShowPanel(game, "UI_Bag", "node_content/node_box");
 			Assert.Equal("2", game.Text("UI_Bag/content_box/item_box(Clone)/pan_item_box_1/txt_icon_num"));
 			Assert.Null(game.Find("UI_Bag/content_box/item_box(Clone)/pan_item_box_2/img_bg_icon2/img_icon_2"));
 
@@ -195,7 +185,6 @@ public class BagTests
 
 			// A level reroll of the coin slot pays the level's coins: up one, or at level 1 no change.
 			game.Execute("toggle UI_Treasure/tog_lv");
-			ShowPanel(game, "UI_Treasure", "node_lv");
 			Assert.Equal("1", game.Text("UI_Treasure/node_lv/txt_lv_num_treasure"));
 			Assert.Equal("1000", game.Text("UI_Treasure/btn_scrubbing/txt_expend_num"));
 			game.Execute("click UI_Treasure/btn_scrubbing");
@@ -206,7 +195,6 @@ public class BagTests
 
 			// At the top quality it evolves for the other top quality gold pot, and gets two attributes.
 			game.Execute("toggle UI_Treasure/tog_quality");
-			ShowPanel(game, "UI_Treasure", "node_quality");
 			Open(game, "UI_Treasure/pan_advanced/btn_advanced", "UI_Qualification");
 			game.Execute("click UI_Qualification/btn_equipment");
 			Assert.True(game.RunUntil(() => game.Find("UI_Treasure/pan_afteradvanced") != null, 5), game.Execute("tree UI_Treasure"));
@@ -272,7 +260,6 @@ public class BagTests
 			game.Execute("click UI_Details2(Clone)/btn_equip");
 			Assert.True(game.RunUntil(() => game.Text("UI_Treasure/txt_name_equip_1") == "Gold pot" && game.Find("UI_Treasure/img_bg_icon_1/img_bg_lv_1") != null, 5));
 			game.Execute("toggle UI_Treasure/tog_quality");
-			ShowPanel(game, "UI_Treasure", "node_quality");
 			game.Execute("click UI_Treasure/pan_advanced/btn_advanced");
 			AssertTip(game, "Not enough treasures to advance");
 			Assert.Null(game.Find("UI_Qualification"));
