@@ -498,10 +498,10 @@ namespace Server
 			return other;
 		}
 
-		static List<Guild> Ranked(GuildStore guilds) => guilds.All().OrderByDescending(g => g.TotalCoin).ThenBy(g => g.Gid).ToList();
+		public static List<Guild> Ranked(GuildStore guilds) => guilds.All().OrderByDescending(g => g.TotalCoin).ThenBy(g => g.Gid).ToList();
 
 		/// <summary>The client's GuildInfoProfile.</summary>
-		static object Profile(GameServer server, Guild g)
+		public static object Profile(GameServer server, Guild g)
 		{
 			int rank = Ranked(server.Guilds).IndexOf(g) + 1;
 			GuildMember leader = g.Members.Values.First(m => m.Role == Guild.Leader);

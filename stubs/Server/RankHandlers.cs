@@ -1,5 +1,5 @@
-// Stand-in for the game's server: the rankings (rankList), worked out from the users' records when
-// asked. Each place's lastRank is the one the user had when the ranking was last listed.
+// Stand-in for the game's server: the rankings (rankList), worked out from the users' records (and
+// the guilds) when asked. Each place's lastRank is the one it had when the ranking was last listed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,13 +19,13 @@ namespace Server
 
 		public void Register(GameServer server)
 		{
-			// RankListReq{id} → {result:{list:[RankRoleVo], myRankData}}; no guild is ranked here.
+			// RankListReq{id} → {result:{list:[RankRoleVo or, for the guilds, RankGuildVo], myRankData}}.
 			server.Handle("rankList", (s, req) =>
 			{
 				int id = req.Get<int>("id");
 				if (id == Guild)
 				{
-					return new { result = new { list = new JArray(), myRankData = (object)null } };
+					return new { result = GuildRanks(server, s.Uid) };
 				}
 				Func<UserRecord, int> value = Value(id) ?? throw new GameError("RANK_NOT_FOUND", "no ranking " + id);
 				List<UserRecord> users = server.Users.All().OrderByDescending(u => { lock (u) { return value(u); } }).ThenBy(u => u.Uid).Take(Size).ToList();
@@ -48,6 +48,38 @@ namespace Server
 					return new { result = new { list, myRankData = list.FirstOrDefault(p => p.roleId == s.Uid.ToString()) } };
 				}
 			});
+		}
+
+		/// <summary>The guilds in the guild area's order (the coins invested), each with its level as the value.</summary>
+		object GuildRanks(GameServer server, int uid)
+		{
+			lock (server.Guilds)
+			{
+				lock (lastRanks)
+				{
+					Dictionary<int, int> last = lastRanks.TryGetValue(Guild, out Dictionary<int, int> ranks) ? ranks : new Dictionary<int, int>();
+					var list = GuildHandlers.Ranked(server.Guilds).Take(Size).Select((g, i) => new
+					{
+						rankId = Guild,
+						roleId = g.Gid,
+						value = g.Level,
+						lastRank = last.TryGetValue(g.Gid, out int lastRank) ? lastRank : 0,
+						rank = i + 1,
+						profile = Profile(server, g),
+					}).ToList();
+					lastRanks[Guild] = list.ToDictionary(p => p.roleId, p => p.rank);
+					int gid = server.Guilds.OfUser(uid)?.Gid ?? 0;
+					return new { list, myRankData = list.FirstOrDefault(p => p.roleId == gid) };
+				}
+			}
+		}
+
+		/// <summary>The guild's profile; its row names the guild by the leader's guildName.</summary>
+		static JObject Profile(GameServer server, Guild g)
+		{
+			JObject profile = JObject.FromObject(GuildHandlers.Profile(server, g));
+			profile["leaderProfile"]["guildName"] = g.Name;
+			return profile;
 		}
 
 		/// <summary>What a ranking counts; the level ranking adds up the levels of the user's roles.</summary>

@@ -163,8 +163,13 @@ public class ProfileTests
 			lock (rich)
 			{
 				rich.Name = "Rich";
-				rich.Coin = int.MaxValue;
-				rich.Trophy = int.MaxValue;
+				rich.Coin = 1000000000;
+				rich.Trophy = 1000000;
+			}
+			lock (GameSession.Server.Guilds)
+			{
+				Guild rankers = GameSession.Server.Guilds.OfUser(rich.Uid) ?? GameSession.Server.Guilds.Create("Rankers", rich);
+				rankers.Buildings["type_2"].totalCoin = 1000000000;
 			}
 			game.LoginToHall();
 			game.Execute("click ui_hall/node_bottom/btn_change");
@@ -172,7 +177,7 @@ public class ProfileTests
 			string list = "UI_Rank(Clone)/sv_play/content_play/content/";
 			// The strength tab first: the trophies.
 			Assert.True(game.RunUntil(() => game.Text(list + "item_0/txt_name") == "Rich", 3), game.Execute("tree UI_Rank(Clone)"));
-			Assert.Equal(int.MaxValue.ToString(), game.Text(list + "item_0/txt_coin_num"));
+			Assert.Equal("1000000", game.Text(list + "item_0/txt_coin_num"));
 
 			game.Execute("toggle UI_Rank(Clone)/tog_coin");
 			Assert.Equal(I18nCfg.GetI18nWithLang("txt_rank_owner_coin"), game.Text("UI_Rank(Clone)/txt_own"));
@@ -181,9 +186,10 @@ public class ProfileTests
 			Assert.Equal(user.Name, game.Text("UI_Rank(Clone)/rank_me/txt_name"));
 			Assert.Equal(user.Coin.ToString(), game.Text("UI_Rank(Clone)/rank_me/txt_coin_num"));
 
-			game.Execute("toggle UI_Rank(Clone)/tog_grade");
-			Assert.True(game.RunUntil(() => game.Text("UI_Rank(Clone)/txt_own") == I18nCfg.GetI18nWithLang("txt_rank_gift_point"), 3));
-			Assert.True(game.RunUntil(() => game.Text(list + "item_0/txt_name") != null, 3));
+			// The guilds, by the guild list's order, named in the row's name field.
+			game.Execute("toggle UI_Rank(Clone)/tog_guild");
+			Assert.True(game.RunUntil(() => game.Text(list + "item_0/txt_name") == "Rankers", 3), game.Execute("tree UI_Rank(Clone)"));
+			Assert.Equal("Rich", game.Text(list + "item_0/txt_guild_name"));
 		}
 	}
 
