@@ -7,7 +7,7 @@
 //   wait <seconds>       lets the game run that long before the next command (the caller runs the frames)
 //   quit                 ends the game
 // Paths are names from UIRoot down, joined by '/'; a name that is not a direct child is looked up
-// among the descendants.
+// among the descendants. name#N is the Nth child of that name (from 1), as in a list of copies.
 using System;
 using System.Globalization;
 using System.Text;
@@ -103,9 +103,27 @@ public static class PlayerHost
 			{
 				continue;
 			}
+			int hash = name.LastIndexOf('#'), nth;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+			{
+				at = Nth(at, name.Substring(0, hash), nth);
+				continue;
+			}
 			at = Child(at, name, false) ?? Child(at, name, true);
 		}
 		return at == null || !at.gameObject.activeInHierarchy ? null : at.gameObject;
+	}
+
+	static Transform Nth(Transform parent, string name, int nth)
+	{
+		for (int i = 0; i < parent.childCount; i++)
+		{
+			if (parent.GetChild(i).name == name && --nth == 0)
+			{
+				return parent.GetChild(i);
+			}
+		}
+		return null;
 	}
 
 	static Transform Child(Transform parent, string name, bool deep)

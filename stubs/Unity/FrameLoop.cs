@@ -180,7 +180,7 @@ namespace UnityEngine
 				DestroyTree(go);
 				if (go.transform.m_parent != null)
 				{
-					go.transform.m_parent.m_children.Remove(go.transform);
+					go.transform.m_parent.m_children.RemoveAll(t => ReferenceEquals(t, go.transform));
 				}
 			}
 			else if (c is Transform)

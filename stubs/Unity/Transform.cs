@@ -95,7 +95,8 @@ namespace UnityEngine
 			bool before = m_gameObject.activeInHierarchy;
 			if (m_parent != null)
 			{
-				m_parent.m_children.Remove(this);
+				// By reference: a destroyed object equals every other destroyed one, as null does.
+				m_parent.m_children.RemoveAll(t => ReferenceEquals(t, this));
 			}
 			m_parent = p;
 			if (p != null)

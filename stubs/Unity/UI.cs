@@ -211,7 +211,49 @@ namespace UnityEngine.UI
 			{
 				m_group.TurnOthersOff(this);
 			}
+			ShowTabPanel(value);
 			onValueChanged.Invoke(value);
+		}
+
+		// A blank tab toggle tog_X of a placeholder shows its view's panel_X (or node_X) while it is
+		// on, as a prefab's tab bar is wired to, before the listeners the code adds.
+		void ShowTabPanel(bool on)
+		{
+			if (!gameObject.m_placeholder || !name.StartsWith("tog_"))
+			{
+				return;
+			}
+			Transform root = transform;
+			while (root.m_parent != null && root.m_parent.m_gameObject.m_placeholder)
+			{
+				root = root.m_parent;
+			}
+			string tab = name.Substring(4);
+			Transform panel = Descendant(root, "panel_" + tab) ?? Descendant(root, "node_" + tab);
+			for (Transform t = transform; t != null && panel != null; t = t.m_parent)
+			{
+				if (t == panel)
+				{
+					return;
+				}
+			}
+			if (panel != null)
+			{
+				panel.gameObject.SetActive(on);
+			}
+		}
+
+		static Transform Descendant(Transform t, string n)
+		{
+			foreach (Transform child in t.m_children)
+			{
+				Transform found = child.name == n ? child : Descendant(child, n);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		// A copied toggle rejoins its group; a blank toggle of a placeholder joins the ToggleGroup
