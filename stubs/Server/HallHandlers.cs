@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the info actions of the login batch and the hall's first
 // requests, each answered from the user's record (empty lists where the user has nothing yet).
-// The store's, the chat's, the mails', the daily buff's and the activities' are in handler files of
-// their own.
+// The store's, the chat's, the mails', the daily buff's, the activities' and the guilds' are in
+// handler files of their own.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,25 +19,29 @@ namespace Server
 			server.Handle("missionInfo", (s, req) =>
 			{
 				UserRecord u = s.User;
+				lock (u)
+				{
+					Progress.NewDay(server, u);
+				}
 				return new { result = new { activity = u.MissionActivity, rewardedActivity = u.RewardedActivity, status = u.Missions } };
 			});
-			server.Handle("achievementInfo", (s, req) => new { result = new { status = s.User.Achievements } });
+			server.Handle("achievementInfo", (s, req) =>
+			{
+				UserRecord u = s.User;
+				lock (u)
+				{
+					Progress.Achievements(server, u);
+				}
+				return new { result = new { status = u.Achievements } };
+			});
 			server.Handle("signInInfo", (s, req) => new { result = SignIn(s.User) });
 			server.Handle("sevenLoginInfo", (s, req) =>
 			{
 				UserRecord u = s.User;
 				return new { result = new { loginDay = Math.Min(u.LoginDays, 7), rewardedDays = u.SevenLoginRewardedDays } };
 			});
-			server.Handle("friendInfo", (s, req) => new { result = new { friends = Profiles(server, s.User.Friends), invitation = new JArray() } });
-			server.Handle("blackListInfo", (s, req) => new { result = new { blackList = Profiles(server, s.User.BlackList) } });
-			// The player is in no guild: guild null, Gid 0 on the client.
-			server.Handle("guildUserInfo", (s, req) => new { result = new { guild = (object)null, role = string.Empty, joinDateline = 0, totalContribution = 0, requestedGuilds = new JArray(), contribution = new JObject() } });
-			server.Handle("coolieInfo", (s, req) => new { result = new { workinfos = s.User.Works, dateline = GameServer.Now } });
-			server.Handle("skillInfo", (s, req) =>
-			{
-				UserRecord u = s.User;
-				return new { result = new { skills = u.Skills, nextRefreshDataline = 0, costGem = u.SkillResetCostGem, remainCoin = u.SkillRemainCoin } };
-			});
+			server.Handle("coolieInfo", (s, req) => new { result = WorkHandlers.Info(server, s.User) });
+			server.Handle("skillInfo", (s, req) => new { result = SkillHandlers.Info(server, s.User) });
 			server.Handle("treasureInfo", (s, req) =>
 			{
 				UserRecord u = s.User;
@@ -75,7 +79,7 @@ namespace Server
 			}
 		}
 
-		static List<object> Profiles(GameServer server, List<int> uids)
+		internal static List<object> Profiles(GameServer server, List<int> uids)
 		{
 			return uids.Select(server.Users.Get).Where(u => u != null).Select(u => u.Profile(server)).ToList();
 		}
@@ -108,7 +112,7 @@ namespace Server
 		/// once today's is taken). Datelines are local wall-clock seconds; the client takes
 		/// userTimeZoneOffset off before showing them.
 		/// </summary>
-		static object LoginReward(UserRecord u)
+		public static object LoginReward(UserRecord u)
 		{
 			int today = u.Today;
 			int day = u.LoginRewardDay == today ? today + 1 : today;

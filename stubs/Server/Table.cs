@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
 namespace Server
@@ -255,7 +256,17 @@ namespace Server
 				Push(seats, "requestNext_s", new { player = seat.Player, next = stays });
 				if (!stays)
 				{
-					Drop(seat, next ? "coin" : "leave");
+					// After the reply: the client takes a room end that follows its request as the cue to queue anew.
+					Task.Delay(ReplyGap).ContinueWith(_ =>
+					{
+						lock (sync)
+						{
+							if (seat.User == user)
+							{
+								Drop(seat, next ? "coin" : "leave");
+							}
+						}
+					});
 					return;
 				}
 				seat.Next = true;
@@ -424,6 +435,7 @@ namespace Server
 			foreach (Seat seat in seats)
 			{
 				UserRecord u = seat.User;
+				int exp;
 				lock (u)
 				{
 					u.Coin += change[seat];
@@ -441,6 +453,7 @@ namespace Server
 					u.LastHandWon = seat == win;
 					u.LastHandCurrency = change[seat];
 					u.SkillOpen = true;
+					exp = Progress.HandSettled(server, u, seat == win);
 				}
 				seat.Accumulated += change[seat];
 				var result = new
@@ -452,7 +465,7 @@ namespace Server
 					doubleExp = false,
 					isBankruptcy = u.Coin < bankruptcy,
 					currency = change[seat],
-					exp = 0,
+					exp,
 					treasure = (object)null,
 					reward = new JArray(),
 					luckySkillReward = new JArray(),

@@ -56,7 +56,12 @@ namespace UnityEngine.UI
 		public virtual string text
 		{
 			get { return m_text; }
-			set { m_text = value ?? string.Empty; }
+			set { m_text = value ?? string.Empty; SharedText.Set(this, m_text); }
+		}
+
+		internal void SetShared(string value)
+		{
+			m_text = value;
 		}
 
 		public int fontSize { get; set; } = 14;
@@ -69,6 +74,27 @@ namespace UnityEngine.UI
 		public virtual float preferredHeight
 		{
 			get { return TextSize.Height(m_text, fontSize); }
+		}
+	}
+
+	// A placeholder's node stands for one text, though the code's lookups may have conjured both a
+	// Text and a TextMeshPro text on it: writing either shows the string in both.
+	internal static class SharedText
+	{
+		public static void Set(Component written, string value)
+		{
+			if (!written.gameObject.m_placeholder)
+			{
+				return;
+			}
+			foreach (Component c in written.gameObject.m_components)
+			{
+				if (c != written)
+				{
+					(c as Text)?.SetShared(value);
+					(c as TMPro.TMP_Text)?.SetShared(value);
+				}
+			}
 		}
 	}
 
@@ -213,6 +239,39 @@ namespace UnityEngine.UI
 			}
 			ShowTabPanel(value);
 			onValueChanged.Invoke(value);
+			ShowTab(value);
+		}
+
+		// A blank tab toggle "tog_X" of a placeholder shows the nearest "node_X" of its view while it
+		// is on and hides it while off, as the tab's listener set in a prefab does.
+		void ShowTab(bool on)
+		{
+			if (!gameObject.m_placeholder || !name.StartsWith("tog_"))
+			{
+				return;
+			}
+			for (Transform t = transform.parent; t != null && t.gameObject.m_placeholder; t = t.parent)
+			{
+				Transform node = Descendant(t, "node_" + name.Substring(4));
+				if (node != null)
+				{
+					node.gameObject.SetActive(on);
+					return;
+				}
+			}
+		}
+
+		static Transform Descendant(Transform t, string n)
+		{
+			foreach (Transform child in t.m_children)
+			{
+				Transform found = child.name == n ? child : Descendant(child, n);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		// A blank tab toggle tog_X of a placeholder shows its view's panel_X (or node_X) while it is
@@ -261,7 +320,7 @@ namespace UnityEngine.UI
 		internal override void OnAttached()
 		{
 			base.OnAttached();
-			Transform parent = transform.parent;
+			Transform parent = transform.m_parent;
 			if (m_group != null && !m_group.m_toggles.Contains(this))
 			{
 				m_group.m_toggles.Add(this);
