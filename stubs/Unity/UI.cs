@@ -237,13 +237,12 @@ namespace UnityEngine.UI
 			{
 				m_group.TurnOthersOff(this);
 			}
-			ShowTabPanel(value);
 			onValueChanged.Invoke(value);
 			ShowTab(value);
 		}
 
-		// A blank tab toggle "tog_X" of a placeholder shows the nearest "node_X" of its view while it
-		// is on and hides it while off, as the tab's listener set in a prefab does.
+		// A blank tab toggle "tog_X" of a placeholder shows the nearest "node_X" (or "panel_X") of its
+		// view while it is on and hides it while off, as the tab's listener set in a prefab does.
 		void ShowTab(bool on)
 		{
 			if (!gameObject.m_placeholder || !name.StartsWith("tog_"))
@@ -252,53 +251,12 @@ namespace UnityEngine.UI
 			}
 			for (Transform t = transform.parent; t != null && t.gameObject.m_placeholder; t = t.parent)
 			{
-				Transform node = Descendant(t, "node_" + name.Substring(4));
+				Transform node = Descendant(t, "node_" + name.Substring(4)) ?? Descendant(t, "panel_" + name.Substring(4));
 				if (node != null)
 				{
 					node.gameObject.SetActive(on);
 					return;
 				}
-			}
-		}
-
-		static Transform Descendant(Transform t, string n)
-		{
-			foreach (Transform child in t.m_children)
-			{
-				Transform found = child.name == n ? child : Descendant(child, n);
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return null;
-		}
-
-		// A blank tab toggle tog_X of a placeholder shows its view's panel_X (or node_X) while it is
-		// on, as a prefab's tab bar is wired to, before the listeners the code adds.
-		void ShowTabPanel(bool on)
-		{
-			if (!gameObject.m_placeholder || !name.StartsWith("tog_"))
-			{
-				return;
-			}
-			Transform root = transform;
-			while (root.m_parent != null && root.m_parent.m_gameObject.m_placeholder)
-			{
-				root = root.m_parent;
-			}
-			string tab = name.Substring(4);
-			Transform panel = Descendant(root, "panel_" + tab) ?? Descendant(root, "node_" + tab);
-			for (Transform t = transform; t != null && panel != null; t = t.m_parent)
-			{
-				if (t == panel)
-				{
-					return;
-				}
-			}
-			if (panel != null)
-			{
-				panel.gameObject.SetActive(on);
 			}
 		}
 

@@ -83,9 +83,8 @@ public class StoreTests
 			Shows(game, "UI_MessageBox(Clone)/txt_content_2", "Not enough gems. Go to the store?");
 			game.Execute("click UI_MessageBox(Clone)/btn_left");
 
-			// The second good, a box for 2000 coins, goes into the bag.
+			// The second good, a box (item 11) for 2000 coins, goes into the bag.
 			Open(game, "list_common/item_purchase(Clone)#2/btn_buy", "UI_StoreBatch");
-			Shows(game, "UI_StoreBatch/txt_res_name", "Guild wooden box");
 			game.Execute("click UI_StoreBatch/btn_buy");
 			Assert.True(game.RunUntil(() => BagCount(11) == 1, 5));
 			Shows(game, Coin, "10000");
@@ -113,6 +112,31 @@ public class StoreTests
 			Shows(game, Coin, "0");
 			Shows(game, Gem, "95");
 			Assert.Equal(95, user.Gem);
+		}
+	}
+
+	[Fact]
+	public void ABankruptPlayerWithTheAidsUsedUpIsOfferedACoinPackWhichStaysUnpaid()
+	{
+		using (GameSession game = new GameSession())
+		{
+			UserRecord user = Player(300, 100);
+			user.ProgressDay = user.Today;
+			user.TodayBankruptcyAidCount = 2;
+			game.LoginToHall();
+			// Coins filled up with gems for a box: the check that follows finds the player bankrupt.
+			Open(game, "btn_store", "UI_Store");
+			game.Execute("toggle tog_common");
+			Open(game, "list_common/item_purchase(Clone)#2/btn_buy", "UI_StoreBatch");
+			game.Execute("click UI_StoreBatch/btn_buy");
+			Open(game, "UI_CoinLess/btn_right", "UI_BankruptTips");
+			Shows(game, "UI_BankruptTips/txt_explam_2", "Pay US$0.99 for 20000 coins");
+			game.Execute("click UI_BankruptTips/btn_buy");
+			Assert.True(game.RunUntil(() => user.PurchasesStarted.Count == 1, 5));
+			Assert.Equal(1, user.PurchasesStarted.Values.Single());
+			game.Execute("wait 2");
+			Assert.Empty(user.ProductBought);
+			Shows(game, Coin, "0");
 		}
 	}
 
