@@ -1,9 +1,9 @@
 // Stand-in for the game's server: the limited-time activities of Data/servcfg.json (the
 // time-limited purchase of its time_limit_purchase, the money tree of its limit_activity), both
 // running over the current UTC month; the rewards for gems bought in total (purchase_reward); and
-// the month card's daily reward. Their goals count the gems bought with real money
-// (UserRecord.PaidGem), which no purchase here ever adds to: of them, only the money tree's levels
-// that ask for no gems, and its gifts for games played, are reached by playing.
+// the month card (its item's use, its daily reward). Their goals count the gems bought with real
+// money (UserRecord.PaidGem), which no purchase here ever adds to: of them, only the money tree's
+// levels that ask for no gems, and its gifts for games played, are reached by playing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +17,17 @@ namespace Server
 
 		public void Register(GameServer server)
 		{
+			// ItemMonthCardsRes{result:true}: a month card item starts the card for its row's days.
+			ItemHandlers.Uses["month_card"] = (u, row, quantity, req) =>
+			{
+				if (u.MonthCardEndDateline >= GameServer.Now)
+				{
+					throw new GameError("MONTH_CARD_ACTIVE", "a month card runs");
+				}
+				u.MonthCardEndDateline = GameServer.Now + (int)row["days"] * 86400 * quantity;
+				return new { result = true };
+			};
+
 			// null → LimitPurchaseRes{result:{activity:PurchaseInfo}}, activity null when none is configured.
 			server.Handle("timeLimitPurchaseInfo", (s, req) =>
 			{

@@ -45,7 +45,7 @@ public class StoreTests
 	/// <summary>Waits for the text at the path (numbers roll to their new value over some frames).</summary>
 	static void Shows(GameSession game, string path, string text)
 	{
-		Assert.True(game.RunUntil(() => game.Text(path) == text, 5), path + " shows " + game.Text(path) + ", not " + text);
+		Assert.True(game.RunUntil(() => game.Text(path) == text, 5), path + " shows " + game.Text(path) + ", not " + text + "\n" + game.Execute("tree"));
 	}
 
 	static int BagCount(int typeId)
@@ -267,13 +267,23 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void TheMonthCardGivesItsDailyRewardOnceADay()
+	public void TheMonthCardItemStartsTheCardWhichGivesItsDailyRewardOnceADay()
 	{
 		using (GameSession game = new GameSession())
 		{
 			UserRecord user = Player(10000, 100);
-			user.MonthCardEndDateline = GameServer.Now + 30 * 86400;
+			user.Items.Add(new ItemRecord { TypeId = 7, Quantity = 1 });
 			game.LoginToHall();
+			// The month card item of the bag starts the card.
+			Open(game, "btn_bag", "UI_Bag");
+			game.Execute("click UI_Bag/pan_item_all_1");
+			Shows(game, "UI_Bag/all_right/txt_name_1", "Month card");
+			game.Execute("click UI_Bag/all_right/btn_use");
+			UserProxy proxy = (UserProxy)AppFacade.Instance.RetrieveProxy(UserProxy.NAME);
+			Assert.True(game.RunUntil(() => proxy.IsInMonthCard(), 5));
+			Assert.InRange(user.MonthCardEndDateline - GameServer.Now, 30 * 86400 - 60, 30 * 86400);
+			Assert.Equal(0, user.ItemCount(7));
+			game.Execute("click UI_Bag/btn_close");
 			// No view of the first commit opens the month card: it is shown as its opener would.
 			UIMgr.Instance.Show<MonthCardView>();
 			Shows(game, "UIMonthcard/btn_welfare/Text", "Collect");
