@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine: GameObject with its components, active state and lifecycle.
 // A placeholder (an object loaded from a prefab path, which does not exist here) answers a
 // lookup of a missing child with a blank child of that name, and GetComponent of a missing
-// concrete component with a blank one added on demand.
+// concrete component with a blank one added on demand. A GameObject that a blank script refers to
+// is a template (a list's item prefab): it and its copies carry the engine's components but none
+// of the game's own MonoBehaviours, which the code adds itself, but for the few that the code only
+// looks up on them (TemplateBehaviours), which the prefab carries.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +16,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_placeholder;
+		internal bool m_template;
 		internal bool m_asset;
 		internal bool m_dontDestroyOnLoad;
 		internal bool m_destroying;
@@ -152,6 +156,7 @@ namespace UnityEngine
 					if (serialized && !f.IsInitOnly && f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || IsBlankable(f.FieldType)))
 					{
 						GameObject child = m_transform.Find(f.Name).gameObject;
+						child.m_template = f.FieldType == typeof(GameObject);
 						f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(f.FieldType));
 					}
 				}
@@ -168,6 +173,23 @@ namespace UnityEngine
 		{
 			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters
 				&& type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+		}
+
+		static readonly string[] TemplateBehaviours = { "TreasureViewItem" };
+
+		// A MonoBehaviour of the game itself, not a game subclass of an engine component (a Button),
+		// that the prefab's template does not carry.
+		static bool IsGameBehaviour(Type type)
+		{
+			if (Array.IndexOf(TemplateBehaviours, type.Name) >= 0)
+			{
+				return false;
+			}
+			while (type.Assembly != typeof(GameObject).Assembly)
+			{
+				type = type.BaseType;
+			}
+			return type == typeof(MonoBehaviour);
 		}
 
 		public T GetComponent<T>()
@@ -188,7 +210,7 @@ namespace UnityEngine
 					return c;
 				}
 			}
-			if (m_placeholder && IsBlankable(type))
+			if (m_placeholder && IsBlankable(type) && !(m_template && IsGameBehaviour(type)))
 			{
 				return AddComponent(type, true);
 			}
