@@ -234,6 +234,7 @@ public class StoreTests
 			game.LoginToHall();
 			Open(game, "btn_moneytree", "UI_MoneyTree(Clone)");
 			Shows(game, "UI_MoneyTree(Clone)/txt_lv", "Tree level 1");
+			Shows(game, "UI_MoneyTree(Clone)/node_award/txt_num1", "0/1000");
 			game.Execute("click UI_MoneyTree(Clone)/btn_get_award");
 			Shows(game, "UI_Obtain/num", "2000");
 			Assert.Equal(12000, user.Coin);
