@@ -79,7 +79,8 @@ namespace Server
 				int yesterday = GameServer.Now / 86400 - 1;
 				List<UserRecord> donors = server.Users.All().Where(u => Donated(u, yesterday) > 0).OrderByDescending(u => Donated(u, yesterday)).ToList();
 				var list = donors.Select((u, i) => new { id = i + 1, uid = u.Uid, coin = Donated(u, yesterday), rank = i + 1, dateline = yesterday * 86400, profile = u.Profile(server) }).ToList();
-				return new { result = new { list, yesterdaySumCoin = donors.Sum(u => Donated(u, yesterday)) } };
+				// yesterdaySumCoin is the user's own (the client's m_yesterdayMyCoin, shown on the user's row).
+				return new { result = new { list, yesterdaySumCoin = Donated(s.User, yesterday) } };
 			});
 		}
 
