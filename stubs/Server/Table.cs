@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
 namespace Server
@@ -255,7 +256,17 @@ namespace Server
 				Push(seats, "requestNext_s", new { player = seat.Player, next = stays });
 				if (!stays)
 				{
-					Drop(seat, next ? "coin" : "leave");
+					// After the reply: the client takes a room end that follows its request as the cue to queue anew.
+					Task.Delay(ReplyGap).ContinueWith(_ =>
+					{
+						lock (sync)
+						{
+							if (seat.User == user)
+							{
+								Drop(seat, next ? "coin" : "leave");
+							}
+						}
+					});
 					return;
 				}
 				seat.Next = true;
@@ -484,11 +495,12 @@ namespace Server
 			}
 		}
 
-		/// <summary>The room ends for this player (roomEnd_s) and the seat is vacated.</summary>
+		/// <summary>The seat is vacated, then the room ends for this player (roomEnd_s).</summary>
 		void Drop(Seat seat, string reason)
 		{
-			server.Push(seat.User.Uid, "roomEnd_s", new { reason });
+			UserRecord user = seat.User;
 			Vacate(seat);
+			server.Push(user.Uid, "roomEnd_s", new { reason });
 		}
 
 		/// <summary>A bot takes the seat (and its cards), or the table closes when no player is left.</summary>

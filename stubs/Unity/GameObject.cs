@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: GameObject with its components, active state and lifecycle.
 // A placeholder (an object loaded from a prefab path, which does not exist here) answers a
 // lookup of a missing child with a blank child of that name, and GetComponent of a missing
-// concrete component with a blank one added on demand.
+// concrete component with a blank one added on demand. A GameObject that a blank script refers to
+// is a template (a list's item prefab): it and its copies carry the engine's components but none
+// of the game's own MonoBehaviours, which the code adds itself.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +15,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_placeholder;
+		internal bool m_template;
 		internal bool m_asset;
 		internal bool m_dontDestroyOnLoad;
 		internal bool m_destroying;
@@ -130,12 +133,33 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			return AddComponent(type, false);
+		}
+
+		// A blank script of a placeholder comes as from the prefab: each of its serialized object
+		// references (a public or [SerializeField] GameObject or component field of the game's
+		// own classes) points at a blank child named after the field, set before Awake.
+		Component AddComponent(Type type, bool blank)
+		{
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
 				return m_transform;
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
+			for (Type t = type; blank && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
+					if (serialized && !f.IsInitOnly && f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || IsBlankable(f.FieldType)))
+					{
+						GameObject child = m_transform.Find(f.Name).gameObject;
+						child.m_template = f.FieldType == typeof(GameObject);
+						f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(f.FieldType));
+					}
+				}
+			}
 			c.OnAttached();
 			if (activeInHierarchy)
 			{
@@ -148,6 +172,16 @@ namespace UnityEngine
 		{
 			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters
 				&& type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+		}
+
+		// A MonoBehaviour of the game itself, not a game subclass of an engine component (a Button).
+		static bool IsGameBehaviour(Type type)
+		{
+			while (type.Assembly != typeof(GameObject).Assembly)
+			{
+				type = type.BaseType;
+			}
+			return type == typeof(MonoBehaviour);
 		}
 
 		public T GetComponent<T>()
@@ -168,9 +202,9 @@ namespace UnityEngine
 					return c;
 				}
 			}
-			if (m_placeholder && IsBlankable(type))
+			if (m_placeholder && IsBlankable(type) && !(m_template && IsGameBehaviour(type)))
 			{
-				return AddComponent(type);
+				return AddComponent(type, true);
 			}
 			return null;
 		}
