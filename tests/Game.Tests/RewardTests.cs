@@ -259,4 +259,36 @@ public class RewardTests
 			Assert.Contains(buff.param1 + "%", game.Text("UI_Buff/txt_name"));
 		}
 	}
+
+	[Fact]
+	public void WithNoAidLeftTodayABankruptPlayerIsOfferedCoinsInstead()
+	{
+		using (GameSession game = new GameSession())
+		{
+			NewPlayer(r => { SignedToday(r); r.Coin = 100; r.ProgressDay = r.Today; r.TodayBankruptcyAidCount = 2; });
+			game.LoginToHall();
+			// The store's first coin product (CoinGuideView) rather than another aid.
+			Assert.True(game.RunUntil(() => game.Find("UI_BankruptTips") != null, 10), game.Execute("tree"));
+			Assert.Null(game.Find("UI_BankruptAid"));
+		}
+	}
+
+	[Fact]
+	public void AVipTaskIsLockedForOthersAndItsButtonLeadsToTheVipOffer()
+	{
+		using (GameSession game = new GameSession())
+		{
+			NewPlayer(SignedToday);
+			game.LoginToHall();
+			// The hall's own VIP offer first, closed.
+			Assert.True(game.RunUntil(() => game.Find("UI_PowerVip/btn_close") != null, 10), game.Execute("tree"));
+			game.Execute("click UI_PowerVip/btn_close");
+			Assert.True(game.RunUntil(() => game.Find("UI_PowerVip") == null, 10), game.Execute("tree"));
+			game.Execute("click btn_task");
+			Assert.True(game.RunUntil(() => game.Find("content_task/item_task_vipnull(Clone)/btn_go") != null, 10), game.Execute("tree UI_Task"));
+			Assert.Equal("Play 5 hands", game.Text("content_task/item_task_vipnull(Clone)/txt_explan"));
+			game.Execute("click content_task/item_task_vipnull(Clone)/btn_go");
+			Assert.True(game.RunUntil(() => game.Find("UI_PowerVip") != null, 10), game.Execute("tree"));
+		}
+	}
 }
