@@ -3,7 +3,8 @@
 // lookup of a missing child with a blank child of that name, and GetComponent of a missing
 // concrete component with a blank one added on demand. A GameObject that a blank script refers to
 // is a template (a list's item prefab): it and its copies carry the engine's components but none
-// of the game's own MonoBehaviours, which the code adds itself.
+// of the game's own MonoBehaviours, which the code adds itself, but for the few that the code only
+// looks up on them (TemplateBehaviours), which the prefab carries.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -174,9 +175,16 @@ namespace UnityEngine
 				&& type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
-		// A MonoBehaviour of the game itself, not a game subclass of an engine component (a Button).
+		static readonly string[] TemplateBehaviours = { "TreasureViewItem" };
+
+		// A MonoBehaviour of the game itself, not a game subclass of an engine component (a Button),
+		// that the prefab's template does not carry.
 		static bool IsGameBehaviour(Type type)
 		{
+			if (Array.IndexOf(TemplateBehaviours, type.Name) >= 0)
+			{
+				return false;
+			}
 			while (type.Assembly != typeof(GameObject).Assembly)
 			{
 				type = type.BaseType;
