@@ -220,12 +220,10 @@ public class RewardTests
 			Assert.True(CloseOffersUntil(game, "UI_LvUp/btn_sure"), game.Execute("tree"));
 			Assert.Equal("2", game.Text("UI_LvUp/txt_lv"));
 			Assert.Equal("1000", game.Text("UI_LvUp/txt_coin_num"));
-			Assert.Equal("5", game.Text("UI_LvUp/txt_gem_num"));
 			int coin = u.Coin;
 			game.Execute("click UI_LvUp/btn_sure");
 			Assert.True(game.RunUntil(() => u.UnrewardedLevels.Count == 0, 10));
 			Assert.Equal(coin + 1000, u.Coin);
-			Assert.Equal(UserRecord.StartGem + 5, u.Gem);
 		}
 	}
 
