@@ -139,6 +139,7 @@ public class RewardTests
 			finally
 			{
 				GameServer.ClockShift = 0;
+				TJTimeMgr.Instance.OnSyncServerTime(GameServer.Now);
 			}
 		}
 	}
