@@ -241,8 +241,8 @@ namespace UnityEngine.UI
 			ShowTab(value);
 		}
 
-		// A blank tab toggle "tog_X" of a placeholder shows the nearest "node_X" of its view while it
-		// is on and hides it while off, as the tab's listener set in a prefab does.
+		// A blank tab toggle "tog_X" of a placeholder shows the nearest "node_X" (or "panel_X") of its
+		// view while it is on and hides it while off, as the tab's listener set in a prefab does.
 		void ShowTab(bool on)
 		{
 			if (!gameObject.m_placeholder || !name.StartsWith("tog_"))
@@ -251,7 +251,7 @@ namespace UnityEngine.UI
 			}
 			for (Transform t = transform.parent; t != null && t.gameObject.m_placeholder; t = t.parent)
 			{
-				Transform node = Descendant(t, "node_" + name.Substring(4));
+				Transform node = Descendant(t, "node_" + name.Substring(4)) ?? Descendant(t, "panel_" + name.Substring(4));
 				if (node != null)
 				{
 					node.gameObject.SetActive(on);

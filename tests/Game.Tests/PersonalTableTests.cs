@@ -22,6 +22,16 @@ public class PersonalTableTests
 		Table.DealDelay = 1500;
 	}
 
+	/// <summary>The test user's session, with the coins and gems a room costs (other tests spend them).</summary>
+	static GameSession Session()
+	{
+		GameSession game = new GameSession();
+		GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out UserRecord user);
+		user.Coin = UserRecord.StartCoin;
+		user.Gem = UserRecord.StartGem;
+		return game;
+	}
+
 	static bool HasTip(GameSession game, string text)
 	{
 		return game.RunUntil(() => GameObject.Find("UIRoot").transform.Find("TopRoot").Cast<Transform>().Any(t => t.name == "item_tips_notice" && PlayerHost.TextOf(t.gameObject) == text), 5);
@@ -46,8 +56,7 @@ public class PersonalTableTests
 		OpenRooms(game);
 		Click(game, "item_room/" + button, Box + "/btn_right");
 		game.Execute("click " + Box + "/btn_right");
-		Assert.True(game.RunUntil(() => game.Find(Room + "/txt_room_num") != null, 5), game.Execute("tree"));
-		Assert.Equal(game.User.Table.RoomNum, int.Parse(game.Text(Room + "/txt_room_num").Substring("Room ".Length)));
+		Assert.True(game.RunUntil(() => game.User.Table != null && game.Text(Room + "/txt_room_num") == "Room " + game.User.Table.RoomNum, 5), game.Execute("tree"));
 		return game.User.Table.RoomNum;
 	}
 
@@ -62,7 +71,7 @@ public class PersonalTableTests
 	[Fact]
 	public void ACoinRoomAndAScoreRoomAreCreatedAndShowTheirNumbers()
 	{
-		using (GameSession game = new GameSession())
+		using (GameSession game = Session())
 		{
 			game.LoginToHall();
 			UserRecord user = game.User;
@@ -132,7 +141,7 @@ public class PersonalTableTests
 	[Fact]
 	public void TheHostInvitesAFriendWhoJoinsAndIsKicked()
 	{
-		using (GameSession game = new GameSession())
+		using (GameSession game = Session())
 		using (OtherUser friend = new OtherUser())
 		{
 			game.LoginToHall();
@@ -208,7 +217,7 @@ public class PersonalTableTests
 	[Fact]
 	public void TheHostStartsAFullRoomAndPlaysItsRoundsToTheEnd()
 	{
-		using (GameSession game = new GameSession())
+		using (GameSession game = Session())
 		using (OtherUser a = new OtherUser())
 		using (OtherUser b = new OtherUser())
 		using (OtherUser c = new OtherUser())
