@@ -493,11 +493,12 @@ namespace Server
 			}
 		}
 
-		/// <summary>The room ends for this player (roomEnd_s) and the seat is vacated.</summary>
+		/// <summary>The seat is vacated and the room ends for this player (roomEnd_s).</summary>
 		void Drop(Seat seat, string reason)
 		{
-			server.Push(seat.User.Uid, "roomEnd_s", new { reason });
+			UserRecord user = seat.User;
 			Vacate(seat);
+			server.Push(user.Uid, "roomEnd_s", new { reason });
 		}
 
 		/// <summary>A bot takes the seat (and its cards), or the table closes when no player is left.</summary>

@@ -33,7 +33,10 @@ namespace Server
 					Table table = queue.FirstOrDefault(t => t.Zone == zone && t.Sit(u) != null);
 					if (table == null)
 					{
-						table = new Table(server, Table.MatchRoom, zone, (int)cfg["bet"]);
+						// On a day whose buff is the bet's (the client's enDailyBuff 1), the zone's bet is raised by it, as the zone list shows.
+						int bet = (int)cfg["bet"];
+						DailyBuffVo buff = DailyBuffHandlers.Buff(u);
+						table = new Table(server, Table.MatchRoom, zone, buff.typeId == 1 ? bet + bet * buff.param1 / 100 : bet);
 						table.Sit(u);
 						table.FillAndWait();
 						queue.Add(table);

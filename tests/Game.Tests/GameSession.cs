@@ -150,7 +150,7 @@ public sealed class GameSession : IDisposable
 		NetHelper net = (NetHelper)netField.GetValue(null);
 		if (net != null)
 		{
-			net.Disconnect();
+			// The heartbeat thread stops before the socket goes, as it writes to the socket's stream.
 			SocketMgr socketMgr = (SocketMgr)typeof(NetHelper).GetField("m_socketMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 			Thread heart = (Thread)typeof(SocketMgr).GetField("m_thread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socketMgr);
 			socketMgr.DestoryThread();
@@ -158,6 +158,7 @@ public sealed class GameSession : IDisposable
 			{
 				heart.Join(1000);
 			}
+			net.Disconnect();
 		}
 		TaskThread.Instance.StopThreadTask();
 		FrameLoop.Reset(dataPath);

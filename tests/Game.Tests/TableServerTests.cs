@@ -76,11 +76,15 @@ public class TableServerTests
 		List<Card> hand = null;
 		Dictionary<int, int> left = new Dictionary<int, int> { [1] = 13, [2] = 13, [3] = 13, [4] = 13 };
 		JObject allMoved = null;
+		int bet = 0;
 		for (string action = null; action != "roomEnd_s";)
 		{
 			(action, JObject msg) = Read();
 			switch (action)
 			{
+				case "playerQueue":
+					bet = (int)msg["result"]["bet"];
+					break;
 				case "waiting_s":
 					Send("playerReady", null);
 					break;
@@ -116,7 +120,7 @@ public class TableServerTests
 		int multiple = (int)allMoved["multiple"]["multiple"];
 		Assert.Equal(UserRecord.StartCoin + (int)mine["result"]["currency"], server.Users.Get(uid).Coin);
 		Assert.Equal(server.Users.Get(uid).Coin, (int)mine["profile"]["coin"]);
-		Assert.Equal(50 * multiple * players.Sum(p => p["cards"].Count()), (int)winner["result"]["currency"]);
+		Assert.Equal(bet * multiple * players.Sum(p => p["cards"].Count()), (int)winner["result"]["currency"]);
 		Assert.Equal(0, players.Sum(p => (int)p["result"]["currency"]));
 		Assert.Equal(left[(int)mine["player"]], mine["cards"].Count());
 		Assert.Null(server.Users.Get(uid).Table);

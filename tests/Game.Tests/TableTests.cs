@@ -1,0 +1,233 @@
+// The card table as a player reaches it from the Player's start, through the client and the server
+// stand-in: quick play, the deal, plays, hints and passes, the result, continue, auto-play, leaving,
+// and coming back to a hand after quitting.
+using System.Linq;
+using Server;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection(GameSession.Collection)]
+public class TableTests
+{
+	const string Me = "UI_Play/pan_me";
+	const string Result = "UI_Result2(Clone)";
+
+	public TableTests()
+	{
+		Table.BotDelayMin = 20;
+		Table.BotDelayMax = 60;
+		Table.DealDelay = 1500;
+	}
+
+	static int HandCount(GameSession game)
+	{
+		GameObject hand = game.Find(Me + "/hand_cards");
+		return hand == null ? 0 : Enumerable.Range(0, hand.transform.childCount).Count(i => hand.transform.GetChild(i).gameObject.activeInHierarchy);
+	}
+
+	static bool Interactable(GameSession game, string path)
+	{
+		GameObject go = game.Find(path);
+		return go != null && go.GetComponent<Button>().interactable;
+	}
+
+	/// <summary>My turn: the clock runs over my hand.</summary>
+	static bool MyTurn(GameSession game)
+	{
+		return game.Find(Me + "/game_clock") != null && Interactable(game, Me + "/btn_hint");
+	}
+
+	static void QuickPlay(GameSession game)
+	{
+		game.LoginToHall();
+		game.Execute("click ui_hall/node_right/btn_start");
+		Assert.True(game.RunUntil(() => HandCount(game) == 13 && game.User.Table?.State == "request_move", 15), game.Execute("tree"));
+	}
+
+	/// <summary>
+	/// Plays my turns to the result as a player would: the hint's choice, or the pass it makes when
+	/// nothing beats the table. onTurn may take a turn itself (true).
+	/// </summary>
+	static void PlayToResult(GameSession game, System.Func<bool> onTurn)
+	{
+		while (game.RunUntil(() => MyTurn(game) || game.Find(Result) != null, 30) && game.Find(Result) == null)
+		{
+			if (!onTurn())
+			{
+				game.Execute("click " + Me + "/btn_hint");
+				if (Interactable(game, Me + "/btn_play"))
+				{
+					game.Execute("click " + Me + "/btn_play");
+				}
+			}
+			Assert.True(game.RunUntil(() => !MyTurn(game), 5));
+		}
+		Assert.NotNull(game.Find(Result));
+	}
+
+	[Fact]
+	public void QuickPlayRunsAHandToTheSettledResultContinuesAndLeaves()
+	{
+		using (GameSession game = new GameSession("dev-pc-2.example"))
+		{
+			QuickPlay(game);
+			UserRecord user = game.User;
+			int coin = user.Coin;
+			Seat seat = user.Table.SeatOf(user);
+			Assert.Equal(4, user.Table.Seats.Count);
+			Assert.Equal(13, seat.Hand.Count);
+
+			// The first play is shown over my hand and leaves it.
+			bool played = false;
+			PlayToResult(game, () =>
+			{
+				int before = HandCount(game);
+				game.Execute("click " + Me + "/btn_hint");
+				if (played || !Interactable(game, Me + "/btn_play"))
+				{
+					return false;
+				}
+				game.Execute("click " + Me + "/btn_play");
+				Assert.True(game.RunUntil(() => game.Find(Me + "/play_me/special_card_normal(Clone)") != null, 5), game.Execute("tree " + Me));
+				Assert.Equal(before - seat.Hand.Count, game.Find(Me + "/play_me/special_card_normal(Clone)/play_cards").transform.childCount);
+				Assert.True(game.RunUntil(() => HandCount(game) == seat.Hand.Count, 1));
+				return played = true;
+			});
+
+			// The result shows the coins the server settled, and the table the coins left.
+			Assert.Equal(coin + user.LastHandCurrency, user.Coin);
+			Assert.Equal((user.LastHandCurrency > 0 ? "+" : "") + user.LastHandCurrency, game.Text(Result + "/node_result/img_bg_me_2/txt_coin"));
+			Assert.EndsWith(">" + user.Coin, game.Text("UI_CommonTable/pan_info_me/txt_coin"));
+
+			// Continue deals the next hand (at this table, or at one of the zone the coins now fit).
+			game.Execute("click " + Result + "/btn_again_1");
+			Assert.True(game.RunUntil(() => game.Find(Result) == null && HandCount(game) == 13 && user.Table?.State == "request_move", 15), game.Execute("tree"));
+
+			// Auto-play makes my move once a play is on the table; taken off, the turns are mine again.
+			seat = user.Table.SeatOf(user);
+			bool auto = false;
+			PlayToResult(game, () =>
+			{
+				if (auto || MgrHelper.Table.FrontPlayer == null)
+				{
+					return false;
+				}
+				game.Execute("click UI_CommonTable/content_robot");
+				Assert.True(game.RunUntil(() => (int)user.Table.Status(user)["stateData"]["player"] != seat.Player, 5));
+				game.Execute("click UI_CommonTable/content_robot");
+				return auto = true;
+			});
+			Assert.True(auto);
+
+			// Leaving the result returns to the hall.
+			game.Execute("click " + Result + "/btn_back");
+			Assert.True(game.RunUntil(() => game.Find("ui_hall") != null && game.Find("UI_CommonTable") == null, 10));
+			Assert.EndsWith(user.Coin.ToString(), game.Text("UI_Top/node_content/txt_coin"));
+		}
+	}
+
+	[Fact]
+	public void APlayerWhoQuitsMidHandIsBroughtBackToTheTable()
+	{
+		UserRecord user;
+		using (GameSession game = new GameSession("dev-pc-3.example"))
+		{
+			QuickPlay(game);
+			user = game.User;
+		}
+		try
+		{
+			using (GameSession game = new GameSession("dev-pc-3.example"))
+			{
+				Seat seat = user.Table.SeatOf(user);
+				Assert.True(game.RunUntil(() => HandCount(game) == seat.Hand.Count && game.Find("UI_CommonTable") != null, 30), game.Execute("tree"));
+				Assert.Null(game.Find("ui_hall"));
+				Assert.Null(game.Find("UI_Launch"));
+			}
+		}
+		finally
+		{
+			user.Table?.Leave(user);
+		}
+	}
+
+	/// <summary>The text of the newest notice over the views.</summary>
+	static string LastTip()
+	{
+		Transform top = UIRoot.Instance.topRoot;
+		for (int i = top.childCount - 1; i >= 0; i--)
+		{
+			if (top.GetChild(i).name == "item_tips_notice")
+			{
+				return top.GetChild(i).GetComponent<Text>().text;
+			}
+		}
+		return null;
+	}
+
+	[Fact]
+	public void IllegalSelectionsAreRefusedAndWithTheNextHoldingOneCardASingleMustBeTheHighest()
+	{
+		using (GameSession game = new GameSession("dev-pc-2.example"))
+		{
+			QuickPlay(game);
+			UserRecord user = game.User;
+			Seat seat = user.Table.SeatOf(user);
+			B2TableMgr table = MgrHelper.Table;
+			Player me = table.GetPlayer(enTableSite.Me);
+			try
+			{
+				// My first turn to follow a single that two of my cards beat; the turns before it are
+				// passed or played by the hint.
+				while (game.RunUntil(() => MyTurn(game), 30))
+				{
+					if (table.FrontPlayer != null && !table.IsMine(table.FrontPlayer) && table.FrontCards.GetCards().Count == 1
+						&& me.HandCard.Count(c => c.Compare(table.FrontCards.GetCards()[0]) == enCardCompare.enGreater) >= 2)
+					{
+						break;
+					}
+					game.Execute("click " + Me + "/btn_hint");
+					if (Interactable(game, Me + "/btn_play"))
+					{
+						game.Execute("click " + Me + "/btn_play");
+					}
+					Assert.True(game.RunUntil(() => !MyTurn(game), 5));
+				}
+				var ordered = me.HandCard.OrderBy(c => B2Rule.GetCardCompareValue(c)).ToList();
+				CardVo front = table.FrontCards.GetCards()[0];
+				CardVo beats = ordered.First(c => c.Compare(front) == enCardCompare.enGreater);
+				CardVo highest = ordered.Last();
+
+				// Two cards that form no hand: the play button stays off.
+				game.Execute("click " + Me + "/hand_cards/" + CardViewUtil.GetCardName(ordered[0]));
+				game.Execute("click " + Me + "/hand_cards/" + CardViewUtil.GetCardName(ordered.First(c => c.Num != ordered[0].Num)));
+				Assert.False(Interactable(game, Me + "/btn_play"));
+				game.Execute("click " + Me + "/btn_reset");
+
+				// The seat after me is down to one card (as the server would have told): a lower single
+				// and a pass are refused with the rule's message, and nothing goes to the server.
+				table.GetPlayer(enTableSite.Next).InitHandCards(1);
+				game.Execute("click " + Me + "/hand_cards/" + CardViewUtil.GetCardName(beats));
+				Assert.True(Interactable(game, Me + "/btn_play"));
+				game.Execute("click " + Me + "/btn_play");
+				Assert.Equal(I18nCfg.GetI18nWithLang("txt_next_play_one_1"), LastTip());
+				game.Execute("click " + Me + "/btn_pass");
+				Assert.Equal(I18nCfg.GetI18nWithLang("txt_next_play_one_2"), LastTip());
+				game.Execute("wait 0.5");
+				Assert.Equal(me.HandCard.Count, seat.Hand.Count);
+				Assert.True(MyTurn(game));
+
+				// The highest single goes.
+				game.Execute("click " + Me + "/btn_reset");
+				game.Execute("click " + Me + "/hand_cards/" + CardViewUtil.GetCardName(highest));
+				game.Execute("click " + Me + "/btn_play");
+				Assert.True(game.RunUntil(() => !seat.Hand.Contains(new Card((int)highest.Color, (int)highest.Num)), 5));
+			}
+			finally
+			{
+				user.Table?.Leave(user);
+			}
+		}
+	}
+}
