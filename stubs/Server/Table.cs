@@ -435,6 +435,7 @@ namespace Server
 			foreach (Seat seat in seats)
 			{
 				UserRecord u = seat.User;
+				int exp;
 				lock (u)
 				{
 					u.Coin += change[seat];
@@ -452,6 +453,7 @@ namespace Server
 					u.LastHandWon = seat == win;
 					u.LastHandCurrency = change[seat];
 					u.SkillOpen = true;
+					exp = Progress.HandSettled(server, u, seat == win);
 				}
 				seat.Accumulated += change[seat];
 				var result = new
@@ -463,7 +465,7 @@ namespace Server
 					doubleExp = false,
 					isBankruptcy = u.Coin < bankruptcy,
 					currency = change[seat],
-					exp = 0,
+					exp,
 					treasure = (object)null,
 					reward = new JArray(),
 					luckySkillReward = new JArray(),

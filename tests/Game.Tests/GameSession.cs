@@ -137,6 +137,10 @@ public sealed class GameSession : IDisposable
 	public void Dispose()
 	{
 		ResetGame(null);
+		if (Directory.Exists(DataPath))
+		{
+			Directory.Delete(DataPath, true);
+		}
 	}
 
 	/// <summary>
@@ -150,7 +154,11 @@ public sealed class GameSession : IDisposable
 		NetHelper net = (NetHelper)netField.GetValue(null);
 		if (net != null)
 		{
-			// The heartbeat thread stops before the socket goes, as it writes to the socket's stream.
+			// The socket's read callback stops at GameType None; one already past that check is
+			// let finish before Disconnect drops the buffers it writes to. The heartbeat thread,
+			// which writes to the socket's stream, stops before too.
+			NetHelper.GameType = enGameNetType.None;
+			Thread.Sleep(50);
 			SocketMgr socketMgr = (SocketMgr)typeof(NetHelper).GetField("m_socketMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 			Thread heart = (Thread)typeof(SocketMgr).GetField("m_thread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socketMgr);
 			socketMgr.DestoryThread();

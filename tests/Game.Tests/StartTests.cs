@@ -1,6 +1,6 @@
 // The start as a player runs it, through Main, the frame loop, the real client and the server
-// stand-in: the loading chain, "tap to start", the hall with the server's record shown, and the
-// network-error path without a server.
+// stand-in: the loading chain, "tap to start", the hall with the server's record and its
+// announcement shown, and the network-error path without a server.
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +8,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void WithoutAServerTheChainReachesTheConfigCallAndShowsTheNetworkError()
+	public void WithoutAServerTheConfigCallShowsTheNetworkErrorUntilItIsRetried()
 	{
 		using (GameSession game = new GameSession(withServer: false))
 		{
@@ -18,6 +18,11 @@ public class StartTests
 			Assert.Equal("加載資源24%", game.Text("UI_Launch/txt_state"));
 			Assert.Equal(I18nCfg.ContactService, game.Text("UI_MessageBox(Clone)/txt_content_2"));
 			Assert.False(game.Find("UI_Launch").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			// Its button restarts the loading at the waiting panel, which tries again and fails again.
+			game.Execute("click UI_MessageBox(Clone)/btn_middle");
+			Assert.NotNull(game.Find("UI_Launch/UILoading/Anim_waiting"));
+			Assert.True(game.RunUntil(() => game.Find("UI_MessageBox(Clone)") != null, 10));
 		}
 	}
 
@@ -36,6 +41,8 @@ public class StartTests
 			Assert.Equal(user.Name, game.Text("ui_hall/node_top/txt_name"));
 			Assert.Equal(user.Coin.ToString(), game.Text("UI_Top/node_content/txt_coin"));
 			Assert.Equal(user.Gem.ToString(), game.Text("UI_Top/node_content/txt_gem"));
+			// The announcement pushed at login waits in the marquee's queue until the hall shows it.
+			Assert.True(game.RunUntil(() => game.Text("UI_Notice/txt_notice") == Server.LoginHandlers.Announcement, 2));
 		}
 	}
 }
