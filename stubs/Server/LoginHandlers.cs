@@ -116,7 +116,7 @@ namespace Server
 				lastDateline = u.LastDateline,
 				availableTitle = u.AvailableTitles(),
 				gameStat = u.GameStat,
-				buff = new { doubleExp = u.DoubleExp, countCard = 0, historyRecord = 0, highLevelAiAuto = 0, highLevelAiTips = 0 },
+				buff = new { doubleExp = u.DoubleExp, countCard = u.CountCard, historyRecord = u.HistoryRecord, highLevelAiAuto = u.HighLevelAiAuto, highLevelAiTips = 0 },
 				todayBankruptcyAidCount = u.TodayBankruptcyAidCount,
 				inGame = u.InGame,
 				items = u.BagItems(),

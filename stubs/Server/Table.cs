@@ -211,7 +211,7 @@ namespace Server
 					players = seats.Where(s => s != null).Select(PlayerInfo).ToList(),
 					stateData = StateData(),
 					history,
-					me = new { player = me.Player, doubleExp = false, countCard = false, historyRecord = false, highLevelAiAuto = false, cards = me.Hand },
+					me = new { player = me.Player, doubleExp = false, countCard = viewer.CountCard > GameServer.Now, historyRecord = viewer.HistoryRecord > GameServer.Now, highLevelAiAuto = viewer.HighLevelAiAuto > GameServer.Now, cards = me.Hand },
 					enemys = new JArray(),
 				});
 			}

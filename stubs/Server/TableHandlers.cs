@@ -14,6 +14,12 @@ namespace Server
 
 		public void Register(GameServer server)
 		{
+			// The table's item buffs (ItemRecodeCardRes, ItemHistoryRecordRes, ItemHighLevelAIAutoRes): each runs on
+			// from its end, or from now, for the row's seconds; the table's status tells the client while it runs.
+			ItemHandlers.Uses["count_card"] = (u, row, quantity, req) => new { result = new { countCard = u.CountCard = Math.Max(u.CountCard, GameServer.Now) + (int)row["seconds"] * quantity } };
+			ItemHandlers.Uses["history_record"] = (u, row, quantity, req) => new { result = new { historyRecord = u.HistoryRecord = Math.Max(u.HistoryRecord, GameServer.Now) + (int)row["seconds"] * quantity } };
+			ItemHandlers.Uses["high_level_ai_auto"] = (u, row, quantity, req) => new { result = new { highLevelAiAuto = u.HighLevelAiAuto = Math.Max(u.HighLevelAiAuto, GameServer.Now) + (int)row["seconds"] * quantity } };
+
 			// LobbyQueueReq{zone} → {result: ClassicTableRespondStatus} in state "queueing": the user
 			// leaves any table still held, joins a filling table of the zone or opens one, and bots
 			// take its free seats shortly (playerQueue_s each, then waiting_s).

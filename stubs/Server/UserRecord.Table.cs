@@ -11,6 +11,10 @@ namespace Server
 		public bool LastHandWon;
 		public int LastHandCurrency;
 		public bool SkillOpen;
+		/// <summary>The ends of the table's item buffs, datelines (0 for none): the card counter, the hand record and expert auto-play.</summary>
+		public int CountCard;
+		public int HistoryRecord;
+		public int HighLevelAiAuto;
 
 		/// <summary>userGet's inGame: seated at a hand in play, which playerJoin brings the client back to.</summary>
 		public bool InGame => Table != null && Table.State == "request_move";
