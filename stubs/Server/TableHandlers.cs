@@ -133,22 +133,18 @@ namespace Server
 
 			// SkillUseReq{typeId} → {result:{coin}}: on the result screen of a hand, skill 1 after a win
 			// adds its effect (a percentage, by the skill's level in the config) of the coins won, skill
-			// 2 after a loss gives that share of the loss back; once a hand, as often as the level allows.
+			// 2 after a loss gives that share of the loss back; once a hand, as often a day as its learned level allows.
 			server.Handle("skillUse", (s, req) =>
 			{
 				UserRecord u = s.User;
 				int typeId = req.Get<int>("typeId");
 				lock (u)
 				{
-					SkillState skill = u.Skills.FirstOrDefault(k => k.typeId == typeId);
-					JToken cfg = server.ServCfg?["skill"]?["list"]?[typeId.ToString()]?[(skill?.level ?? 1).ToString()];
-					if (cfg == null || !u.SkillOpen || typeId != (u.LastHandWon ? 1 : 2) || (skill?.usedNum ?? 0) >= (int)cfg["number"])
+					SkillState skill = SkillHandlers.Skills(server, u).FirstOrDefault(k => k.typeId == typeId);
+					JToken cfg = skill == null ? null : SkillHandlers.Level(server, typeId, skill.level);
+					if (cfg == null || !u.SkillOpen || typeId != (u.LastHandWon ? 1 : 2) || skill.usedNum >= (int)cfg["number"])
 					{
 						throw new GameError("SKILL_NOT_AVAILABLE", "the skill cannot be used now");
-					}
-					if (skill == null)
-					{
-						u.Skills.Add(skill = new SkillState { typeId = typeId, level = 1 });
 					}
 					int coin = Math.Abs(u.LastHandCurrency) * (int)cfg["effect"] / 100;
 					skill.usedNum++;

@@ -230,4 +230,41 @@ public class TableTests
 			}
 		}
 	}
+
+	[Fact]
+	public void TheCardCounterAndTheHandRecordOpenFromThePropsWhileTheirBuffsRun()
+	{
+		using (GameSession game = new GameSession("dev-pc-1.example"))
+		{
+			game.LoginToHall();
+			UserRecord user = game.User;
+			user.CountCard = user.HistoryRecord = GameServer.Now + 3600;
+			game.Execute("click ui_hall/node_right/btn_start");
+			Assert.True(game.RunUntil(() => HandCount(game) == 13 && game.Find("UI_CommonTable/btn_props") != null, 15));
+			try
+			{
+				game.Execute("click UI_CommonTable/btn_props");
+				game.Execute("click PropTipArea/Content/count");
+				game.Execute("click UI_CommonTable/btn_props");
+				game.Execute("click PropTipArea/Content/record");
+				Assert.True(game.RunUntil(() => game.Find("UIFunctionRecord(Clone)") != null && game.Find("UIFunctionHistory(Clone)") != null, 5), game.Execute("tree"));
+				// A card played leaves the counter (my hint's choice, if the opening is mine).
+				CardVo first = null;
+				Assert.True(game.RunUntil(() => (first = MgrHelper.Table.FrontCards?.GetCards()[0]) != null || MyTurn(game), 15));
+				if (first == null)
+				{
+					game.Execute("click " + Me + "/btn_hint");
+					game.Execute("click " + Me + "/btn_play");
+					Assert.True(game.RunUntil(() => (first = MgrHelper.Table.FrontCards?.GetCards()[0]) != null, 5));
+				}
+				string[] name = CardViewUtil.GetCardName(first).Split('_');
+				Assert.True(game.RunUntil(() => game.Find("UIFunctionRecord(Clone)/item_" + name[1] + "/" + name[2].ToLower()) == null, 2));
+				Assert.NotNull(game.Find("UIFunctionRecord(Clone)/item_" + name[1]));
+			}
+			finally
+			{
+				user.Table?.Leave(user);
+			}
+		}
+	}
 }
