@@ -495,7 +495,7 @@ namespace Server
 			}
 		}
 
-		/// <summary>The seat is vacated and the room ends for this player (roomEnd_s).</summary>
+		/// <summary>The seat is vacated, then the room ends for this player (roomEnd_s).</summary>
 		void Drop(Seat seat, string reason)
 		{
 			UserRecord user = seat.User;
