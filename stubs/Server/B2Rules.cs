@@ -55,7 +55,7 @@ namespace Server
 		public static readonly Card FirstCard = new Card(1, 3);
 
 		/// <summary>The five-card ladder, weakest first; any higher step beats a lower one.</summary>
-		static readonly string[] Ladder = { "straight", "flush", "full_house", "four_of_a_kind", "straight_flush" };
+		static readonly string[] Ladder = { "straight", "flush", "full_house", "four_of_a_kind", "straight_flush", "one_dragon" };
 
 		public static Meld Pass() => new Meld { type = "pass", cards = new List<Card>() };
 
@@ -63,7 +63,7 @@ namespace Server
 
 		/// <summary>
 		/// The play the cards form, or null: a single, a pair or three of one rank, or five cards
-		/// (straight, flush, full house, four and one, straight flush). Four cards form nothing.
+		/// (straight, flush, full house, four and one, straight flush), or the thirteen ranks. Four cards form nothing.
 		/// </summary>
 		public static Meld Classify(List<Card> cards)
 		{
@@ -99,6 +99,10 @@ namespace Server
 						return meld;
 					}
 					return null;
+				case 13:
+					// The dragon: one card of each rank, the whole hand; it beats any five cards.
+					meld.type = "one_dragon";
+					return groups.Count == 13 ? meld : null;
 				default:
 					return null;
 			}
@@ -112,12 +116,12 @@ namespace Server
 		}
 
 		/// <summary>
-		/// Whether next may follow prev: five cards beat five cards lower on the ladder, or of the
+		/// Whether next may follow prev: five cards (or the dragon) beat five cards lower on the ladder, or of the
 		/// same type and higher; any other play must be of prev's type and higher. Equal never beats.
 		/// </summary>
 		public static bool Beats(Meld next, Meld prev)
 		{
-			if (next.cards.Count == 5 && prev.cards.Count == 5)
+			if (next.cards.Count >= 5 && prev.cards.Count == 5)
 			{
 				int rise = Array.IndexOf(Ladder, next.type) - Array.IndexOf(Ladder, prev.type);
 				return rise > 0 || rise == 0 && next.Key > prev.Key;

@@ -31,6 +31,9 @@ public class TableServerTests
 		Assert.True(B2Rules.Beats(Of((1, 1), (2, 2), (3, 3), (4, 4), (1, 5)), Of((1, 2), (2, 3), (3, 4), (4, 5), (1, 6))));
 		Assert.Null(Of((1, 11), (2, 12), (3, 13), (4, 1), (1, 2)));
 		Assert.Null(Of((1, 9), (2, 9), (3, 9), (4, 9)));
+		Meld dragon = B2Rules.Classify(Enumerable.Range(1, 13).Select(rank => new Card(rank % 4 + 1, rank)).ToList());
+		Assert.Equal("one_dragon", dragon.type);
+		Assert.True(B2Rules.Beats(dragon, Of((4, 3), (4, 4), (4, 5), (4, 6), (4, 7))));
 	}
 
 	[Fact]
