@@ -15,8 +15,8 @@ public class TableTests
 
 	public TableTests()
 	{
-		Table.BotDelayMin = 20;
-		Table.BotDelayMax = 60;
+		Table.BotDelayMin = 5;
+		Table.BotDelayMax = 15;
 		Table.DealDelay = 1500;
 	}
 
