@@ -28,9 +28,21 @@ namespace Server
 				UserRecord u = s.User;
 				int zone = req.Get<int>("zone");
 				JToken cfg = Table.ZoneCfg(server, zone) ?? throw new GameError("ZONE_NOT_FOUND", "no zone " + zone);
-				if (!Table.InZone(cfg, u.Coin))
+				lock (u)
 				{
-					throw new GameError("ZONE_COIN_LIMIT", $"{u.Coin} coins are outside zone {zone}");
+					// Coins short of the zone's minimum are filled up with gems at the store's gem2coin,
+					// as the client's coin-shortage window offers before it queues.
+					int rate = (int?)server.ServCfg["Store"]?["gem2coin"] ?? 100;
+					int fill = Math.Max(0, ((int)cfg["min_coin"] - u.Coin + rate - 1) / rate);
+					if (fill > 0 && u.Gem >= fill)
+					{
+						u.Gem -= fill;
+						u.Coin += fill * rate;
+					}
+					if (!Table.InZone(cfg, u.Coin))
+					{
+						throw new GameError("ZONE_COIN_LIMIT", $"{u.Coin} coins are outside zone {zone}");
+					}
 				}
 				u.Table?.Leave(u);
 				lock (queue)

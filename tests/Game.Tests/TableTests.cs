@@ -267,4 +267,33 @@ public class TableTests
 			}
 		}
 	}
+
+	[Fact]
+	public void WithTooFewCoinsForAnyZoneQuickPlayFillsUpWithGemsOnConfirm()
+	{
+		using (GameSession game = new GameSession("dev-pc-1.example"))
+		{
+			UserRecord user;
+			GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out user);
+			user.Coin = 120;
+			user.Gem = 100;
+			game.LoginToHall();
+			game.Execute("click ui_hall/node_right/btn_start");
+			Assert.True(game.RunUntil(() => game.Find("UI_CoinLess") != null, 5), game.Execute("tree"));
+			Assert.Equal("You need 380 more coins", game.Text("UI_CoinLess/txt_short"));
+			Assert.Equal("Fill up with 4 gems?", game.Text("UI_CoinLess/txt_explam"));
+			try
+			{
+				game.Execute("click UI_CoinLess/btn_right");
+				Assert.True(game.RunUntil(() => HandCount(game) == 13, 15), game.Execute("tree"));
+				Assert.Equal(96, user.Gem);
+				Assert.Equal(520, user.Coin);
+				Assert.Equal(1, user.Table.Zone);
+			}
+			finally
+			{
+				user.Table?.Leave(user);
+			}
+		}
+	}
 }
