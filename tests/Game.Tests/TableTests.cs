@@ -296,4 +296,59 @@ public class TableTests
 			}
 		}
 	}
+
+	[Fact]
+	public void AChosenZoneSeatsThePlayerAtItsBetAndTheQueueCanBeLeft()
+	{
+		// The bots stay away while the player looks at the queue.
+		Table.BotDelayMin = Table.BotDelayMax = 60000;
+		try
+		{
+			using (GameSession game = new GameSession("dev-pc-1.example"))
+			{
+				game.LoginToHall();
+				UserRecord user = game.User;
+				user.Coin = 10000;
+				game.Execute("click ui_hall/node_right/btn_game_hall");
+				Assert.True(game.RunUntil(() => game.Find("UI_SelectGame/item_place/vs_free") != null, 5));
+				game.Execute("click UI_SelectGame/item_place/vs_free");
+				Assert.True(game.RunUntil(() => game.Find("UI_CommonTable/content_back") != null, 5), game.Execute("tree"));
+				Assert.Equal(1, user.Table.Zone);
+				Assert.Equal(user.Table.Bet.ToString(), game.Text("UI_CommonTable/txt_odds"));
+				game.Execute("click UI_CommonTable/content_back");
+				Assert.True(game.RunUntil(() => game.Find("ui_hall") != null && game.Find("UI_CommonTable") == null, 5));
+				Assert.Null(user.Table);
+			}
+		}
+		finally
+		{
+			Table.BotDelayMin = 5;
+			Table.BotDelayMax = 15;
+		}
+	}
+
+	[Fact]
+	public void AtTheTableAnEmojiGoesToEverySeatAndMyProfileOpens()
+	{
+		using (GameSession game = new GameSession("dev-pc-1.example"))
+		{
+			QuickPlay(game);
+			UserRecord user = game.User;
+			try
+			{
+				game.Execute("click UI_CommonTable/btn_sticker");
+				Assert.True(game.RunUntil(() => game.Find("UI_Message(Clone)/content_emoji/item_emoji(Clone)") != null, 5));
+				game.Execute("click UI_Message(Clone)/content_emoji/item_emoji(Clone)");
+				Assert.True(game.RunUntil(() => game.Find(Me + "/node_sticker") != null && game.Find(Me + "/node_sticker").transform.childCount == 1, 5));
+				game.Execute("click UI_CommonTable/pan_info_me/img_bg_avatar");
+				Assert.True(game.RunUntil(() => game.Find("UI_MePlayInfo(Clone)") != null, 5));
+				Assert.Equal(user.Name, game.Text("UI_MePlayInfo(Clone)/txt_name"));
+				Assert.Equal(user.Coin.ToString(), game.Text("UI_MePlayInfo(Clone)/txt_coin"));
+			}
+			finally
+			{
+				user.Table?.Leave(user);
+			}
+		}
+	}
 }
