@@ -201,11 +201,14 @@ public class RewardTests
 			game.Execute("click UI_Task/img_bg_reward");
 			Assert.True(game.RunUntil(() => u.RewardedActivity.Contains("30") && game.Find("UI_Obtain") != null, 10), game.Execute("tree"));
 
-			// The newcomer's first step, a hand played, has its reward.
+			// The newcomer's first step, a hand played, has its reward (a won hand may list another
+			// achievement's reward first: the first one listed is claimed).
 			game.Execute("toggle tog_achievement");
 			Assert.True(game.RunUntil(() => game.Find("content_achievement/btn_receive") != null, 10), game.Execute("tree UI_Task"));
+			Func<int> levels = () => { lock (u) { return u.Achievements.Properties().Sum(p => (int)p.Value["level"]); } };
+			int before = levels();
 			game.Execute("click content_achievement/btn_receive");
-			Assert.True(game.RunUntil(() => (int)u.Achievements["achievement_11"]["level"] == 1, 10));
+			Assert.True(game.RunUntil(() => levels() == before + 1, 10), game.Execute("tree UI_Task"));
 		}
 	}
 
