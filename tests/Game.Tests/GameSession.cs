@@ -162,10 +162,10 @@ public sealed class GameSession : IDisposable
 		if (net != null)
 		{
 			// The socket's read callback stops at GameType None; one already past that check is
-			// let finish before Disconnect drops the buffers it writes to.
+			// let finish before Disconnect drops the buffers it writes to. The heartbeat thread,
+			// which writes to the socket's stream, stops before too.
 			NetHelper.GameType = enGameNetType.None;
 			Thread.Sleep(50);
-			net.Disconnect();
 			SocketMgr socketMgr = (SocketMgr)typeof(NetHelper).GetField("m_socketMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 			Thread heart = (Thread)typeof(SocketMgr).GetField("m_thread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socketMgr);
 			socketMgr.DestoryThread();
@@ -173,6 +173,7 @@ public sealed class GameSession : IDisposable
 			{
 				heart.Join(1000);
 			}
+			net.Disconnect();
 		}
 		TaskThread.Instance.StopThreadTask();
 		FrameLoop.Reset(dataPath);
