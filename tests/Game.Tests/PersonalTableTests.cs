@@ -211,7 +211,7 @@ public class PersonalTableTests
 			game.Execute("click " + Me + "/btn_pass");
 			Assert.True(game.RunUntil(() => !MyTurn(game), 5));
 		}
-		Assert.NotNull(game.Find(Result));
+		Assert.True(game.Find(Result) != null, game.Execute("tree"));
 	}
 
 	[Fact]

@@ -20,6 +20,8 @@ public class RewardTests
 	static UserRecord NewPlayer(Action<UserRecord> setup = null)
 	{
 		GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out UserRecord u);
+		// A fresh player sits at no table: the seat is left, or its table would still drop the player later.
+		u.Table?.Leave(u);
 		UserRecord fresh = new UserRecord(u.Uid) { Initialized = true, TimeZoneOffset = TimeHelper.GetTimeZoneOffset() };
 		setup?.Invoke(fresh);
 		lock (u)
