@@ -10,6 +10,7 @@ public class CupTableProxy : Proxy, IProxy
 
 	public CupTableProxy() : base(NAME)
 	{
+		m_commonTableProxy = AppFacade.Instance.RetrieveProxy(CommonTableProxy.NAME) as CommonTableProxy;
 		RegisterMessage();
 	}
 

@@ -8,12 +8,15 @@ public class CupTableView : UIView
     public CupTableView():base(UIType.Normal,UIMode.DoNothing,UICollider.None)
     {
         UIPath = PathUtil.GetGameUIPath("UI_CupTable");
+        AppFacade.Instance.RegisterCommand("COMMAND_CUP_TABLE", typeof(CupTableCommand));
     }
 
     public override void Awake(GameObject go)
     {
         base.Awake(go);
         BindWidgets();
+
+        AppFacade.Instance.SendNotification("COMMAND_CUP_TABLE", this);
     }
 
     public override void Active()

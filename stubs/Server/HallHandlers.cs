@@ -49,15 +49,6 @@ namespace Server
 			});
 			server.Handle("themeInfo", (s, req) => new { result = new { list = s.User.Themes, theme = s.User.Theme } });
 			server.Handle("customDateAllInfo", (s, req) => new { result = new { list = s.User.CustomData.Select(p => new { key = p.Key, value = p.Value }).ToList() } });
-			// No cup is running: "closed" until next Monday 00:00 UTC (Unix day 4 was a Monday).
-			server.Handle("cupRaceInfo", (s, req) =>
-			{
-				int day = GameServer.Now / 86400;
-				var info = new { nextOpenDateline = ((day - 4) / 7 + 1) * 7 * 86400 + 4 * 86400, rank = new JArray() };
-				var me = new { status = string.Empty, score = 0, goldScore = 0, rank = 0, riseRankScore = 0, param = 0, aidUsedNum = 0 };
-				return new { result = new { typeId = 0, status = "closed", info, me } };
-			});
-
 			server.Handle("loginRewardInfo", (s, req) => new { result = LoginReward(s.User) });
 			server.Handle("onlineRewardInfo", (s, req) => new { result = new { level = s.User.OnlineRewardLevel } });
 			// Donations are counted by UTC day over all users.

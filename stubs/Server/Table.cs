@@ -72,6 +72,11 @@ namespace Server
 		/// <summary>queueing, waiting, start, request_move or end: the client's table states.</summary>
 		public string State { get; private set; } = "queueing";
 		public bool Closed { get; private set; }
+		/// <summary>What the seats stake and how a hand pays it: coins, unless the room keeps a score of its own (a cup's, with Floor 1).</summary>
+		public Func<UserRecord, int> Balance = u => u.Coin;
+		public Action<UserRecord, int> Pay = (u, change) => u.Coin += change;
+		/// <summary>The least a seat must keep not to be bankrupt; null for the config's bankruptcy line.</summary>
+		public int? Floor;
 
 		public List<Seat> Seats
 		{
@@ -212,7 +217,7 @@ namespace Server
 					stateData = StateData(),
 					history,
 					me = new { player = me.Player, doubleExp = false, countCard = false, historyRecord = false, highLevelAiAuto = false, cards = me.Hand },
-					enemys = new JArray(),
+					enemys = EnemyHandlers.Pairs(seats.Where(s => s != null).Select(s => s.User)),
 				});
 			}
 		}
@@ -306,7 +311,7 @@ namespace Server
 
 		object PlayerInfo(Seat seat)
 		{
-			return new { player = seat.Player, cardCount = seat.Hand.Count, profile = seat.User.Profile(server), currency = seat.User.Coin, ready = seat.Ready, isBot = seat.IsBot, cardFitting = 0, entryShow = 0 };
+			return new { player = seat.Player, cardCount = seat.Hand.Count, profile = seat.User.Profile(server), currency = Balance(seat.User), ready = seat.Ready, isBot = seat.IsBot, cardFitting = 0, entryShow = 0 };
 		}
 
 		/// <summary>The client's StateDataVo; timeout is the absolute deadline.</summary>
@@ -421,13 +426,13 @@ namespace Server
 		{
 			State = "end";
 			winner = win.Player;
-			int bankruptcy = (int?)server.ServCfg?["User"]?["Bankruptcy"]?["min_coin"] ?? 0;
+			int bankruptcy = Floor ?? (int?)server.ServCfg?["User"]?["Bankruptcy"]?["min_coin"] ?? 0;
 			Dictionary<Seat, int> change = new Dictionary<Seat, int>();
 			foreach (Seat seat in seats.Where(s => s != win))
 			{
 				lock (seat.User)
 				{
-					change[seat] = -Math.Min(seat.Hand.Count * Bet * multiple.multiple, seat.User.Coin);
+					change[seat] = -Math.Min(seat.Hand.Count * Bet * multiple.multiple, Balance(seat.User));
 				}
 			}
 			change[win] = -change.Values.Sum();
@@ -438,7 +443,7 @@ namespace Server
 				int exp;
 				lock (u)
 				{
-					u.Coin += change[seat];
+					Pay(u, change[seat]);
 					u.GameStat.playCount++;
 					if (seat == win)
 					{
@@ -463,16 +468,17 @@ namespace Server
 					cardLeftMultiplier = multiple.multiple,
 					cardScore = seat.Hand.Count * multiple.multiple,
 					doubleExp = false,
-					isBankruptcy = u.Coin < bankruptcy,
+					isBankruptcy = Balance(u) < bankruptcy,
 					currency = change[seat],
 					exp,
 					treasure = (object)null,
 					reward = new JArray(),
 					luckySkillReward = new JArray(),
 				};
-				players.Add(new { player = seat.Player, cards = seat.Hand, result, accumulateCurrency = seat.Accumulated, accumulateExp = 0, resultCurrency = u.Coin, stamp = new JArray(), profile = u.Profile(server), isBot = seat.IsBot });
+				players.Add(new { player = seat.Player, cards = seat.Hand, result, accumulateCurrency = seat.Accumulated, accumulateExp = 0, resultCurrency = Balance(u), stamp = new JArray(), profile = u.Profile(server), isBot = seat.IsBot });
 			}
 			Push(seats, "allMoved_s", new { players, requestNext = true, requestNextDateline = GameServer.Now + NextTimeout, multiple });
+			EnemyHandlers.HandSettled(seats, win);
 			foreach (Seat bot in seats.Where(s => s.IsBot))
 			{
 				Push(seats, "requestNext_s", new { player = bot.Player, next = true });

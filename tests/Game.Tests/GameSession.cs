@@ -146,7 +146,8 @@ public sealed class GameSession : IDisposable
 	/// <summary>
 	/// Drops what the game keeps statically, as a new process would have it: the socket and its
 	/// heartbeat thread, the work queued on TaskThread, every object of the engine, the facade with
-	/// its proxies, mediators and managers, the SDK manager and the popup queue.
+	/// its proxies, mediators and managers, the SDK manager, the popup queue and the server time
+	/// that the last heartbeat gave.
 	/// </summary>
 	static void ResetGame(string dataPath)
 	{
@@ -155,10 +156,10 @@ public sealed class GameSession : IDisposable
 		if (net != null)
 		{
 			// The socket's read callback stops at GameType None; one already past that check is
-			// let finish before Disconnect drops the buffers it writes to.
+			// let finish before Disconnect drops the buffers it writes to. The heartbeat thread,
+			// which writes to the socket's stream, stops before too.
 			NetHelper.GameType = enGameNetType.None;
 			Thread.Sleep(50);
-			net.Disconnect();
 			SocketMgr socketMgr = (SocketMgr)typeof(NetHelper).GetField("m_socketMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 			Thread heart = (Thread)typeof(SocketMgr).GetField("m_thread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socketMgr);
 			socketMgr.DestoryThread();
@@ -166,8 +167,10 @@ public sealed class GameSession : IDisposable
 			{
 				heart.Join(1000);
 			}
+			net.Disconnect();
 		}
 		TaskThread.Instance.StopThreadTask();
+		typeof(TJTimeMgr).GetField("m_offset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(TJTimeMgr.Instance, 0L);
 		FrameLoop.Reset(dataPath);
 		netField.SetValue(null, null);
 		typeof(AppFacade).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
