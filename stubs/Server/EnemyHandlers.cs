@@ -24,11 +24,12 @@ namespace Server
 			server.Handle("enemyInfo", (s, req) =>
 			{
 				UserRecord u = s.User;
+				List<EnemyRecord> enemies;
 				lock (u)
 				{
-					var enemys = u.Enemies.AsEnumerable().Reverse().Select(e => new { e.uid, e.trace, e.dateline, profile = server.Users.Get(e.uid).Profile(server) }).ToList();
-					return new { result = new { enemys } };
+					enemies = u.Enemies.AsEnumerable().Reverse().ToList();
 				}
+				return new { result = new { enemys = enemies.Select(e => new { e.uid, e.trace, e.dateline, profile = server.Users.Get(e.uid).Profile(server) }).ToList() } };
 			});
 
 			// EnemyTraceReq{uid, trace} → {result: false for one who is no enemy}; a trace that finds
