@@ -14,6 +14,12 @@ namespace Server
 
 		public void Register(GameServer server)
 		{
+			// The table's item buffs (ItemRecodeCardRes, ItemHistoryRecordRes, ItemHighLevelAIAutoRes): each runs on
+			// from its end, or from now, for the row's seconds; the table's status tells the client while it runs.
+			ItemHandlers.Uses["count_card"] = (u, row, quantity, req) => new { result = new { countCard = u.CountCard = Math.Max(u.CountCard, GameServer.Now) + (int)row["seconds"] * quantity } };
+			ItemHandlers.Uses["history_record"] = (u, row, quantity, req) => new { result = new { historyRecord = u.HistoryRecord = Math.Max(u.HistoryRecord, GameServer.Now) + (int)row["seconds"] * quantity } };
+			ItemHandlers.Uses["high_level_ai_auto"] = (u, row, quantity, req) => new { result = new { highLevelAiAuto = u.HighLevelAiAuto = Math.Max(u.HighLevelAiAuto, GameServer.Now) + (int)row["seconds"] * quantity } };
+
 			// LobbyQueueReq{zone} → {result: ClassicTableRespondStatus} in state "queueing": the user
 			// leaves any table still held, joins a filling table of the zone or opens one, and bots
 			// take its free seats shortly (playerQueue_s each, then waiting_s).
@@ -22,9 +28,21 @@ namespace Server
 				UserRecord u = s.User;
 				int zone = req.Get<int>("zone");
 				JToken cfg = Table.ZoneCfg(server, zone) ?? throw new GameError("ZONE_NOT_FOUND", "no zone " + zone);
-				if (!Table.InZone(cfg, u.Coin))
+				lock (u)
 				{
-					throw new GameError("ZONE_COIN_LIMIT", $"{u.Coin} coins are outside zone {zone}");
+					// Coins short of the zone's minimum are filled up with gems at the store's gem2coin,
+					// as the client's coin-shortage window offers before it queues.
+					int rate = (int?)server.ServCfg["Store"]?["gem2coin"] ?? 100;
+					int fill = Math.Max(0, ((int)cfg["min_coin"] - u.Coin + rate - 1) / rate);
+					if (fill > 0 && u.Gem >= fill)
+					{
+						u.Gem -= fill;
+						u.Coin += fill * rate;
+					}
+					if (!Table.InZone(cfg, u.Coin))
+					{
+						throw new GameError("ZONE_COIN_LIMIT", $"{u.Coin} coins are outside zone {zone}");
+					}
 				}
 				u.Table?.Leave(u);
 				lock (queue)
@@ -33,7 +51,10 @@ namespace Server
 					Table table = queue.FirstOrDefault(t => t.Zone == zone && t.Sit(u) != null);
 					if (table == null)
 					{
-						table = new Table(server, Table.MatchRoom, zone, (int)cfg["bet"]);
+						// On a day whose buff is the bet's (the client's enDailyBuff 1), the zone's bet is raised by it, as the zone list shows.
+						int bet = (int)cfg["bet"];
+						DailyBuffVo buff = DailyBuffHandlers.Buff(u);
+						table = new Table(server, Table.MatchRoom, zone, buff.typeId == 1 ? bet + bet * buff.param1 / 100 : bet);
 						table.Sit(u);
 						table.FillAndWait();
 						queue.Add(table);
@@ -124,22 +145,18 @@ namespace Server
 
 			// SkillUseReq{typeId} → {result:{coin}}: on the result screen of a hand, skill 1 after a win
 			// adds its effect (a percentage, by the skill's level in the config) of the coins won, skill
-			// 2 after a loss gives that share of the loss back; once a hand, as often as the level allows.
+			// 2 after a loss gives that share of the loss back; once a hand, as often a day as its learned level allows.
 			server.Handle("skillUse", (s, req) =>
 			{
 				UserRecord u = s.User;
 				int typeId = req.Get<int>("typeId");
 				lock (u)
 				{
-					SkillState skill = u.Skills.FirstOrDefault(k => k.typeId == typeId);
-					JToken cfg = server.ServCfg?["skill"]?["list"]?[typeId.ToString()]?[(skill?.level ?? 1).ToString()];
-					if (cfg == null || !u.SkillOpen || typeId != (u.LastHandWon ? 1 : 2) || (skill?.usedNum ?? 0) >= (int)cfg["number"])
+					SkillState skill = SkillHandlers.Skills(server, u).FirstOrDefault(k => k.typeId == typeId);
+					JToken cfg = skill == null ? null : SkillHandlers.Level(server, typeId, skill.level);
+					if (cfg == null || !u.SkillOpen || typeId != (u.LastHandWon ? 1 : 2) || skill.usedNum >= (int)cfg["number"])
 					{
 						throw new GameError("SKILL_NOT_AVAILABLE", "the skill cannot be used now");
-					}
-					if (skill == null)
-					{
-						u.Skills.Add(skill = new SkillState { typeId = typeId, level = 1 });
 					}
 					int coin = Math.Abs(u.LastHandCurrency) * (int)cfg["effect"] / 100;
 					skill.usedNum++;

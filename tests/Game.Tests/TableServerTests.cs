@@ -31,6 +31,9 @@ public class TableServerTests
 		Assert.True(B2Rules.Beats(Of((1, 1), (2, 2), (3, 3), (4, 4), (1, 5)), Of((1, 2), (2, 3), (3, 4), (4, 5), (1, 6))));
 		Assert.Null(Of((1, 11), (2, 12), (3, 13), (4, 1), (1, 2)));
 		Assert.Null(Of((1, 9), (2, 9), (3, 9), (4, 9)));
+		Meld dragon = B2Rules.Classify(Enumerable.Range(1, 13).Select(rank => new Card(rank % 4 + 1, rank)).ToList());
+		Assert.Equal("one_dragon", dragon.type);
+		Assert.True(B2Rules.Beats(dragon, Of((4, 3), (4, 4), (4, 5), (4, 6), (4, 7))));
 	}
 
 	[Fact]
@@ -76,11 +79,15 @@ public class TableServerTests
 		List<Card> hand = null;
 		Dictionary<int, int> left = new Dictionary<int, int> { [1] = 13, [2] = 13, [3] = 13, [4] = 13 };
 		JObject allMoved = null;
+		int bet = 0;
 		for (string action = null; action != "roomEnd_s";)
 		{
 			(action, JObject msg) = Read();
 			switch (action)
 			{
+				case "playerQueue":
+					bet = (int)msg["result"]["bet"];
+					break;
 				case "waiting_s":
 					Send("playerReady", null);
 					break;
@@ -116,7 +123,7 @@ public class TableServerTests
 		int multiple = (int)allMoved["multiple"]["multiple"];
 		Assert.Equal(UserRecord.StartCoin + (int)mine["result"]["currency"], server.Users.Get(uid).Coin);
 		Assert.Equal(server.Users.Get(uid).Coin, (int)mine["profile"]["coin"]);
-		Assert.Equal(50 * multiple * players.Sum(p => p["cards"].Count()), (int)winner["result"]["currency"]);
+		Assert.Equal(bet * multiple * players.Sum(p => p["cards"].Count()), (int)winner["result"]["currency"]);
 		Assert.Equal(0, players.Sum(p => (int)p["result"]["currency"]));
 		Assert.Equal(left[(int)mine["player"]], mine["cards"].Count());
 		Assert.Null(server.Users.Get(uid).Table);
