@@ -69,9 +69,10 @@ public class MessageTextCfg
                 break;
             }
 
-            // With voice None, or an empty or non-numeric cell, sfxId is not a number and
-            // int.Parse throws.
-            return int.Parse(sfxId);
+            // A voice with no column of its own (None, or the default SmartFox) or an empty cell
+            // plays no sound: -1, as for an unknown id.
+            int sfx;
+            return int.TryParse(sfxId, out sfx) ? sfx : -1;
         }
 
         return -1;

@@ -328,7 +328,7 @@ public class TableTests
 	}
 
 	[Fact]
-	public void AtTheTableAnEmojiGoesToEverySeatAndMyProfileOpens()
+	public void AtTheTableAnEmojiAndAPhraseGoToEverySeatAndMyProfileOpens()
 	{
 		using (GameSession game = new GameSession("dev-pc-1.example"))
 		{
@@ -340,6 +340,13 @@ public class TableTests
 				Assert.True(game.RunUntil(() => game.Find("UI_Message(Clone)/content_emoji/item_emoji(Clone)") != null, 5));
 				game.Execute("click UI_Message(Clone)/content_emoji/item_emoji(Clone)");
 				Assert.True(game.RunUntil(() => game.Find(Me + "/node_sticker") != null && game.Find(Me + "/node_sticker").transform.childCount == 1, 5));
+				// A canned phrase with the default voice (no voice column of its own) shows over my seat.
+				game.Execute("click UI_CommonTable/btn_sticker");
+				game.Execute("toggle UI_Message(Clone)/tog_text");
+				Assert.True(game.RunUntil(() => game.Find("UI_Message(Clone)/content_text/item_text(Clone)") != null, 5), game.Execute("tree UI_Message(Clone)"));
+				string phrase = game.Text("UI_Message(Clone)/content_text/item_text(Clone)/txt_chat2");
+				game.Execute("click UI_Message(Clone)/content_text/item_text(Clone)");
+				Assert.True(game.RunUntil(() => game.Find(Me + "/node_chat") != null && game.Text(Me + "/node_chat/txt_chat") == phrase, 5), phrase);
 				game.Execute("click UI_CommonTable/pan_info_me/img_bg_avatar");
 				Assert.True(game.RunUntil(() => game.Find("UI_MePlayInfo(Clone)") != null, 5));
 				Assert.Equal(user.Name, game.Text("UI_MePlayInfo(Clone)/txt_name"));
