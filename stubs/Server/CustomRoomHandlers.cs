@@ -21,7 +21,8 @@ namespace Server
 			// RoomCreateReq{roomType} → {result: PersonalTableRespondStatus}: the host pays for the room
 			// (a coin room the config's create_coin less the talents' createCoinRoom, a score room
 			// create_gem gems), leaves any table held and sits alone at a room with a free six-digit
-			// number. A coin room plays at the free zone's bet, a score room counts each card as 1.
+			// number. A coin room plays at the free zone's bet, a score room counts each card as 1 and
+			// pays no coins.
 			server.Handle("customRoomCreate", (s, req) =>
 			{
 				UserRecord u = s.User;
@@ -45,7 +46,7 @@ namespace Server
 					}
 				}
 				u.Table?.Leave(u);
-				Table table = coinRoom ? new Table(server, roomType, 1, (int)Table.ZoneCfg(server, 1)["bet"]) : new Table(server, Table.CustomScore, 0, 1);
+				Table table = coinRoom ? new Table(server, roomType, 1, (int)Table.ZoneCfg(server, 1)["bet"]) : new Table(server, Table.CustomScore, 0, 1) { Pay = (x, change) => { } };
 				table.HostUid = u.Uid;
 				table.MaxRound = (int)cfg["max_round"];
 				table.Cost = cost;

@@ -153,7 +153,8 @@ public sealed class GameSession : IDisposable
 	/// <summary>
 	/// Drops what the game keeps statically, as a new process would have it: the socket and its
 	/// heartbeat thread, the work queued on TaskThread, every object of the engine, the facade with
-	/// its proxies, mediators and managers, the SDK manager and the popup queue.
+	/// its proxies, mediators and managers, the SDK manager, the popup queue and the server time
+	/// that the last heartbeat gave.
 	/// </summary>
 	static void ResetGame(string dataPath)
 	{
@@ -176,6 +177,7 @@ public sealed class GameSession : IDisposable
 			net.Disconnect();
 		}
 		TaskThread.Instance.StopThreadTask();
+		typeof(TJTimeMgr).GetField("m_offset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(TJTimeMgr.Instance, 0L);
 		FrameLoop.Reset(dataPath);
 		netField.SetValue(null, null);
 		typeof(AppFacade).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

@@ -145,8 +145,10 @@ public class PersonalTableTests
 		using (OtherUser friend = new OtherUser())
 		{
 			game.LoginToHall();
+			// The friend is the only one offered (the list shows enemies, which hands played make, first).
 			game.User.Friends.Add(friend.Uid);
 			friend.Record.Friends.Add(game.User.Uid);
+			game.User.Enemies.Clear();
 			int roomNum = Create(game, "btn_room_integral");
 			Click(game, Room + "/btn_invite", "UI_Online(Clone)/content_room/item_0");
 			Assert.Equal(friend.Name, game.Text("UI_Online(Clone)/content_room/item_0/txt_name"));
