@@ -1261,6 +1261,12 @@ public class HallView : UIView
         m_btnDailyBuff = GoHelper.Get<TButton>(btnLeft, "btn_daily_buff");
         m_btnDailyBuff.onClick.AddListener(() => UIMgr.Instance.Show<DailyBuffView>());
 
+        //显示月卡
+        AddBtnEvent(btnLeft, "btn_month_card", () =>
+        {
+            UIMgr.Instance.Show<MonthCardView>();
+        });
+
         //显示vip
         AddBtnEvent(btnLeft, "btn_vip", () =>
         {

@@ -285,8 +285,7 @@ public class StoreTests
 			Assert.InRange(user.MonthCardEndDateline - GameServer.Now, 30 * 86400 - 60, 30 * 86400);
 			Assert.Equal(0, user.ItemCount(7));
 			game.Execute("click UI_Bag/btn_close");
-			// No view of the first commit opens the month card: it is shown as its opener would.
-			UIMgr.Instance.Show<MonthCardView>();
+			Open(game, "node_left/btn_month_card", "UIMonthcard");
 			Shows(game, "UIMonthcard/btn_welfare/Text", "Collect");
 			game.Execute("click UIMonthcard/btn_welfare");
 			Shows(game, Coin, "12000");
