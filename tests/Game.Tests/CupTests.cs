@@ -6,13 +6,11 @@ using System;
 using System.Linq;
 using Server;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [Collection(GameSession.Collection)]
 public class CupTests : IDisposable
 {
-	const string Me = "UI_Play/pan_me";
 	const string Result = "UI_Result2(Clone)";
 
 	public CupTests()
@@ -33,12 +31,6 @@ public class CupTests : IDisposable
 		int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		int sunday = now / 86400 - (now / 86400 + 4) % 7;
 		GameServer.ClockShift = (sunday + 7 * weeksAhead + dayOfWeek) * 86400 + hour * 3600 - now;
-	}
-
-	static bool Interactable(GameSession game, string path)
-	{
-		GameObject go = game.Find(path);
-		return go != null && go.GetComponent<Button>().interactable;
 	}
 
 	static bool HasTip(string text)
@@ -107,16 +99,7 @@ public class CupTests : IDisposable
 			Assert.EndsWith(">" + CupRace.StartScore, game.Text("UI_CommonTable/pan_info_me/txt_coin"));
 
 			// My turns by the hint, to the result: the hand is settled in the race's score, not coins.
-			while (game.RunUntil(() => Interactable(game, Me + "/btn_hint") || game.Find(Result) != null, 30) && game.Find(Result) == null)
-			{
-				game.Execute("click " + Me + "/btn_hint");
-				if (Interactable(game, Me + "/btn_play"))
-				{
-					game.Execute("click " + Me + "/btn_play");
-				}
-				Assert.True(game.RunUntil(() => !Interactable(game, Me + "/btn_hint"), 5));
-			}
-			Assert.NotNull(game.Find(Result));
+			TableTests.PlayToResult(game);
 			Assert.Equal(0, user.Coin);
 			Assert.Equal(CupRace.StartScore + user.LastHandCurrency, race.Entrants[user.Uid].Score);
 			int score = race.Entrants[user.Uid].Score;
@@ -142,7 +125,7 @@ public class CupTests : IDisposable
 			race = CupRace.Current(GameSession.Server);
 			race.Entrants[user.Uid] = new CupEntrant { Uid = user.Uid, Score = 0 };
 			OpenCup(game, "Knockout round");
-			Assert.True(game.RunUntil(() => Interactable(game, "UI_Cup/node_race/btn_sponsor"), 5), game.Execute("tree UI_Cup"));
+			Assert.True(game.RunUntil(() => TableTests.Interactable(game, "UI_Cup/node_race/btn_sponsor"), 5), game.Execute("tree UI_Cup"));
 			Click(game, "UI_Cup/node_race/btn_sponsor", "UI_CupSponsor/txt_gain_integral");
 			Assert.Equal("Earn 100 score", game.Text("UI_CupSponsor/txt_gain_integral"));
 			Assert.Equal("20", game.Text("UI_CupSponsor/txt_cost"));
@@ -152,7 +135,7 @@ public class CupTests : IDisposable
 			Assert.Equal(80, user.Gem);
 			Assert.Equal("Sponsorships left: 1", game.Text("UI_CupSponsor/txt_left_times"));
 			game.Execute("click UI_MessageBox(Clone)/btn_middle");
-			Assert.True(game.RunUntil(() => game.Text("UI_Cup/node_cup/txt_integral_num") == "100" && !Interactable(game, "UI_Cup/node_race/btn_sponsor"), 5), game.Execute("tree UI_Cup"));
+			Assert.True(game.RunUntil(() => game.Text("UI_Cup/node_cup/txt_integral_num") == "100" && !TableTests.Interactable(game, "UI_Cup/node_race/btn_sponsor"), 5), game.Execute("tree UI_Cup"));
 		}
 
 		// The final's morning: the seed race's best ten play it, and bets on them are open.

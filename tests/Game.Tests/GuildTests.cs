@@ -3,14 +3,9 @@
 // needs a guild or played hands as its setting, the server's records are set before the client
 // looks; what the player does goes through the game's own screens.
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine;
@@ -48,24 +43,10 @@ public class GuildTests
 		/// <summary>One request; the reply's payload ({result} or {error}), the pushes before it kept.</summary>
 		public JObject Call(string action, object payload)
 		{
-			var req = new { action, payload = JsonConvert.SerializeObject(payload), messageId = action, replyMessageId = "", hash = "", dateline = 0 };
-			MemoryStream body = new MemoryStream();
-			using (GZipStream gzip = new GZipStream(body, CompressionMode.Compress, true))
-			{
-				gzip.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(req)));
-			}
-			byte[] head = new byte[4];
-			BinaryPrimitives.WriteInt32BigEndian(head, (int)body.Length);
-			NetworkStream stream = client.GetStream();
-			stream.Write(head);
-			stream.Write(body.ToArray());
+			RawFrame.Write(client.GetStream(), action, payload, action);
 			while (true)
 			{
-				stream.ReadExactly(head);
-				byte[] frame = new byte[BinaryPrimitives.ReadInt32BigEndian(head)];
-				stream.ReadExactly(frame);
-				using GZipStream unzip = new GZipStream(new MemoryStream(frame), CompressionMode.Decompress);
-				JObject msg = JObject.Parse(new StreamReader(unzip).ReadToEnd());
+				JObject msg = RawFrame.Read(client.GetStream());
 				if ((string)msg["replyMessageId"] == action)
 				{
 					return JObject.Parse((string)msg["payload"]);

@@ -12,7 +12,6 @@ public class PersonalTableTests
 {
 	const string Room = "UI_PersonalTable(Clone)";
 	const string Box = "UI_MessageBox(Clone)";
-	const string Me = "UI_Play/pan_me";
 	const string Result = "UI_Result2(Clone)";
 
 	public PersonalTableTests()
@@ -197,25 +196,6 @@ public class PersonalTableTests
 		}
 	}
 
-	static bool MyTurn(GameSession game)
-	{
-		GameObject play = game.Find(Me + "/btn_hint");
-		return game.Find(Me + "/game_clock") != null && play != null && play.GetComponent<UnityEngine.UI.Button>().interactable;
-	}
-
-	/// <summary>My turns to the result, as the hint plays them (or the pass it makes).</summary>
-	static void PlayToResult(GameSession game)
-	{
-		while (game.RunUntil(() => MyTurn(game) || game.Find(Result) != null, 30) && game.Find(Result) == null)
-		{
-			game.Execute("click " + Me + "/btn_hint");
-			game.Execute("click " + Me + "/btn_play");
-			game.Execute("click " + Me + "/btn_pass");
-			Assert.True(game.RunUntil(() => !MyTurn(game), 5));
-		}
-		Assert.True(game.Find(Result) != null, game.Execute("tree"));
-	}
-
 	[Fact]
 	public void TheHostStartsAFullRoomAndPlaysItsRoundsToTheEnd()
 	{
@@ -244,13 +224,13 @@ public class PersonalTableTests
 				other.Call("playerExitRoom", new { });
 			}
 			Assert.True(game.RunUntil(() => game.Find(Room + "/txt_room_num") == null && game.Find(Room + "/btn_invite") == null, 5), game.Execute("tree " + Room));
-			PlayToResult(game);
+			TableTests.PlayToResult(game);
 			Assert.Equal(coin, user.Coin);
 
 			PersonalTableProxy room = (PersonalTableProxy)AppFacade.Instance.RetrieveProxy(PersonalTableProxy.NAME);
 			game.Execute("click " + Result + "/btn_again_1");
 			Assert.True(game.RunUntil(() => game.Find(Result) == null && room.curRound == 2 && user.Table?.State == "request_move", 15), game.Execute("tree"));
-			PlayToResult(game);
+			TableTests.PlayToResult(game);
 
 			// After the last round the room is over, and each round's scores are the player's records.
 			Assert.Null(user.Table);

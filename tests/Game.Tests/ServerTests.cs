@@ -1,15 +1,10 @@
 // The server stand-in where it is the contract the client rests on: config_get over HTTP, the
 // socket's framing and envelope, and its error replies.
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Server;
 using Xunit;
@@ -34,25 +29,11 @@ public class ServerTests : IDisposable
 	/// <summary>Sends one request frame from a raw socket and reads frames back, passing over pushes, up to the reply.</summary>
 	JObject Call(string action, object payload, string messageId)
 	{
-		var req = new { action, payload = JsonConvert.SerializeObject(payload), messageId, replyMessageId = "", hash = "", dateline = 0 };
-		MemoryStream body = new MemoryStream();
-		using (GZipStream gzip = new GZipStream(body, CompressionMode.Compress, true))
-		{
-			gzip.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(req)));
-		}
-		byte[] head = new byte[4];
-		BinaryPrimitives.WriteInt32BigEndian(head, (int)body.Length);
-		NetworkStream stream = client.GetStream();
-		stream.Write(head);
-		stream.Write(body.ToArray());
+		RawFrame.Write(client.GetStream(), action, payload, messageId);
 		JObject msg;
 		do
 		{
-			stream.ReadExactly(head);
-			byte[] reply = new byte[BinaryPrimitives.ReadInt32BigEndian(head)];
-			stream.ReadExactly(reply);
-			using GZipStream unzip = new GZipStream(new MemoryStream(reply), CompressionMode.Decompress);
-			msg = JObject.Parse(new StreamReader(unzip).ReadToEnd());
+			msg = RawFrame.Read(client.GetStream());
 		}
 		while ((string)msg["replyMessageId"] == string.Empty);
 		Assert.Equal(messageId, (string)msg["replyMessageId"]);

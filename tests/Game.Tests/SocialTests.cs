@@ -1,14 +1,9 @@
 // Friends, the blacklist, another player's profile, the hall chat and the mails, as a player goes
 // through them from the hall; the other player is a new user of the server stand-in on a raw socket.
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine;
@@ -42,15 +37,7 @@ public class SocialTests
 		public JObject Call(string action, object payload)
 		{
 			string messageId = (++lastId).ToString();
-			MemoryStream body = new MemoryStream();
-			using (GZipStream gzip = new GZipStream(body, CompressionMode.Compress, true))
-			{
-				gzip.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { action, payload = JsonConvert.SerializeObject(payload), messageId })));
-			}
-			byte[] head = new byte[4];
-			BinaryPrimitives.WriteInt32BigEndian(head, (int)body.Length);
-			client.GetStream().Write(head);
-			client.GetStream().Write(body.ToArray());
+			RawFrame.Write(client.GetStream(), action, payload, messageId);
 			for (JObject msg = Read(); ; msg = Read())
 			{
 				if ((string)msg["replyMessageId"] == messageId)
@@ -74,11 +61,7 @@ public class SocialTests
 
 		JObject Read()
 		{
-			byte[] head = new byte[4];
-			client.GetStream().ReadExactly(head);
-			byte[] frame = new byte[BinaryPrimitives.ReadInt32BigEndian(head)];
-			client.GetStream().ReadExactly(frame);
-			JObject msg = JObject.Parse(new StreamReader(new GZipStream(new MemoryStream(frame), CompressionMode.Decompress)).ReadToEnd());
+			JObject msg = RawFrame.Read(client.GetStream());
 			if ((string)msg["replyMessageId"] == string.Empty)
 			{
 				pushes.Add(msg);

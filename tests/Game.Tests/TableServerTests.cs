@@ -1,13 +1,8 @@
 // The server stand-in's card table: its rules engine, and one whole hand played from a raw socket
 // client (its lowest legal single, or a pass) against three bots, to settled coins and roomEnd_s.
-using System.Buffers.Binary;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Server;
 using Xunit;
@@ -47,24 +42,11 @@ public class TableServerTests
 		NetworkStream stream = client.GetStream();
 		void Send(string action, object payload)
 		{
-			var req = new { action, payload = JsonConvert.SerializeObject(payload), messageId = action, replyMessageId = "", hash = "", dateline = 0 };
-			MemoryStream body = new MemoryStream();
-			using (GZipStream gzip = new GZipStream(body, CompressionMode.Compress, true))
-			{
-				gzip.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(req)));
-			}
-			byte[] head = new byte[4];
-			BinaryPrimitives.WriteInt32BigEndian(head, (int)body.Length);
-			stream.Write(head);
-			stream.Write(body.ToArray());
+			RawFrame.Write(stream, action, payload, action);
 		}
 		(string, JObject) Read()
 		{
-			byte[] head = new byte[4];
-			stream.ReadExactly(head);
-			byte[] frame = new byte[BinaryPrimitives.ReadInt32BigEndian(head)];
-			stream.ReadExactly(frame);
-			JObject msg = JObject.Parse(new StreamReader(new GZipStream(new MemoryStream(frame), CompressionMode.Decompress)).ReadToEnd());
+			JObject msg = RawFrame.Read(stream);
 			JObject payload = JObject.Parse((string)msg["payload"]);
 			Assert.Null(payload["error"]);
 			return ((string)msg["action"], payload);

@@ -26,14 +26,14 @@ public class TableTests
 		return hand == null ? 0 : Enumerable.Range(0, hand.transform.childCount).Count(i => hand.transform.GetChild(i).gameObject.activeInHierarchy);
 	}
 
-	static bool Interactable(GameSession game, string path)
+	internal static bool Interactable(GameSession game, string path)
 	{
 		GameObject go = game.Find(path);
 		return go != null && go.GetComponent<Button>().interactable;
 	}
 
 	/// <summary>My turn: the clock runs over my hand.</summary>
-	static bool MyTurn(GameSession game)
+	internal static bool MyTurn(GameSession game)
 	{
 		return game.Find(Me + "/game_clock") != null && Interactable(game, Me + "/btn_hint");
 	}
@@ -49,11 +49,11 @@ public class TableTests
 	/// Plays my turns to the result as a player would: the hint's choice, or the pass it makes when
 	/// nothing beats the table. onTurn may take a turn itself (true).
 	/// </summary>
-	static void PlayToResult(GameSession game, System.Func<bool> onTurn)
+	internal static void PlayToResult(GameSession game, System.Func<bool> onTurn = null)
 	{
 		while (game.RunUntil(() => MyTurn(game) || game.Find(Result) != null, 30) && game.Find(Result) == null)
 		{
-			if (!onTurn())
+			if (onTurn?.Invoke() != true)
 			{
 				game.Execute("click " + Me + "/btn_hint");
 				if (Interactable(game, Me + "/btn_play"))
