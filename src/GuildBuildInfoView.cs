@@ -431,14 +431,12 @@ public class GuildBuildInfoView : UIView
         m_togInfo = GoHelper.Get<Toggle>(transform, "tog_info");
         var togRank = GoHelper.Get<Toggle>(transform, "tog_rank");
 
-        // Shows the rank panel in place of the info tab's, clears the list and asks the server for this building's ranking;
+        // Turns the info tab off, clears the list and asks the server for this building's ranking;
         // rows are built only once the reply arrives.
         togRank.onValueChanged.AddListener((bool isOn) =>
         {
             if (isOn)
             {
-                m_panRank.gameObject.SetActive(true);
-                m_panInfo.gameObject.SetActive(false);
                 m_togInfo.isOn = false;
                 GuildProxy guildProxy = (GuildProxy)AppFacade.Instance.RetrieveProxy(GuildProxy.NAME);
                 m_contentDynamic.Init();
@@ -455,8 +453,6 @@ public class GuildBuildInfoView : UIView
         {
             if (isOn)
             {
-                m_panInfo.gameObject.SetActive(true);
-                m_panRank.gameObject.SetActive(false);
                 togRank.isOn = false;
                 MgrHelper.Sound.PlayOnClick();
             }

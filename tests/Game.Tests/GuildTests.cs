@@ -283,6 +283,7 @@ public class GuildTests
 			game.Execute("toggle UI_GuildLvUp/tog_rank");
 			Assert.True(game.RunUntil(() => game.Text("UI_GuildLvUp/node_rank/item_0/txt_name") == user.Name, 3));
 			Assert.Equal("5000", game.Text("UI_GuildLvUp/node_rank/item_0/txt_invest"));
+			Assert.Null(game.Find("UI_GuildLvUp/node_info"));
 			OutOfGuilds(user);
 		}
 	}
