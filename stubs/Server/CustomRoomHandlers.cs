@@ -147,13 +147,6 @@ namespace Server
 					return new { result = req.Get<string>("roomType") == Table.MatchRoom ? Enumerable.Reverse(u.MatchRooms).ToList() : u.ScoreRooms.ToList() };
 				}
 			});
-
-			// UserProfileReq{uid} → {result: BriefUserInfoVo}: any user, a player of the records.
-			server.Handle("userProfile", (s, req) =>
-			{
-				UserRecord other = server.Users.Get(req.Get<int>("uid")) ?? throw new GameError("USER_NOT_FOUND", "no such user");
-				return new { result = other.Profile(server) };
-			});
 		}
 
 		/// <summary>The open room with that number, or null.</summary>

@@ -31,7 +31,7 @@ namespace Server
 				{
 					u.TakeItems(key, quantity);
 				}
-				List<RewardRecord> rewards = Rewards(row["reward"], quantity);
+				List<RewardRecord> rewards = StoreHandlers.Rewards(row["reward"], quantity);
 				rewards.ForEach(u.AddReward);
 				return new { result = new { reward = rewards } };
 			},
@@ -112,7 +112,7 @@ namespace Server
 					{
 						return new { result = (object)null };
 					}
-					List<RewardRecord> rewards = Rewards(formula["reward"], 1);
+					List<RewardRecord> rewards = StoreHandlers.Rewards(formula["reward"], 1);
 					rewards.ForEach(u.AddReward);
 					return new { result = rewards };
 				}
@@ -123,12 +123,6 @@ namespace Server
 		static JToken Row(GameServer server, string id)
 		{
 			return (id == null ? null : server.ServCfg["Item"]["list"][id]) ?? throw new GameError("ITEM_NOT_FOUND", "no item " + id);
-		}
-
-		/// <summary>A configured reward list (RewardCfgVo rows), each quantity times.</summary>
-		static List<RewardRecord> Rewards(JToken rows, int times)
-		{
-			return rows.Select(r => new RewardRecord { type = (string)r["type"], typeId = (int)r["type_id"], quantity = (int)r["quantity"] * times }).ToList();
 		}
 	}
 }

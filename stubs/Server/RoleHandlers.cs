@@ -140,8 +140,7 @@ namespace Server
 					}
 					int material = (int)level["material"];
 					int need = (int)level["exp"];
-					ItemRecord item = u.Items.FirstOrDefault(i => i.TypeId == material);
-					int have = item == null ? 0 : item.Quantity;
+					int have = u.ItemCount(material);
 					if (have < need)
 					{
 						if (!req.Get<bool>("isCostGem"))
@@ -150,13 +149,9 @@ namespace Server
 						}
 						Pay(u, "gem", (need - have) * (int)server.ServCfg["Item"]["list"][material.ToString()]["price_gem"]);
 					}
-					if (item != null)
+					if (System.Math.Min(have, need) > 0)
 					{
-						item.Quantity -= System.Math.Min(have, need);
-						if (item.Quantity == 0)
-						{
-							u.Items.Remove(item);
-						}
+						u.TakeItems(material, System.Math.Min(have, need));
 					}
 					role.level++;
 					int talent = (int)next["unlock_talent"];

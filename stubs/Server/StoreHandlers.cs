@@ -174,6 +174,7 @@ namespace Server
 			};
 		}
 
+		/// <summary>A configured reward list (RewardCfgVo rows), each quantity times.</summary>
 		public static List<RewardRecord> Rewards(JToken rewards, int times)
 		{
 			return rewards.Select(r => new RewardRecord { type = (string)r["type"], typeId = (int)r["type_id"], quantity = (int)r["quantity"] * times }).ToList();

@@ -123,11 +123,12 @@ namespace Server
 			Close();
 		}
 
+		/// <summary>The table closes and lets go of the users seated at it.</summary>
 		void Close()
 		{
 			Closed = true;
 			timer?.Dispose();
-			foreach (Seat seat in seats.Where(s => s != null))
+			foreach (Seat seat in seats.Where(s => s != null && s.User.Table == this))
 			{
 				seat.User.Table = null;
 			}

@@ -523,12 +523,7 @@ namespace Server
 			seat.User.Table = null;
 			if (!seats.Any(s => s != null && s != seat && !s.IsBot))
 			{
-				Closed = true;
-				timer?.Dispose();
-				foreach (Seat bot in seats.Where(s => s != null && s.User.Table == this))
-				{
-					bot.User.Table = null;
-				}
+				Close();
 				return;
 			}
 			seat.User = FreeBot();

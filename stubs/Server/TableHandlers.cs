@@ -136,12 +136,15 @@ namespace Server
 				return new { result = new { to = to.Player, quantity, giftId = id, coinChange = -cost, coin = u.Coin, giftPoint, giftPointChange = points } };
 			});
 
-			// UserProfileReq{uid} → {result: BriefUserInfoVo}: a player at the table, the bots included.
-			server.Handle("userFullProfile", (s, req) =>
+			// UserProfileReq{uid} → {result: BriefUserInfoVo}: any user, a player at the table (the bots
+			// included) as userFullProfile, a player of the records as userProfile.
+			ActionHandler profile = (s, req) =>
 			{
 				UserRecord other = server.Users.Get(req.Get<int>("uid")) ?? throw new GameError("USER_NOT_FOUND", "no such user");
 				return new { result = other.Profile(server) };
-			});
+			};
+			server.Handle("userFullProfile", profile);
+			server.Handle("userProfile", profile);
 
 			// SkillUseReq{typeId} → {result:{coin}}: on the result screen of a hand, skill 1 after a win
 			// adds its effect (a percentage, by the skill's level in the config) of the coins won, skill
