@@ -34,16 +34,6 @@ namespace PureMVC.Patterns
 			m_commands[notificationName] = commandType;
 		}
 
-		public virtual void RemoveCommand(string notificationName)
-		{
-			m_commands.Remove(notificationName);
-		}
-
-		public virtual bool HasCommand(string notificationName)
-		{
-			return m_commands.ContainsKey(notificationName);
-		}
-
 		public virtual void RegisterMediator(IMediator mediator)
 		{
 			if (m_mediators.ContainsKey(mediator.MediatorName)) return;

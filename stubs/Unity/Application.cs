@@ -70,12 +70,6 @@ namespace UnityEngine
 			get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
 		}
 
-		// The data files copied from src/Resources.
-		public static string streamingAssetsPath
-		{
-			get { return Path.Combine(dataPath, "Resources"); }
-		}
-
 		public static string version { get; } = "1.0.0";
 
 		public static NetworkReachability internetReachability
@@ -84,11 +78,6 @@ namespace UnityEngine
 		}
 
 		public static int targetFrameRate { get; set; } = -1;
-
-		public static void OpenURL(string url)
-		{
-			Debug.Log("Application.OpenURL: " + url);
-		}
 
 		public static void Quit()
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources, AssetBundle and assets. Prefabs and art are absent:
+// Stand-in for the Unity engine: Resources and assets. Prefabs and art are absent:
 // a prefab loads as a blank placeholder GameObject; a sprite, material, texture, audio clip or font
 // is a blank object named after its path. Only text assets are real: Resources.Load<TextAsset>
 // reads <AppContext.BaseDirectory>/Resources/<path>.<its extension>.
@@ -137,31 +137,6 @@ namespace UnityEngine
 			}
 			s_cache[key] = asset;
 			return asset;
-		}
-	}
-
-	// Bundles are not shipped: a bundle loads blank, and its assets load as placeholders named
-	// after the asset name.
-	public class AssetBundle : Object
-	{
-		public static AssetBundle LoadFromFile(string path)
-		{
-			return new AssetBundle { name = Path.GetFileName(path) };
-		}
-
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return LoadAsset(name, typeof(T)) as T;
-		}
-
-		public Object LoadAsset(string name, Type type)
-		{
-			return Resources.Blank(name, type);
-		}
-
-		public void Unload(bool unloadAllLoadedObjects)
-		{
-			m_destroyed = true;
 		}
 	}
 }

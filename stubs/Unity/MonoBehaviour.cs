@@ -159,29 +159,9 @@ namespace UnityEngine
 			FrameLoop.StopCoroutine(this, null, routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			FrameLoop.StopCoroutines(this);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			FrameLoop.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			FrameLoop.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			FrameLoop.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			FrameLoop.CancelInvokes(this, methodName);
 		}
 	}
 
@@ -252,21 +232,6 @@ namespace UnityEngine
 		public override bool keepWaiting
 		{
 			get { return Time.realtimeSinceStartup < m_until; }
-		}
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			m_predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return !m_predicate(); }
 		}
 	}
 
