@@ -488,14 +488,7 @@ public class PlayView : UIView
     private TablePlayerInfo GetPlayerInfo(enTableSite site)
     {
         CommonTableProxy proxy = AppFacade.Instance.RetrieveProxy(CommonTableProxy.NAME) as CommonTableProxy;
-        foreach (TablePlayerInfo info in proxy.players)
-        {
-            if (MgrHelper.Table.GetPlayerSite(info.player) == site)
-            {
-                return info;
-            }
-        }
-        return null;
+        return proxy.GetPlayerInfoByPlayer(MgrHelper.Table.GetPlayerId(site));
     }
 
     private void SetOnSeat(Transform trans, enTableSite site, string node)
