@@ -67,8 +67,7 @@ public class ChatView : UIView
         // Templates leave the lists, so clearing a list keeps them.
         foreach (Transform template in new Transform[] { m_messageTemplate, m_systemTemplate, m_friendTemplate })
         {
-            template.gameObject.SetActive(false);
-            template.SetParent(varBridge.ViewTemplateRoot);
+            GoHelper.ParkTemplate(template, varBridge.ViewTemplateRoot);
         }
 
         m_txtPrivateName = GoHelper.Get<Text>(transform, "txt_private_name");
@@ -154,12 +153,12 @@ public class ChatView : UIView
         // Announcements carry no sender: their line has no avatar.
         if (info.res.userProfile == null)
         {
-            Transform item = AddItem(m_systemTemplate, m_messageContent);
+            Transform item = GoHelper.CreateItem(m_systemTemplate, m_messageContent);
             UIHelper.SetText(GoHelper.Get<Text>(item, "txt_content"), info.res.text);
         }
         else
         {
-            AddItem(m_messageTemplate, m_messageContent).gameObject.AddComponent<ChatItemView>().Init(info, isMe);
+            GoHelper.CreateItem(m_messageTemplate, m_messageContent).gameObject.AddComponent<ChatItemView>().Init(info, isMe);
         }
     }
 
@@ -179,7 +178,7 @@ public class ChatView : UIView
         foreach (BriefUserInfoVo player in players)
         {
             BriefUserInfoVo profile = player;
-            Transform item = AddItem(m_friendTemplate, m_friendContent);
+            Transform item = GoHelper.CreateItem(m_friendTemplate, m_friendContent);
             UIHelper.SetText(GoHelper.Get<Text>(item, "txt_name"), profile.name);
             GoHelper.Get<Transform>(item, "img_online").gameObject.SetActive(profile.isOnline);
             GoHelper.Get<TButton>(item, "btn_chat").onClick.AddListener(() => ChatPrivate(profile));
@@ -274,15 +273,6 @@ public class ChatView : UIView
             info.res.userProfile = record.uid == me.uid ? me : m_curProfile;
             UpdateItemMessage(info, record.uid == me.uid);
         }
-    }
-
-    private Transform AddItem(Transform template, Transform content)
-    {
-        Transform item = Object.Instantiate(template);
-        item.SetParent(content);
-        item.localScale = Vector3.one;
-        item.gameObject.SetActive(true);
-        return item;
     }
 
     private void OnClickSend()

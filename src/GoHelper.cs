@@ -92,6 +92,27 @@ public static class GoHelper
     }
 
     /// <summary>
+    /// Hides a list's item template and moves it under root, so clearing the list keeps it.
+    /// </summary>
+    public static void ParkTemplate(Transform template, Transform root)
+    {
+        template.gameObject.SetActive(false);
+        template.SetParent(root);
+    }
+
+    /// <summary>
+    /// A shown copy of template added to content, at scale one.
+    /// </summary>
+    public static Transform CreateItem(Transform template, Transform content)
+    {
+        Transform item = Object.Instantiate<Transform>(template);
+        item.SetParent(content);
+        item.localScale = Vector3.one;
+        item.gameObject.SetActive(true);
+        return item;
+    }
+
+    /// <summary>
     /// Destroys every child; like all destruction, it takes effect at the end of the frame.
     /// </summary>
     public static void ClearChild(this Transform parent)

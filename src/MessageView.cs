@@ -69,7 +69,7 @@ public class MessageView : UIView
         GoHelper.ClearChild(m_emojiContent);
         foreach (MessageEmojiVo vo in emojis.Values)
         {
-            MessageItemEmojiView item = CreateItem(m_emojiTemplate, m_emojiContent).AddComponent<MessageItemEmojiView>();
+            MessageItemEmojiView item = GoHelper.CreateItem(m_emojiTemplate, m_emojiContent).gameObject.AddComponent<MessageItemEmojiView>();
             item.Vo = vo;
             item.InitView();
         }
@@ -88,7 +88,7 @@ public class MessageView : UIView
             {
                 continue;
             }
-            MessageItemTextView item = CreateItem(m_textTemplate, m_textContent).AddComponent<MessageItemTextView>();
+            MessageItemTextView item = GoHelper.CreateItem(m_textTemplate, m_textContent).gameObject.AddComponent<MessageItemTextView>();
             item.Vo = vo;
             item.InitView();
         }
@@ -109,17 +109,7 @@ public class MessageView : UIView
     private Transform GetTemplate(Transform content, string name)
     {
         Transform template = GoHelper.Get<Transform>(content, name);
-        template.gameObject.SetActive(false);
-        template.SetParent(varBridge.ViewTemplateRoot);
+        GoHelper.ParkTemplate(template, varBridge.ViewTemplateRoot);
         return template;
-    }
-
-    private GameObject CreateItem(Transform template, Transform content)
-    {
-        Transform item = Object.Instantiate<Transform>(template);
-        item.SetParent(content);
-        item.localScale = Vector3.one;
-        item.gameObject.SetActive(true);
-        return item.gameObject;
     }
 }
