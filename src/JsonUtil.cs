@@ -12,7 +12,7 @@ public class JsonUtil
 
 	public static T DeserializeObject<T>(string json)
 	{
-		return JsonConvert.DeserializeObject<T>(json);
+		return DeserializeJsonToObject<T>(json);
 	}
 
 	public static string SerializeObject(object obj)
