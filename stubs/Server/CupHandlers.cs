@@ -50,17 +50,9 @@ namespace Server
 					{
 						throw new GameError("CUP_RACE_SIGNED_UP", "already signed up");
 					}
-					int cost = (int)race.Cfg["ticket"]["coin"];
-					int rate = (int?)server.ServCfg["Store"]?["gem2coin"] ?? 100;
 					lock (u)
 					{
-						int fill = u.Coin < cost ? (cost - u.Coin + rate - 1) / rate : 0;
-						if (u.Gem < fill)
-						{
-							throw new GameError("COIN_NOT_ENOUGH", $"{cost} coins needed");
-						}
-						u.Gem -= fill;
-						u.Coin += fill * rate - cost;
+						StoreHandlers.PayCoins(server, u, (int)race.Cfg["ticket"]["coin"]);
 					}
 					lock (race.Entrants)
 					{
@@ -133,11 +125,7 @@ namespace Server
 					}
 					lock (u)
 					{
-						if (u.Gem < (int)aid["gem"])
-						{
-							throw new GameError("GEM_NOT_ENOUGH", "not enough gems");
-						}
-						u.Gem -= (int)aid["gem"];
+						u.Pay(0, (int)aid["gem"]);
 					}
 					lock (race.Entrants)
 					{
@@ -200,11 +188,7 @@ namespace Server
 					}
 					lock (u)
 					{
-						if (u.Coin < coin)
-						{
-							throw new GameError("COIN_NOT_ENOUGH", "not enough coins");
-						}
-						u.Coin -= coin;
+						u.Pay(coin, 0);
 					}
 					mine[uid] = before + coin;
 					return new { result = true };

@@ -32,18 +32,7 @@ namespace Server
 				int cost = coinRoom ? (int)cfg["create_coin"] - CreateCoinRoomTalent(server, u) : (int)cfg["create_gem"];
 				lock (u)
 				{
-					if ((coinRoom ? u.Coin : u.Gem) < cost)
-					{
-						throw coinRoom ? new GameError("COIN_NOT_ENOUGH", "not enough coins") : new GameError("GEM_NOT_ENOUGH", "not enough gems");
-					}
-					if (coinRoom)
-					{
-						u.Coin -= cost;
-					}
-					else
-					{
-						u.Gem -= cost;
-					}
+					u.Pay(coinRoom ? cost : 0, coinRoom ? 0 : cost);
 				}
 				u.Table?.Leave(u);
 				Table table = coinRoom ? new Table(server, roomType, 1, (int)Table.ZoneCfg(server, 1)["bet"]) : new Table(server, Table.CustomScore, 0, 1) { Pay = (x, change) => { } };

@@ -89,11 +89,7 @@ namespace Server
 					}
 					lock (u)
 					{
-						if (u.Gem < cost)
-						{
-							throw new GameError("GEM_NOT_ENOUGH", $"{cost} needed");
-						}
-						u.Gem -= cost;
+						u.Pay(0, cost);
 					}
 					Guild guild = guilds.Create(name, u);
 					guilds.All().ForEach(g => g.Requests.RemoveAll(r => r.Uid == u.Uid));
@@ -279,11 +275,7 @@ namespace Server
 					}
 					lock (u)
 					{
-						if (u.Coin < coin)
-						{
-							throw new GameError("COIN_NOT_ENOUGH", $"{coin} needed");
-						}
-						u.Coin -= (int)coin;
+						u.Pay(coin, 0);
 					}
 					b.totalCoin += coin;
 					me.Contribution["type_" + b.typeId] += coin;

@@ -175,11 +175,7 @@ namespace Server
 					{
 						throw new GameError("DONATION_COIN_INVALID", $"cannot donate {coin} coins");
 					}
-					if (coin > u.Coin)
-					{
-						throw new GameError("COIN_NOT_ENOUGH", $"{u.Coin} coins, {coin} to donate");
-					}
-					u.Coin -= (int)coin;
+					u.Pay(coin, 0);
 					int day = GameServer.Now / 86400;
 					u.Donations[day] = (u.Donations.TryGetValue(day, out long sum) ? sum : 0) + coin;
 					return new { result = new { coin } };

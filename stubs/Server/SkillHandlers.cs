@@ -66,12 +66,7 @@ namespace Server
 					{
 						throw new GameError("SKILL_NOT_LEARNED", "no skill to reset");
 					}
-					int gem = ResetCost(u);
-					if (u.Gem < gem)
-					{
-						throw new GameError("GEM_NOT_ENOUGH", gem + " gems needed");
-					}
-					u.Gem -= gem;
+					u.Pay(0, ResetCost(u));
 					foreach (SkillState skill in skills)
 					{
 						for (int level = 1; level <= skill.level; level++)

@@ -52,23 +52,16 @@ namespace Server
 						int cost = price.currency_quantity * quantity;
 						// Coins the user lacks are filled up with gems at the store's gem2coin, as the
 						// client's CoinLessView offers before it sends the buy again.
-						int rate = (int?)server.ServCfg["Store"]["gem2coin"] ?? 100;
-						int fill = price.currency_type == 1 && u.Coin < cost ? (cost - u.Coin + rate - 1) / rate : 0;
-						if (price.currency_type == 1 ? u.Gem < fill : u.Gem < cost)
-						{
-							throw new GameError(price.currency_type == 1 ? "COIN_NOT_ENOUGH" : "GEM_NOT_ENOUGH", $"{cost} needed");
-						}
-						product = Rewards(good["store_product"], quantity);
-						product.ForEach(u.AddReward);
 						if (price.currency_type == 1)
 						{
-							u.Gem -= fill;
-							u.Coin += fill * rate - cost;
+							PayCoins(server, u, cost);
 						}
 						else
 						{
-							u.Gem -= cost;
+							u.Pay(0, cost);
 						}
+						product = Rewards(good["store_product"], quantity);
+						product.ForEach(u.AddReward);
 						if ((string)good["type"] == "once")
 						{
 							u.StoreBoughtOnce.Add(id);
@@ -178,6 +171,22 @@ namespace Server
 		public static List<RewardRecord> Rewards(JToken rewards, int times)
 		{
 			return rewards.Select(r => new RewardRecord { type = (string)r["type"], typeId = (int)r["type_id"], quantity = (int)r["quantity"] * times }).ToList();
+		}
+
+		/// <summary>
+		/// Takes the coins from the record, those it lacks filled up with gems at the store's gem2coin,
+		/// or refuses with COIN_NOT_ENOUGH when the gems fall short too. The caller holds the record's lock.
+		/// </summary>
+		public static void PayCoins(GameServer server, UserRecord u, int cost)
+		{
+			int rate = (int?)server.ServCfg["Store"]?["gem2coin"] ?? 100;
+			int fill = u.Coin < cost ? (cost - u.Coin + rate - 1) / rate : 0;
+			if (u.Gem < fill)
+			{
+				throw new GameError("COIN_NOT_ENOUGH", $"{cost} coins needed");
+			}
+			u.Gem -= fill;
+			u.Coin += fill * rate - cost;
 		}
 	}
 

@@ -121,11 +121,7 @@ namespace Server
 				int points = (int)gift["gift_point"] * quantity;
 				lock (u)
 				{
-					if (u.Coin < cost)
-					{
-						throw new GameError("COIN_NOT_ENOUGH", "not enough coins");
-					}
-					u.Coin -= cost;
+					u.Pay(cost, 0);
 				}
 				int giftPoint;
 				lock (to.User)

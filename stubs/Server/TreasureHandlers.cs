@@ -53,7 +53,7 @@ namespace Server
 						throw new GameError("TREASURE_LEVEL_MAX", "slot " + slot["type"] + " is at its top level");
 					}
 					int gem = req.Get<bool>("safeguardGem") ? (int)Item(server, (JObject)slot["treasure"])["evolve"]["protect_gem"] : 0;
-					Pay(u, (int)costs[level - 1], gem);
+					u.Pay((int)costs[level - 1], gem);
 					int change = Random.Shared.Next(100) < LevelUpPercent ? 1 : (gem > 0 || level == 1 ? 0 : -1);
 					slot["level"] = level + change;
 					return new { result = new { changeLevel = change } };
@@ -80,7 +80,7 @@ namespace Server
 					int costId = req.Get<int>("costTreasureId");
 					if (costId == 0)
 					{
-						Pay(u, 0, (int)item["refresh_gem"]);
+						u.Pay(0, (int)item["refresh_gem"]);
 					}
 					else
 					{
@@ -165,7 +165,7 @@ namespace Server
 					{
 						throw new GameError("TREASURE_MATERIAL_INVALID", "no top quality treasure to spend");
 					}
-					Pay(u, 0, gem);
+					u.Pay(0, gem);
 					materials.ForEach(t => t.Remove());
 					if (req.Get<bool>("isCostGem"))
 					{
@@ -188,20 +188,6 @@ namespace Server
 				change(u);
 			}
 			return new object();
-		}
-
-		static void Pay(UserRecord u, int coin, int gem)
-		{
-			if (u.Coin < coin)
-			{
-				throw new GameError("COIN_NOT_ENOUGH", $"{coin} coins wanted");
-			}
-			if (u.Gem < gem)
-			{
-				throw new GameError("GEM_NOT_ENOUGH", $"{gem} gems wanted");
-			}
-			u.Coin -= coin;
-			u.Gem -= gem;
 		}
 
 		static JObject Attr(int type)

@@ -91,6 +91,25 @@ namespace Server
 			}
 		}
 
+		/// <summary>
+		/// Takes the coins and gems from the record, or refuses with COIN_NOT_ENOUGH (checked first)
+		/// or GEM_NOT_ENOUGH and takes nothing. The amounts are longs so that a long one asked for is
+		/// compared whole before it is taken as an int. The caller holds the record's lock.
+		/// </summary>
+		public void Pay(long coin, long gem)
+		{
+			if (Coin < coin)
+			{
+				throw new GameError("COIN_NOT_ENOUGH", $"{coin} coins wanted");
+			}
+			if (Gem < gem)
+			{
+				throw new GameError("GEM_NOT_ENOUGH", $"{gem} gems wanted");
+			}
+			Coin -= (int)coin;
+			Gem -= (int)gem;
+		}
+
 		/// <summary>The bag in the client's BagItemVo shape, numbers as strings.</summary>
 		public object BagItems()
 		{

@@ -116,12 +116,7 @@ namespace Server
 					{
 						throw new GameError("COOLIE_SKILL_LEVEL", "skill level " + skillLevel + " needed");
 					}
-					int coin = (int)next["upgrade"]["coin"];
-					if (u.Coin < coin)
-					{
-						throw new GameError("COIN_NOT_ENOUGH", coin + " coins needed");
-					}
-					u.Coin -= coin;
+					u.Pay((int)next["upgrade"]["coin"], 0);
 					work.CompanyLevel++;
 					work.PoolDateline = GameServer.Now;
 					return new { result = new { level = work.CompanyLevel, coinPool = work.CoinPool } };
