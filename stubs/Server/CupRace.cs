@@ -72,10 +72,7 @@ namespace Server
 			Cfg = server.ServCfg["cupRace"]["race"][typeId.ToString()];
 			for (int i = 0; i < Field; i++)
 			{
-				server.Users.ExchangeToken("cup-" + Guid.NewGuid().ToString("N"), out UserRecord bot);
-				bot.IsBot = true;
-				bot.Initialized = true;
-				bot.Role = 1 + bot.Uid % 4;
+				UserRecord bot = server.Users.NewBot("cup-");
 				Entrants[bot.Uid] = new CupEntrant { Uid = bot.Uid, Score = StartScore };
 			}
 		}

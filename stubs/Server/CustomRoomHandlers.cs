@@ -147,20 +147,18 @@ namespace Server
 			}
 		}
 
-		/// <summary>The coins off a coin room that the talents in the user's grids give (the client's createCoinRoom, effect 6).</summary>
+		/// <summary>
+		/// The coins off a coin room that the talents in the user's grids give (the client's
+		/// createCoinRoom, effect 6), after the roles are refreshed as the talent grid refreshes them
+		/// (a role run out is replaced, with its ROLE_UPDATE push).
+		/// </summary>
 		static int CreateCoinRoomTalent(GameServer server, UserRecord u)
 		{
-			int off = 0;
-			foreach (JProperty grid in RoleHandlers.TalentGrid(server, u).Properties())
+			lock (u)
 			{
-				JToken talent = grid.Value["talent"];
-				JToken row = talent == null || talent.Type == JTokenType.Null ? null : server.ServCfg["role"]["talent"][(string)talent["talentTypeId"]];
-				if (row != null && (int)row["effect_id"] == 6)
-				{
-					off += (int)row["value"];
-				}
+				RoleHandlers.Refresh(server, u);
+				return SkillHandlers.TalentValue(server, u, 6);
 			}
-			return off;
 		}
 	}
 }

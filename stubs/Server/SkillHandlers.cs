@@ -127,7 +127,7 @@ namespace Server
 		}
 
 		/// <summary>What the equipped talents of an effect add up to.</summary>
-		static int TalentValue(GameServer server, UserRecord u, int effectId)
+		public static int TalentValue(GameServer server, UserRecord u, int effectId)
 		{
 			List<TalentRecord> talents = u.Roles.Values.SelectMany(r => r.talents).ToList();
 			return u.TalentGrids.Values.Select(id => talents.FirstOrDefault(t => t.id == id)).Where(t => t != null)

@@ -29,7 +29,7 @@ namespace Server
 		/// Another hand follows this one: always, but in a private room only while rounds are left,
 		/// and in a coin room only while the host is not bankrupt (the client's HostSelfBankruptcy).
 		/// </summary>
-		bool RoundsLeft => !IsCustom || hands < MaxRound && (RoomType != CustomCoin || server.Users.Get(HostUid).Coin >= ((int?)server.ServCfg?["User"]?["Bankruptcy"]?["min_coin"] ?? 0));
+		bool RoundsLeft => !IsCustom || hands < MaxRound && (RoomType != CustomCoin || server.Users.Get(HostUid).Coin >= BankruptcyLine);
 
 		/// <summary>The client's PersonalTableRespondStatus: the status with the room's round, host, number and type.</summary>
 		JObject WithRoom(JObject status)

@@ -77,6 +77,8 @@ namespace Server
 		public Action<UserRecord, int> Pay = (u, change) => u.Coin += change;
 		/// <summary>The least a seat must keep not to be bankrupt; null for the config's bankruptcy line.</summary>
 		public int? Floor;
+		/// <summary>The config's bankruptcy line: coins under it are bankrupt (0 without one).</summary>
+		int BankruptcyLine => (int?)server.ServCfg?["User"]?["Bankruptcy"]?["min_coin"] ?? 0;
 
 		public List<Seat> Seats
 		{
@@ -427,7 +429,7 @@ namespace Server
 		{
 			State = "end";
 			winner = win.Player;
-			int bankruptcy = Floor ?? (int?)server.ServCfg?["User"]?["Bankruptcy"]?["min_coin"] ?? 0;
+			int bankruptcy = Floor ?? BankruptcyLine;
 			Dictionary<Seat, int> change = new Dictionary<Seat, int>();
 			foreach (Seat seat in seats.Where(s => s != win))
 			{
@@ -557,10 +559,7 @@ namespace Server
 				bot = server.Users.All().FirstOrDefault(u => u.IsBot && u.Table == null);
 				if (bot == null)
 				{
-					server.Users.ExchangeToken("bot-" + Guid.NewGuid().ToString("N"), out bot);
-					bot.IsBot = true;
-					bot.Initialized = true;
-					bot.Role = 1 + bot.Uid % 4;
+					bot = server.Users.NewBot("bot-");
 				}
 				bot.Table = this;
 			}

@@ -35,6 +35,16 @@ namespace Server
 			}
 		}
 
+		/// <summary>A new bot: the user of a fresh access token (the prefix and a guid), initialized, with one of the four roles.</summary>
+		public UserRecord NewBot(string prefix)
+		{
+			ExchangeToken(prefix + Guid.NewGuid().ToString("N"), out UserRecord bot);
+			bot.IsBot = true;
+			bot.Initialized = true;
+			bot.Role = 1 + bot.Uid % 4;
+			return bot;
+		}
+
 		/// <summary>The uid a game token was given to, or 0 for a token this server never gave.</summary>
 		public int UidOfToken(string token)
 		{
