@@ -3,7 +3,6 @@
 // other user unless they blacklisted the sender, "guild" to the members of the sender's guild
 // (refused without one).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Server
 {
@@ -29,10 +28,11 @@ namespace Server
 					return new { result = new { result = "INVALID_TEXT", dateline = GameServer.Now } };
 				}
 
+				// The users the message goes to; null for everyone online.
 				List<int> to;
 				if (channel == "public")
 				{
-					to = server.Users.All().Where(o => server.IsOnline(o.Uid)).Select(o => o.Uid).ToList();
+					to = null;
 				}
 				else if (channel == "private")
 				{
@@ -45,9 +45,16 @@ namespace Server
 				}
 
 				var message = new { channel, messageType, text, emojiId = req.Get<int>("emojiId"), userProfile = u.Profile(server) };
-				foreach (int uid in to)
+				if (to == null)
 				{
-					server.Push(uid, "chatMessage_s", message);
+					server.PushAll("chatMessage_s", message);
+				}
+				else
+				{
+					foreach (int uid in to)
+					{
+						server.Push(uid, "chatMessage_s", message);
+					}
 				}
 				return new { result = new { result = "OK", dateline = GameServer.Now } };
 			});

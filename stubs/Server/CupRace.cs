@@ -261,10 +261,7 @@ namespace Server
 					}
 				}
 			}
-			foreach (UserRecord u in server.Users.All().Where(u => server.IsOnline(u.Uid)))
-			{
-				server.Push(u.Uid, "raceRaceChange_s", new object());
-			}
+			server.PushAll("raceRaceChange_s", new object());
 		}
 	}
 }

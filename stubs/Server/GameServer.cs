@@ -110,6 +110,15 @@ namespace Server
 			}
 		}
 
+		/// <summary>Sends a push to every connection with a user logged in: each user online, as many times as Push would.</summary>
+		public void PushAll(string action, object payload)
+		{
+			foreach (Session session in sessions.Keys.Where(s => s.Uid != 0))
+			{
+				session.Send(action, string.Empty, payload);
+			}
+		}
+
 		public bool IsOnline(int uid)
 		{
 			return sessions.Keys.Any(s => s.Uid == uid);

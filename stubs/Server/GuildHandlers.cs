@@ -42,7 +42,7 @@ namespace Server
 			{
 				lock (guilds)
 				{
-					return new { result = Ranked(guilds).Select(g => Profile(server, g)).ToList() };
+					return new { result = Ranked(guilds).Select((g, i) => Profile(server, g, i + 1)).ToList() };
 				}
 			});
 			// GuildSearchByNameReq{name} → the guilds whose name holds it, by rank.
@@ -51,7 +51,7 @@ namespace Server
 				string name = req.Get<string>("name") ?? string.Empty;
 				lock (guilds)
 				{
-					return new { result = Ranked(guilds).Where(g => g.Name.Contains(name, StringComparison.OrdinalIgnoreCase)).Select(g => Profile(server, g)).ToList() };
+					return new { result = Ranked(guilds).Select((g, i) => (g, rank: i + 1)).Where(r => r.g.Name.Contains(name, StringComparison.OrdinalIgnoreCase)).Select(r => Profile(server, r.g, r.rank)).ToList() };
 				}
 			});
 			server.Handle("guildInfo", (s, req) =>
@@ -493,9 +493,11 @@ namespace Server
 		public static List<Guild> Ranked(GuildStore guilds) => guilds.All().OrderByDescending(g => g.TotalCoin).ThenBy(g => g.Gid).ToList();
 
 		/// <summary>The client's GuildInfoProfile.</summary>
-		public static object Profile(GameServer server, Guild g)
+		public static object Profile(GameServer server, Guild g) => Profile(server, g, Ranked(server.Guilds).IndexOf(g) + 1);
+
+		/// <summary>The client's GuildInfoProfile, for a caller that knows the guild's rank.</summary>
+		public static object Profile(GameServer server, Guild g, int rank)
 		{
-			int rank = Ranked(server.Guilds).IndexOf(g) + 1;
 			GuildMember leader = g.Members.Values.First(m => m.Role == Guild.Leader);
 			return new { gid = g.Gid, name = g.Name, introduction = g.Introduction, rank, level = g.Level, population = g.Members.Count, maxPopulation = MaxMembers(server, g), createDateline = g.CreateDateline, autoJoin = g.AutoJoin, leaderProfile = server.Users.Get(leader.Uid).Profile(server) };
 		}

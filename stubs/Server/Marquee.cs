@@ -10,10 +10,7 @@ namespace Server
 		public static void JustGot(GameServer server, UserRecord u, string type, int typeId)
 		{
 			var message = new { messageId = JustGotMessage, @params = new object[] { new { type = "text", text = u.Name }, new { type, type_id = typeId, quantity = 1 } } };
-			foreach (UserRecord other in server.Users.All())
-			{
-				server.Push(other.Uid, "systemMessage_s", message);
-			}
+			server.PushAll("systemMessage_s", message);
 		}
 	}
 }

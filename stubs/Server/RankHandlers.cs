@@ -65,7 +65,7 @@ namespace Server
 						value = g.Level,
 						lastRank = last.TryGetValue(g.Gid, out int lastRank) ? lastRank : 0,
 						rank = i + 1,
-						profile = Profile(server, g),
+						profile = Profile(server, g, i + 1),
 					}).ToList();
 					lastRanks[Guild] = list.ToDictionary(p => p.roleId, p => p.rank);
 					int gid = server.Guilds.OfUser(uid)?.Gid ?? 0;
@@ -75,9 +75,9 @@ namespace Server
 		}
 
 		/// <summary>The guild's profile; its row names the guild by the leader's guildName.</summary>
-		static JObject Profile(GameServer server, Guild g)
+		static JObject Profile(GameServer server, Guild g, int rank)
 		{
-			JObject profile = JObject.FromObject(GuildHandlers.Profile(server, g));
+			JObject profile = JObject.FromObject(GuildHandlers.Profile(server, g, rank));
 			profile["leaderProfile"]["guildName"] = g.Name;
 			return profile;
 		}
