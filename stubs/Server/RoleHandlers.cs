@@ -17,8 +17,6 @@ namespace Server
 		/// <summary>The id of the talent in each grid; no entry for an empty grid.</summary>
 		public Dictionary<int, int> TalentGrids = new Dictionary<int, int>();
 		public int NextTalentId = 1;
-		/// <summary>Times the user tapped a role's name (roleEvent).</summary>
-		public int RoleEvents;
 	}
 
 	/// <summary>The client's RoleInfo: endDateline -1 for a permanent role.</summary>
@@ -110,14 +108,10 @@ namespace Server
 				throw new GameError("ROLE_STORE_NOT_FOUND", "no role offer " + storeId);
 			});
 
-			// null → {}: the user tapped a role's name.
+			// null → {}: the user tapped a role's name; nothing is kept of it (a login is still asked for).
 			server.Handle("roleEvent", (s, req) =>
 			{
-				UserRecord u = s.User;
-				lock (u)
-				{
-					u.RoleEvents++;
-				}
+				_ = s.User;
 				return new object();
 			});
 
