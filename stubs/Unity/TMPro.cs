@@ -5,33 +5,20 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	public abstract class TMP_Text : MaskableGraphic
+	public abstract class TMP_Text : TextGraphic
 	{
-		string m_text = string.Empty;
-
-		public virtual string text
-		{
-			get { return m_text; }
-			set { m_text = value ?? string.Empty; SharedText.Set(this, m_text); }
-		}
-
-		internal void SetShared(string value)
-		{
-			m_text = value;
-		}
-
 		public float fontSize { get; set; } = 36f;
+
+		internal override float Size
+		{
+			get { return fontSize; }
+		}
 
 		public Material fontMaterial { get; set; }
 
 		public override Material materialForRendering
 		{
 			get { return fontMaterial ?? material; }
-		}
-
-		public float preferredWidth
-		{
-			get { return TextSize.Width(m_text, fontSize); }
 		}
 	}
 

@@ -49,7 +49,8 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Text : MaskableGraphic
+	// What Text and TextMeshPro's TMP_Text share: the string and its estimated width.
+	public abstract class TextGraphic : MaskableGraphic
 	{
 		string m_text = string.Empty;
 
@@ -64,16 +65,26 @@ namespace UnityEngine.UI
 			m_text = value;
 		}
 
-		public int fontSize { get; set; } = 14;
+		internal abstract float Size { get; }
 
 		public virtual float preferredWidth
 		{
-			get { return TextSize.Width(m_text, fontSize); }
+			get { return TextSize.Width(m_text, Size); }
+		}
+	}
+
+	public class Text : TextGraphic
+	{
+		public int fontSize { get; set; } = 14;
+
+		internal override float Size
+		{
+			get { return fontSize; }
 		}
 
 		public virtual float preferredHeight
 		{
-			get { return TextSize.Height(m_text, fontSize); }
+			get { return TextSize.Height(text, fontSize); }
 		}
 	}
 
@@ -91,8 +102,7 @@ namespace UnityEngine.UI
 			{
 				if (c != written)
 				{
-					(c as Text)?.SetShared(value);
-					(c as TMPro.TMP_Text)?.SetShared(value);
+					(c as TextGraphic)?.SetShared(value);
 				}
 			}
 		}
