@@ -281,7 +281,7 @@ namespace UnityEngine
 					int slash = path.IndexOf('/');
 					if (go.m_transform.m_parent == null && go.name == path.Substring(0, slash))
 					{
-						Transform t = go.m_transform.FindExisting(path.Substring(slash + 1));
+						Transform t = go.m_transform.Find(path.Substring(slash + 1), false);
 						if (t != null && t.gameObject.activeInHierarchy)
 						{
 							return t.gameObject;

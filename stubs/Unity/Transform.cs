@@ -159,6 +159,12 @@ namespace UnityEngine
 		// made blank, so a view's lookup by name finds what its prefab would hold.
 		public Transform Find(string n)
 		{
+			return Find(n, true);
+		}
+
+		// The same walk; with conjure false, a missing child is not made even under a placeholder.
+		internal Transform Find(string n, bool conjure)
+		{
 			Transform t = this;
 			foreach (string part in n.Split('/'))
 			{
@@ -169,7 +175,7 @@ namespace UnityEngine
 				Transform next = t.ChildNamed(part);
 				if (next == null)
 				{
-					if (!t.m_gameObject.m_placeholder || t.m_gameObject.m_destroyed)
+					if (!conjure || !t.m_gameObject.m_placeholder || t.m_gameObject.m_destroyed)
 					{
 						return null;
 					}
@@ -179,19 +185,6 @@ namespace UnityEngine
 					next.m_conjured = true;
 				}
 				t = next;
-			}
-			return t;
-		}
-
-		internal Transform FindExisting(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				if (part.Length > 0 && (t = t.ChildNamed(part)) == null)
-				{
-					return null;
-				}
 			}
 			return t;
 		}
