@@ -97,14 +97,19 @@ namespace UnityEngine
 				bool own = t.Assembly == stand_in;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = own || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
 					object value;
-					if (serialized && !f.IsInitOnly && TryCopy(f.GetValue(from), f.FieldType, map, out value))
+					if ((own || IsSerialized(f)) && !f.IsInitOnly && TryCopy(f.GetValue(from), f.FieldType, map, out value))
 					{
 						f.SetValue(to, value);
 					}
 				}
 			}
+		}
+
+		// Unity's rule for a script's serialized field: public and not [NonSerialized], or [SerializeField].
+		internal static bool IsSerialized(FieldInfo f)
+		{
+			return (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
 		}
 
 		// Copies values, strings, Unity objects (remapped), and arrays and lists of them; other
