@@ -33,7 +33,11 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
-			foreach (MonoBehaviour b in s_behaviours.ToArray())
+			// One snapshot serves Start, Update and LateUpdate: a behaviour registered later in the
+			// frame is appended after it and is not started before the next frame, so neither
+			// Update nor LateUpdate would send to it.
+			MonoBehaviour[] behaviours = s_behaviours.ToArray();
+			foreach (MonoBehaviour b in behaviours)
 			{
 				if (b.Exists && !b.m_started && b.m_awoken && b.isActiveAndEnabled)
 				{
@@ -41,11 +45,11 @@ namespace UnityEngine
 					b.Send("Start");
 				}
 			}
-			SendToStarted("Update");
+			SendToStarted(behaviours, "Update");
 			RunInvokes();
 			RunCoroutines(false);
 			DG.Tweening.DOTween.Update(Time.deltaTime);
-			SendToStarted("LateUpdate");
+			SendToStarted(behaviours, "LateUpdate");
 			RunCoroutines(true);
 			for (int i = s_delayedDestroys.Count - 1; i >= 0; i--)
 			{
@@ -109,13 +113,14 @@ namespace UnityEngine
 			}
 		}
 
-		static void SendToStarted(string message)
+		static void SendToStarted(MonoBehaviour[] behaviours, string message)
 		{
-			foreach (MonoBehaviour b in s_behaviours.ToArray())
+			MethodInfo m;
+			foreach (MonoBehaviour b in behaviours)
 			{
-				if (b.Exists && b.m_started && b.isActiveAndEnabled && b.HasMessage(message))
+				if (b.Exists && b.m_started && b.TryGetMessage(message, out m) && b.isActiveAndEnabled)
 				{
-					b.Send(message);
+					b.Send(m);
 				}
 			}
 		}

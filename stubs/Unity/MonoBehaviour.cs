@@ -42,19 +42,23 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal bool HasMessage(string n)
+		internal bool TryGetMessage(string n, out MethodInfo m)
 		{
-			return MessagesOf(GetType()).ContainsKey(n);
+			return MessagesOf(GetType()).TryGetValue(n, out m);
 		}
 
-		// Runs one message; an exception is logged, as Unity does, and the frame goes on.
 		internal void Send(string n)
 		{
 			MethodInfo m;
-			if (!MessagesOf(GetType()).TryGetValue(n, out m))
+			if (TryGetMessage(n, out m))
 			{
-				return;
+				Send(m);
 			}
+		}
+
+		// Runs one message; an exception is logged, as Unity does, and the frame goes on.
+		internal void Send(MethodInfo m)
+		{
 			try
 			{
 				IEnumerator routine = m.Invoke(this, null) as IEnumerator;
