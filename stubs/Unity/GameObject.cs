@@ -247,7 +247,17 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>()
 		{
-			return GetComponentsInParent<T>().FirstOrDefault();
+			for (Transform t = m_transform; t != null; t = t.m_parent)
+			{
+				foreach (Component c in t.m_gameObject.m_components)
+				{
+					if (c is T && c.Exists)
+					{
+						return (T)(object)c;
+					}
+				}
+			}
+			return default(T);
 		}
 
 		public T[] GetComponentsInParent<T>()
@@ -268,28 +278,31 @@ namespace UnityEngine
 		// Finds an active object by name, or by a '/' path from a root object.
 		public static GameObject Find(string name)
 		{
+			string root = name, rest = null;
+			if (name.Contains("/"))
+			{
+				string path = name.TrimStart('/');
+				int slash = path.IndexOf('/');
+				root = path.Substring(0, slash);
+				rest = path.Substring(slash + 1);
+			}
 			foreach (GameObject go in FrameLoop.AllObjects())
 			{
-				if (!go.activeInHierarchy)
+				if (go.name != root || !go.activeInHierarchy)
 				{
 					continue;
 				}
-				if (name.Contains("/"))
-				{
-					string path = name.TrimStart('/');
-					int slash = path.IndexOf('/');
-					if (go.m_transform.m_parent == null && go.name == path.Substring(0, slash))
-					{
-						Transform t = go.m_transform.Find(path.Substring(slash + 1), false);
-						if (t != null && t.gameObject.activeInHierarchy)
-						{
-							return t.gameObject;
-						}
-					}
-				}
-				else if (go.name == name)
+				if (rest == null)
 				{
 					return go;
+				}
+				if (go.m_transform.m_parent == null)
+				{
+					Transform t = go.m_transform.Find(rest, false);
+					if (t != null && t.gameObject.activeInHierarchy)
+					{
+						return t.gameObject;
+					}
 				}
 			}
 			return null;
