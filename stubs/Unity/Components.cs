@@ -147,28 +147,19 @@ namespace UnityEngine
 		}
 	}
 
-	// Keeps its play state; no sound is made. A blank clip has no length, so only a looping clip
-	// stays playing.
+	// Keeps its clip and loop flag; no sound is made.
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
 
-		public float volume { get; set; } = 1f;
-
-		public bool mute { get; set; }
-
 		public bool loop { get; set; }
-
-		public bool isPlaying { get; private set; }
 
 		public void Play()
 		{
-			isPlaying = clip != null && loop;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 	}
 }

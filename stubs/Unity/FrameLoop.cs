@@ -16,7 +16,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float at;
-			public float rate;
 		}
 
 		static readonly List<GameObject> s_objects = new List<GameObject>();
@@ -25,7 +24,6 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> s_delayedDestroys = new List<KeyValuePair<Object, float>>();
 		static readonly List<Object> s_destroys = new List<Object>();
-		static bool s_sceneLoadPending;
 
 		// Set by Application.Quit; the host ends its loop when it sees it.
 		public static bool QuitRequested { get; internal set; }
@@ -68,17 +66,6 @@ namespace UnityEngine
 					DestroyNow(o);
 				}
 			}
-			if (s_sceneLoadPending)
-			{
-				s_sceneLoadPending = false;
-				foreach (GameObject go in AllObjects())
-				{
-					if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad)
-					{
-						DestroyNow(go);
-					}
-				}
-			}
 			s_objects.RemoveAll(go => go.m_destroyed);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			Input.EndFrame();
@@ -101,7 +88,6 @@ namespace UnityEngine
 			s_invokes.Clear();
 			s_delayedDestroys.Clear();
 			s_destroys.Clear();
-			s_sceneLoadPending = false;
 			QuitRequested = false;
 			DG.Tweening.DOTween.KillAll();
 			Time.Reset();
@@ -147,11 +133,6 @@ namespace UnityEngine
 					yield return go;
 				}
 			}
-		}
-
-		internal static void RequestSceneLoad()
-		{
-			s_sceneLoadPending = true;
 		}
 
 		internal static void ScheduleDestroy(Object obj, float t)
@@ -342,9 +323,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, rate = rate });
+			s_invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
@@ -360,17 +341,9 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (e.rate < 0f)
-				{
-					s_invokes.Remove(e);
-				}
-				else
-				{
-					e.at = e.rate > 0f ? e.at + e.rate : Time.time + 0.0001f;
-				}
+				s_invokes.Remove(e);
 				if (!e.owner.Exists)
 				{
-					s_invokes.Remove(e);
 					continue;
 				}
 				MethodInfo m = e.owner.GetType().GetMethod(e.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
@@ -397,41 +370,27 @@ namespace UnityEngine
 
 		public static float deltaTime { get; private set; }
 
-		public static float unscaledDeltaTime { get; private set; }
-
-		public static float realtimeSinceStartup { get; private set; }
-
 		public static int frameCount { get; private set; }
-
-		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
-			realtimeSinceStartup += dt;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = 0f;
 			frameCount = 0;
-			timeScale = 1f;
 		}
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	// No scenes are shipped: loading one drops every root object not kept by DontDestroyOnLoad, at
-	// the end of the frame.
+	// No scenes are shipped and none is loaded; the class keeps the namespace the game's code names.
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName)
-		{
-			FrameLoop.RequestSceneLoad();
-		}
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 		internal bool m_placeholder;
 		internal bool m_template;
 		internal bool m_asset;
-		internal bool m_dontDestroyOnLoad;
 		internal bool m_destroying;
 		Transform m_transform;
 

@@ -165,7 +165,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			FrameLoop.AddInvoke(this, methodName, time, -1f);
+			FrameLoop.AddInvoke(this, methodName, time);
 		}
 	}
 
@@ -221,21 +221,6 @@ namespace UnityEngine
 
 		public virtual void Reset()
 		{
-		}
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_until;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			m_until = Time.realtimeSinceStartup + time;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return Time.realtimeSinceStartup < m_until; }
 		}
 	}
 

@@ -129,13 +129,9 @@ namespace UnityEngine
 			FrameLoop.DestroyNow(obj);
 		}
 
+		// No scene is ever loaded here, so every object stays anyway.
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null)
-			{
-				go.transform.root.gameObject.m_dontDestroyOnLoad = true;
-			}
 		}
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity): no skeleton is drawn. SkeletonGraphic
 // advances its AnimationState each frame while active; a track entry lasts its animation's
 // duration (a stand-in of one second when the skeleton data has no such animation), then fires
-// Complete (each loop when looping) and moves on to the next queued entry.
+// Complete (each loop when looping).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,10 +45,8 @@ namespace Spine
 
 	public class TrackEntry
 	{
-		internal float m_delay;
 		internal int m_completions;
 		internal float m_time;
-		internal TrackEntry m_next;
 
 		public Animation Animation { get; internal set; }
 
@@ -82,24 +80,6 @@ namespace Spine
 			return entry;
 		}
 
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-		{
-			TrackEntry last;
-			if (!m_tracks.TryGetValue(trackIndex, out last))
-			{
-				return SetAnimation(trackIndex, animationName, loop);
-			}
-			while (last.m_next != null)
-			{
-				last = last.m_next;
-			}
-			TrackEntry entry = new TrackEntry { Animation = Find(animationName), Loop = loop };
-			// A delay of zero or less counts from the end of the entry before.
-			entry.m_delay = delay <= 0f ? Math.Max(0f, last.Animation.Duration + delay) : delay;
-			last.m_next = entry;
-			return entry;
-		}
-
 		internal void Update(float delta)
 		{
 			foreach (KeyValuePair<int, TrackEntry> pair in new List<KeyValuePair<int, TrackEntry>>(m_tracks))
@@ -116,13 +96,6 @@ namespace Spine
 				{
 					entry.m_completions = completed;
 					Complete?.Invoke(entry);
-				}
-				TrackEntry next = entry.m_next;
-				TrackEntry current;
-				if (next != null && m_tracks.TryGetValue(pair.Key, out current) && current == entry && entry.m_time >= next.m_delay)
-				{
-					m_tracks[pair.Key] = next;
-					next.m_time = entry.m_time - next.m_delay;
 				}
 			}
 		}
