@@ -89,21 +89,16 @@ namespace UnityEngine
 					return;
 				}
 			}
-			if (enabled && !m_onEnableCalled)
+			if (enabled)
 			{
-				m_onEnableCalled = true;
-				Send("OnEnable");
+				SendEnabled(true);
 			}
 		}
 
 		internal override void OnDeactivated()
 		{
 			FrameLoop.StopCoroutines(this);
-			if (m_onEnableCalled)
-			{
-				m_onEnableCalled = false;
-				Send("OnDisable");
-			}
+			SendEnabled(false);
 		}
 
 		internal override void OnEnabledChanged()
@@ -112,25 +107,22 @@ namespace UnityEngine
 			{
 				return;
 			}
-			if (enabled && !m_onEnableCalled)
+			SendEnabled(enabled);
+		}
+
+		// OnEnable and OnDisable alternate, OnEnable first: a call that would repeat the last one sends nothing.
+		void SendEnabled(bool on)
+		{
+			if (m_onEnableCalled != on)
 			{
-				m_onEnableCalled = true;
-				Send("OnEnable");
-			}
-			else if (!enabled && m_onEnableCalled)
-			{
-				m_onEnableCalled = false;
-				Send("OnDisable");
+				m_onEnableCalled = on;
+				Send(on ? "OnEnable" : "OnDisable");
 			}
 		}
 
 		internal override void OnDestroyed()
 		{
-			if (m_onEnableCalled)
-			{
-				m_onEnableCalled = false;
-				Send("OnDisable");
-			}
+			SendEnabled(false);
 			FrameLoop.StopCoroutines(this);
 			FrameLoop.CancelInvokes(this, null);
 			if (m_awoken)
