@@ -19,8 +19,8 @@ namespace Server
 		public void Register(GameServer server)
 		{
 			// RoomCreateReq{roomType} → {result: PersonalTableRespondStatus}: the host pays for the room
-			// (a coin room the config's create_coin less the talents' createCoinRoom, a score room
-			// create_gem gems), leaves any table held and sits alone at a room with a free six-digit
+			// (a coin room the config's create_coin less the talents' createCoinRoom, coins lacking
+			// filled up with gems as in the store; a score room create_gem gems), leaves any table held and sits alone at a room with a free six-digit
 			// number. A coin room plays at the free zone's bet, a score room counts each card as 1 and
 			// pays no coins.
 			server.Handle("customRoomCreate", (s, req) =>
@@ -32,7 +32,14 @@ namespace Server
 				int cost = coinRoom ? (int)cfg["create_coin"] - CreateCoinRoomTalent(server, u) : (int)cfg["create_gem"];
 				lock (u)
 				{
-					u.Pay(coinRoom ? cost : 0, coinRoom ? 0 : cost);
+					if (coinRoom)
+					{
+						StoreHandlers.PayCoins(server, u, cost);
+					}
+					else
+					{
+						u.Pay(0, cost);
+					}
 				}
 				u.Table?.Leave(u);
 				Table table = coinRoom ? new Table(server, roomType, 1, (int)Table.ZoneCfg(server, 1)["bet"]) : new Table(server, Table.CustomScore, 0, 1) { Pay = (x, change) => { } };

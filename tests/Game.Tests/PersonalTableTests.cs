@@ -94,6 +94,26 @@ public class PersonalTableTests
 	}
 
 	[Fact]
+	public void ACoinRoomWithTooFewCoinsIsCreatedAfterTheGemTopUp()
+	{
+		using (GameSession game = Session())
+		{
+			GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out UserRecord user);
+			user.Coin = 300;
+			user.Gem = 100;
+			game.LoginToHall();
+			OpenRooms(game);
+			Click(game, "item_room/btn_coin_room", "UI_CoinLess/btn_right");
+			game.Execute("click UI_CoinLess/btn_right");
+
+			// The server fills up the 200 coins lacking for the room's 500 with 2 gems.
+			Assert.True(game.RunUntil(() => game.User.Table != null && game.Find(Room) != null, 5), game.Execute("tree"));
+			Assert.Equal(0, user.Coin);
+			Assert.Equal(98, user.Gem);
+		}
+	}
+
+	[Fact]
 	public void ARoomIsJoinedByItsNumberAWrongNumberOrAFullRoomRefusedAndTheHostsLeavingClosesIt()
 	{
 		using (GameSession game = new GameSession())
