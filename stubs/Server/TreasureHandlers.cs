@@ -124,7 +124,11 @@ namespace Server
 				{
 					JObject treasure = EquippedTreasure(u, req.Get<int>("treasureId"));
 					JToken item = Item(server, treasure);
-					List<JObject> materials = Materials(server, u, req);
+					List<JObject> materials = Materials(u, req);
+					if (materials.Any(t => (int)Item(server, t)["rarity"] != 5))
+					{
+						throw new GameError("TREASURE_MATERIAL_INVALID", "only top quality treasures are spent");
+					}
 					if ((int)treasure["exLevel"] > 0 || materials.Count == 0 || NextQuality(server, item) != null)
 					{
 						throw new GameError("TREASURE_CANNOT_EVOLVE", "treasure " + treasure["treasureId"] + " cannot evolve");
@@ -139,7 +143,7 @@ namespace Server
 
 			// EvolvementRefreshReq{treasureId, isCostGem, costTreasureIds, lockAttrType} →
 			// {result:TreasureInfo}: new attributes for an evolved treasure but the locked one, for
-			// top quality treasures or the gems of the slot's gem refresh count; a lock costs the
+			// treasures of the bag or the gems of the slot's gem refresh count; a lock costs the
 			// type's lock_attr_gem.
 			server.Handle("treasureEvolvementRefresh", (s, req) =>
 			{
@@ -161,9 +165,9 @@ namespace Server
 						JArray costs = (JArray)item["evolve"]["refresh_gem"];
 						gem += (int)costs[Math.Min((int)slot["evolveRarityGemTimes"], costs.Count - 1)];
 					}
-					else if ((materials = Materials(server, u, req)).Count == 0)
+					else if ((materials = Materials(u, req)).Count == 0)
 					{
-						throw new GameError("TREASURE_MATERIAL_INVALID", "no top quality treasure to spend");
+						throw new GameError("TREASURE_MATERIAL_INVALID", "no treasure to spend");
 					}
 					u.Pay(0, gem);
 					materials.ForEach(t => t.Remove());
@@ -244,15 +248,10 @@ namespace Server
 			return IsEquipped(u, treasure) ? throw new GameError("TREASURE_EQUIPPED", "treasure " + treasureId + " is equipped") : treasure;
 		}
 
-		/// <summary>The request's costTreasureIds: bag treasures of rarity 5, or a refusal.</summary>
-		static List<JObject> Materials(GameServer server, UserRecord u, JToken req)
+		/// <summary>The request's costTreasureIds: treasures of the bag, or a refusal.</summary>
+		static List<JObject> Materials(UserRecord u, JToken req)
 		{
-			List<JObject> materials = (req.Get<List<int>>("costTreasureIds") ?? new List<int>()).Select(id => BagTreasure(u, id)).ToList();
-			if (materials.Any(t => (int)Item(server, t)["rarity"] != 5))
-			{
-				throw new GameError("TREASURE_MATERIAL_INVALID", "only top quality treasures are spent");
-			}
-			return materials;
+			return (req.Get<List<int>>("costTreasureIds") ?? new List<int>()).Select(id => BagTreasure(u, id)).ToList();
 		}
 
 		/// <summary>Puts the treasure's changed copy back in its slot.</summary>

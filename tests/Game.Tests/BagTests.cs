@@ -158,7 +158,7 @@ public class BagTests
 	}
 
 	[Fact]
-	public void ATreasureIsEquippedRerolledAndEvolvedAndAnotherSold()
+	public void ATreasureIsEquippedRerolledEvolvedAndRefreshedAndAnotherSold()
 	{
 		using (GameSession game = new GameSession())
 		{
@@ -214,6 +214,11 @@ public class BagTests
 			Assert.Equal(evolved["attr"][0].ToString(), refreshed["attr"][0].ToString());
 			Assert.NotEqual((int)refreshed["attr"][0]["attrType"], (int)refreshed["attr"][1]["attrType"]);
 			Assert.True(game.RunUntil(() => game.Text("UI_Treasure/pan_attribute2/txt_treasure_explan").EndsWith(refreshed["attr"][1]["attrValue"] + "%"), 5));
+
+			// One for a treasure spends the bag's lowest quality one, the plain gold pot.
+			game.Execute("click UI_Treasure/pan_afteradvanced/btn_treasure");
+			Assert.True(game.RunUntil(() => user.Treasures.Count == 1, 5), game.Execute("tree UI_Treasure"));
+			Assert.Equal(2, (int)user.Treasures[0]["treasureId"]);
 		}
 	}
 
