@@ -232,7 +232,7 @@ namespace Server
 		public static List<RewardRecord> Give(GameServer server, UserRecord u, JToken rewards)
 		{
 			List<RewardRecord> list = (rewards ?? new JArray()).Select(r => new RewardRecord { type = (string)r["type"], typeId = (int)r["type_id"], quantity = (int)r["quantity"] }).ToList();
-			RewardRecord other = list.Find(r => !(r.type == "currency" && r.typeId >= 1 && r.typeId <= 3 || r.type == "item" || r.type == "title" || r.type == "role"));
+			RewardRecord other = list.Find(r => !(r.type == "currency" && r.typeId >= 1 && r.typeId <= 3 || r.type == "item" || r.type == "title" || r.type == "treasure" || r.type == "role"));
 			if (other != null)
 			{
 				throw new GameError("REWARD_NOT_SUPPORTED", $"no {other.type} rewards on this stand-in");

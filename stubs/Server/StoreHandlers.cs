@@ -99,8 +99,9 @@ namespace Server
 
 			// null → PurchaseGetRes{result:{products:{list, limitedTimePackage, vip, buyRecord,
 			// refreshDateline}}}. Coin and gem packs never paid carry the first_double stamp; the
-			// limited-time package is the first sale product not paid, on offer until the user's
-			// next midnight, when the period of the buy records ends too.
+			// limited-time package is one of the sale and moon_girl products not paid, in turn by
+			// the user's day, on offer until the user's next midnight, when the period of the buy
+			// records ends too.
 			server.Handle("purchaseGet", (s, req) =>
 			{
 				UserRecord u = s.User;
@@ -113,7 +114,8 @@ namespace Server
 						reward = p["reward"].Select(r => new { type = (string)r["type"], typeId = (int)r["type_id"], quantity = (int)r["quantity"], show = (string)r["show"] }).ToList(),
 						stamp = ((string)p["type"] == "coin" || (string)p["type"] == "gem") && !u.ProductBought.ContainsKey((int)p["id"]) ? new[] { "first_double" } : new string[0],
 					});
-					JToken sale = products.FirstOrDefault(p => ((string)p["type"] == "sale" || (string)p["type"] == "moon_girl") && !u.ProductBought.ContainsKey((int)p["id"]));
+					var offers = products.Where(p => ((string)p["type"] == "sale" || (string)p["type"] == "moon_girl") && !u.ProductBought.ContainsKey((int)p["id"])).ToList();
+					JToken sale = offers.Count == 0 ? null : offers[u.Today % offers.Count];
 					int midnight = (u.Today + 1) * 86400 - u.TimeZoneOffset;
 					var limitedTimePackage = new { canBuy = sale != null, selectedProductId = sale == null ? 0 : (int)sale["id"], expireDateline = midnight };
 					var vip = new { canBuy = true, endDateline = 0 };

@@ -17,8 +17,8 @@ namespace Server
 		public Dictionary<int, int> PurchasesStarted = new Dictionary<int, int>();
 
 		/// <summary>
-		/// Adds a reward to the record: currency 1 is coins, 2 gems; items go to the
-		/// bag; a title is won for good. The caller holds the record's lock.
+		/// Adds a reward to the record: currency 1 is coins, 2 gems; items and treasures go to
+		/// the bag; a title is won for good. The caller holds the record's lock.
 		/// </summary>
 		public void AddReward(RewardRecord reward)
 		{
@@ -43,6 +43,13 @@ namespace Server
 			else if (reward.type == "title")
 			{
 				GrantTitle(reward.typeId);
+			}
+			else if (reward.type == "treasure")
+			{
+				for (int i = 0; i < reward.quantity; i++)
+				{
+					AddTreasure(reward.typeId);
+				}
 			}
 			else
 			{

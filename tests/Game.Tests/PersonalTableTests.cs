@@ -21,11 +21,12 @@ public class PersonalTableTests
 		Table.DealDelay = 1500;
 	}
 
-	/// <summary>The test user's session, with the coins and gems a room costs (other tests spend them).</summary>
+	/// <summary>The test user's session at no table, with the coins and gems a room costs (other tests spend them).</summary>
 	static GameSession Session()
 	{
 		GameSession game = new GameSession();
 		GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out UserRecord user);
+		user.Table?.Leave(user);
 		user.Coin = UserRecord.StartCoin;
 		user.Gem = UserRecord.StartGem;
 		return game;

@@ -53,12 +53,12 @@ public class RewardTests
 		Assert.True(game.RunUntil(() => game.Find("ui_hall") != null, 20), game.Execute("tree"));
 	}
 
-	/// <summary>Closes the hall's offers in front (VIP, sale) until the view at the path shows, as a player would.</summary>
+	/// <summary>Closes the hall's offers in front (VIP, sale, moon girl) until the view at the path shows, as a player would.</summary>
 	static bool CloseOffersUntil(GameSession game, string path)
 	{
 		return game.RunUntil(() =>
 		{
-			foreach (string offer in new[] { "UI_PowerVip/btn_close", "UI_Sale/btn_close" })
+			foreach (string offer in new[] { "UI_PowerVip/btn_close", "UI_Sale/btn_close", "UI_Activity_2(Clone)/btn_close" })
 			{
 				if (game.Find(path) == null && game.Find(offer) != null)
 				{
@@ -200,8 +200,13 @@ public class RewardTests
 			Transform row = game.Find("UI_Task/content_task").transform.Cast<Transform>().First(t => game.Text("UI_Task/content_task/" + t.name) != null && PlayerHost.TextOf(t.Find("txt_explan").gameObject) == "Play 3 hands");
 			Assert.Equal("3/3", PlayerHost.TextOf(row.Find("txt_num").gameObject));
 			Assert.True(row.Find("img_already").gameObject.activeSelf);
+			// Five boxes, at 20 to 100 activity: the last two are not reached, so not claimed.
+			Assert.NotNull(game.Find("UI_Task/img_bg_reward5"));
+			Assert.Null(game.Find("UI_Task/img_bg_reward4/img_already"));
+			Assert.Null(game.Find("UI_Task/img_bg_reward5/img_already"));
 			game.Execute("click UI_Task/img_bg_reward");
-			Assert.True(game.RunUntil(() => u.RewardedActivity.Contains("30") && game.Find("UI_Obtain") != null, 10), game.Execute("tree"));
+			Assert.True(game.RunUntil(() => u.RewardedActivity.Contains("20") && game.Find("UI_Obtain") != null, 10), game.Execute("tree"));
+			Assert.True(game.RunUntil(() => game.Find("UI_Task/img_bg_reward/img_already") != null, 10), game.Execute("tree UI_Task"));
 
 			// The newcomer's first step, a hand played, has its reward (a won hand may list another
 			// achievement's reward first: the first one listed is claimed).
@@ -211,6 +216,23 @@ public class RewardTests
 			int before = levels();
 			game.Execute("click content_achievement/btn_receive");
 			Assert.True(game.RunUntil(() => levels() == before + 1, 10), game.Execute("tree UI_Task"));
+		}
+	}
+
+	[Fact]
+	public void TheTaskBoxsTreasureGoesToTheBagAndOpensTheTreasureGuide()
+	{
+		using (GameSession game = new GameSession())
+		{
+			UserRecord u = NewPlayer(r => { SignedToday(r); Progress.NewDay(GameSession.Server, r); r.MissionActivity = 40; });
+			game.LoginToHall();
+			int treasures = u.Treasures.Count;
+			game.Execute("click btn_task");
+			Assert.True(game.RunUntil(() => game.Text("UI_Task/txt_load_num") == "40/100", 10), game.Execute("tree UI_Task"));
+			game.Execute("click UI_Task/img_bg_reward2");
+			Assert.True(game.RunUntil(() => u.Treasures.Count == treasures + 1 && game.Find("UI_Obtain") != null, 10), game.Execute("tree"));
+			Assert.Equal(101, (int)u.Treasures.Last()["treasureTypeId"]);
+			Assert.True(CloseOffersUntil(game, "UI_TreasureGuide"), game.Execute("tree"));
 		}
 	}
 
