@@ -99,8 +99,8 @@ public class GameMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops the background work and the socket, clears the loading tasks and the error window's
-    /// flag, closes every view
+    /// Stops the background work and the socket, clears the loading tasks, the error window's
+    /// flag and the hall's popup queue, closes every view
     /// (the hall too) and opens the loading screen again, whose Awake registers fresh proxies.
     /// isWaiting is LoadingView's Data: true skips the launch animation.
     /// </summary>
@@ -113,6 +113,8 @@ public class GameMgr : MonoBehaviour
         {
             m_loadingTasks[i] = false;
         }
+        // The hall's queue is emptied first: a window closed below would open the next one.
+        PopWindowMgr.Instance.Clear();
         UIMgr uiMgr = SingletonMonoBehaviour<UIMgr>.Instance;
         uiMgr.CloseAllUI();
         uiMgr.Close<HallView>();

@@ -69,4 +69,13 @@ public class PopWindowMgr
     {
         m_isShowing = false;
     }
+
+    /// <summary>
+    /// The game restarts: the windows queued for the old hall are dropped.
+    /// </summary>
+    public void Clear()
+    {
+        m_views.Clear();
+        m_isShowing = false;
+    }
 }

@@ -182,9 +182,7 @@ public sealed class GameSession : IDisposable
 		netField.SetValue(null, null);
 		typeof(AppFacade).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(ElvoBexBridgingMgr).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		object popups = typeof(PopWindowMgr).GetField("m_views", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PopWindowMgr.Instance);
-		popups.GetType().GetMethod("Clear").Invoke(popups, null);
-		PopWindowMgr.Instance.OnClose();
+		PopWindowMgr.Instance.Clear();
 		ChatFile.isStrangeLoaded = false;
 		ChatFile.isRecordsLoaded = false;
 	}

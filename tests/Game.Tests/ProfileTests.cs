@@ -225,6 +225,38 @@ public class ProfileTests
 	}
 
 	[Fact]
+	public void AfterTheAccountSwitchTheLoadingScreenStandsAloneAndTheHallsPopupsComeOnce()
+	{
+		using (GameSession game = new GameSession())
+		{
+			UserRecord user = Record();
+			lock (user)
+			{
+				user.SignedDays.Remove(user.Today);
+			}
+			game.LoginToHall();
+			// The sign-in window is in front; the day's offer waits in the hall's queue behind it.
+			Assert.True(game.RunUntil(() => game.Find("UI_Sign") != null, 5), game.Execute("tree"));
+			Assert.Equal(1, PopWindowMgr.Instance.GetViewCount());
+
+			// The account switch restarts the game; the sign-in window's closing opens nothing.
+
+			Open(game, "UI_Top/btn_set", "UI_Set");
+			Open(game, "UI_Set/btn_googleplay", "UI_MessageBox(Clone)/btn_right");
+			game.Execute("click UI_MessageBox(Clone)/btn_right");
+			Assert.True(game.RunUntil(() => game.Find("ui_hall") == null && game.Find("UI_Sign") == null, 5), game.Execute("tree"));
+			Assert.Equal(0, PopWindowMgr.Instance.GetViewCount());
+			Assert.True(game.RunUntil(() => game.Find("UI_Launch") != null, 30), game.Execute("tree"));
+			Assert.Equal(new[] { "UI_Launch" }, game.Find("PopupRoot").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name != "UICamera").Select(t => t.name));
+
+			// The new hall queues the sign-in again, and the offer, once a day, no more.
+			game.LoginToHall();
+			Assert.True(game.RunUntil(() => game.Find("UI_Sign") != null, 5), game.Execute("tree"));
+			Assert.Equal(0, PopWindowMgr.Instance.GetViewCount());
+		}
+	}
+
+	[Fact]
 	public void TheServersMarqueeScrollsAndGoes()
 	{
 		using (GameSession game = new GameSession())
