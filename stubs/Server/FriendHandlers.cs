@@ -1,8 +1,9 @@
 // Stand-in for the game's server: friends and the blacklist. A friend request waits in the other
 // user's record until answered; the other user hears of it by the push notification_s
 // FRIEND_REQUEST, and an accepted request makes both friends, each told by newFriend_s. Friendship
-// goes both ways: deleting or blacklisting a friend ends it for both. One lock guards all of it,
-// since each action touches two records.
+// goes both ways: deleting or blacklisting a friend ends it for both. A user's login and the end of
+// the user's last connection are told to the friends online (UserOnline_s, UserOffline_s). One lock
+// guards all of it, since each action touches two records.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -160,6 +161,21 @@ namespace Server
 				}
 				return new object();
 			});
+		}
+
+		/// <summary>Tells the user's friends online that the user logged in or went offline: UserOnline_s or UserOffline_s {profile}.</summary>
+		public static void TellFriends(GameServer server, UserRecord u, string action)
+		{
+			List<int> friends;
+			lock (sync)
+			{
+				friends = u.Friends.ToList();
+			}
+			object profile = u.Profile(server);
+			foreach (int friend in friends)
+			{
+				server.Push(friend, action, new { profile });
+			}
 		}
 
 		/// <summary>Another user, by uid; not the user asking.</summary>

@@ -124,6 +124,19 @@ namespace Server
 			return sessions.Keys.Any(s => s.Uid == uid);
 		}
 
+		/// <summary>
+		/// The user logs in on a newer connection: each older one is told that it was logged in
+		/// elsewhere (userKicked_s, on which the client disconnects) and is no longer the user's.
+		/// </summary>
+		public void Kick(int uid, Session newer)
+		{
+			foreach (Session session in sessions.Keys.Where(s => s.Uid == uid && s != newer))
+			{
+				session.Send("userKicked_s", string.Empty, new object());
+				session.Uid = 0;
+			}
+		}
+
 		async Task AcceptTcp()
 		{
 			while (true)
@@ -137,6 +150,11 @@ namespace Server
 				{
 					await session.Run();
 					sessions.TryRemove(session, out _);
+					// The user's last connection ended: the friends see the user go offline.
+					if (session.Uid != 0 && !IsOnline(session.Uid))
+					{
+						FriendHandlers.TellFriends(this, Users.Get(session.Uid), "UserOffline_s");
+					}
 				});
 			}
 		}

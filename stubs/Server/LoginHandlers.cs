@@ -32,7 +32,8 @@ namespace Server
 				return new { result = new { token } };
 			});
 
-			// UserLoginReq{token} → UserLoginRes{token}; binds the connection to the token's user.
+			// UserLoginReq{token} → UserLoginRes{token}; binds the connection to the token's user, whose
+			// older connection is kicked, and tells the user's friends that the user is online.
 			server.Handle("userLogin", (s, req) =>
 			{
 				string token = req.Get<string>("token");
@@ -41,12 +42,14 @@ namespace Server
 				{
 					throw new GameError("TOKEN_INVALID", "unknown token");
 				}
+				server.Kick(uid, s);
 				s.Uid = uid;
 				lock (s.User)
 				{
 					s.User.OnLogin();
 					Progress.OnLogin(server, s.User);
 				}
+				FriendHandlers.TellFriends(server, s.User, "UserOnline_s");
 				s.AfterReply = () => s.Send("announceMessage_s", string.Empty, new { content = new { cn = Announcement, hk = Announcement, tw = Announcement, en = Announcement } });
 				return new { token };
 			});

@@ -12,7 +12,7 @@ using Xunit;
 [Collection(GameSession.Collection)]
 public class SocialTests
 {
-	/// <summary>Another player on a raw socket: a new user, logged in; pushes are kept until asked for.</summary>
+	/// <summary>Another player on a raw socket: a new user (or the user of the access token given), logged in; pushes are kept until asked for.</summary>
 	internal sealed class OtherUser : IDisposable
 	{
 		readonly TcpClient client = new TcpClient();
@@ -23,11 +23,11 @@ public class SocialTests
 		public string Name;
 		public UserRecord Record => GameSession.Server.Users.Get(Uid);
 
-		public OtherUser()
+		public OtherUser(string accessToken = null)
 		{
 			client.Connect("127.0.0.1", GameSession.Server.TcpPort);
 			client.ReceiveTimeout = 5000;
-			string token = (string)Call("userExchangeToken", new { type = "touch", value = Guid.NewGuid().ToString("N") })["result"]["token"];
+			string token = (string)Call("userExchangeToken", new { type = "touch", value = accessToken ?? Guid.NewGuid().ToString("N") })["result"]["token"];
 			Call("userLogin", new { token });
 			Uid = GameSession.Server.Users.UidOfToken(token);
 			Name = Record.Name;
@@ -160,6 +160,50 @@ public class SocialTests
 			Assert.Null(game.Find("content_friend/item_0"));
 			Assert.DoesNotContain(other.Uid, game.User.Friends);
 			Assert.DoesNotContain(game.User.Uid, other.Record.Friends);
+		}
+	}
+
+	[Fact]
+	public void AFriendsRowTurnsOnlineAndOfflineAsTheFriendLogsInAndQuits()
+	{
+		using (GameSession game = new GameSession())
+		{
+			string accessToken = Guid.NewGuid().ToString("N");
+			GameSession.Server.Users.ExchangeToken(accessToken, out UserRecord friend);
+			game.LoginToHall();
+			game.User.Friends.Add(friend.Uid);
+			friend.Friends.Add(game.User.Uid);
+			OpenSocial(game);
+			Assert.True(game.RunUntil(() => game.Text("content_friend/item_0/txt_name") == friend.Name, 5));
+			Assert.NotEqual("Online", game.Text("content_friend/item_0/txt_line"));
+
+			// The list is drawn again from what the pushes left when the friend tab is shown again;
+			// the friends are not fetched again. The friend quits as Dispose closes the socket (the
+			// push goes to the friend's own friends, which Dispose leaves as they are).
+			void Redraw()
+			{
+				game.Execute("toggle UI_Social/tog_enemies");
+				game.Execute("toggle UI_Social/tog_friend");
+			}
+			using (new OtherUser(accessToken))
+			{
+				Assert.True(game.RunUntil(() => { Redraw(); return game.Text("content_friend/item_0/txt_line") == "Online"; }, 5));
+			}
+			Assert.True(game.RunUntil(() => { Redraw(); return game.Text("content_friend/item_0/txt_line") != "Online"; }, 5));
+		}
+	}
+
+	[Fact]
+	public void LoggingInOnAnotherDeviceDisconnectsThePlayer()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.LoginToHall();
+			using (new OtherUser(TestUser.GetUser().touchUser.accessToken))
+			{
+				Assert.True(game.RunUntil(() => HasTip("你的賬號在別的設備登錄了。"), 5));
+				Assert.Equal(enGameNetType.None, NetHelper.GameType);
+			}
 		}
 	}
 
