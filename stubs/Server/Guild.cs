@@ -64,6 +64,8 @@ namespace Server
 		/// <summary>By key "type_{typeId}": 1 headquarters, 2 bank, 3 library, 4 casino.</summary>
 		public Dictionary<string, Building> Buildings = new Dictionary<string, Building>();
 		public List<PersonalMission> Missions = new List<PersonalMission>();
+		/// <summary>The day (UTC) each public mission's completion was last told, by mission id.</summary>
+		public Dictionary<int, int> PublicToldDay = new Dictionary<int, int>();
 
 		/// <summary>The guild's level is its headquarters'.</summary>
 		public int Level => Buildings["type_1"].level;
@@ -152,6 +154,8 @@ namespace Server
 		public int Host;
 		public int Day;
 		public bool Accepted;
+		/// <summary>Its completion has been told to the participants.</summary>
+		public bool Told;
 		/// <summary>The host first, then the assistants.</summary>
 		public List<Participant> Participants = new List<Participant>();
 	}

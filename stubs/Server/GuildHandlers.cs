@@ -8,6 +8,8 @@
 // count) and gives its activity once done; each member opens the activity boxes it reaches once a
 // day. A personal mission is offered to each member, advanced once accepted by the host's and
 // assistants' counters, and rewards each of them. Rewards of type "guild" go to the guild's coins.
+// A hand settled or an investment that completes a mission tells the guild (guild_mission_complete_s
+// to a personal mission's participants, guild_mission_public_complete_s to every member).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -281,6 +283,7 @@ namespace Server
 					me.Contribution["type_" + b.typeId] += coin;
 					me.TotalContribution += coin;
 					me.Investments++;
+					Counted(server, s.Uid);
 					while (Row(server, b.typeId, b.level + 1) != null && b.totalCoin >= (long)Row(server, b.typeId, b.level)["coin"])
 					{
 						b.level++;
@@ -605,6 +608,49 @@ namespace Server
 			var names = pm.Participants.Select(p => new { name = server.Users.Get(p.Uid).Name, isDone = p.Rewarded }).ToList();
 			var host = pm.Accepted ? names[0] : new { name = server.Users.Get(pm.Host).Name, isDone = false };
 			return new { id = pm.Id, missionId = pm.MissionId, status, host, assistants = names.Skip(1).ToList(), value = Value(server, g, pm), progress = pm.Participants.Count };
+		}
+
+		/// <summary>A hand settled: its players' hands count in their guilds' missions.</summary>
+		public static void HandSettled(GameServer server, IEnumerable<Seat> seats)
+		{
+			foreach (Seat seat in seats.Where(s => !s.IsBot))
+			{
+				Counted(server, seat.User.Uid);
+			}
+		}
+
+		/// <summary>
+		/// The user's mission counters moved: each mission of the user's guild that this completed is
+		/// told, a public one to every member (guild_mission_public_complete_s), a personal one to its
+		/// participants (guild_mission_complete_s). The client reads neither payload; it fetches the
+		/// missions again.
+		/// </summary>
+		static void Counted(GameServer server, int uid)
+		{
+			lock (server.Guilds)
+			{
+				Guild g = server.Guilds.OfUser(uid);
+				if (g == null)
+				{
+					return;
+				}
+				foreach (GuildTaskState t in PublicMissions(server, g).Values.Where(t => t.isDone && g.PublicToldDay.GetValueOrDefault(t.id) != Today))
+				{
+					g.PublicToldDay[t.id] = Today;
+					foreach (int member in g.Members.Keys)
+					{
+						server.Push(member, "guild_mission_public_complete_s", new { });
+					}
+				}
+				foreach (PersonalMission pm in g.Missions.Where(pm => !pm.Told && Complete(server, g, pm)))
+				{
+					pm.Told = true;
+					foreach (Participant p in pm.Participants)
+					{
+						server.Push(p.Uid, "guild_mission_complete_s", new { });
+					}
+				}
+			}
 		}
 
 		/// <summary>Tells the other members that the personal missions changed (guild_mission_change_s).</summary>

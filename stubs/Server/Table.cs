@@ -483,6 +483,7 @@ namespace Server
 			}
 			Push(seats, "allMoved_s", new { players, requestNext = RoundsLeft, requestNextDateline = GameServer.Now + NextTimeout, multiple });
 			EnemyHandlers.HandSettled(seats, win);
+			GuildHandlers.HandSettled(server, seats);
 			Record(change);
 			if (!RoundsLeft)
 			{

@@ -348,6 +348,30 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void AMembersInvestmentThatCompletesAPublicMissionReachesTheOpenTaskScreen()
+	{
+		using (GameSession game = new GameSession(Device))
+		using (Applicant applicant = new Applicant())
+		{
+			UserRecord user = Player(100);
+			Guild guild = GuildOf(user, applicant, "Eta41");
+			OpenGuild(game);
+			game.Execute("click UI_Guild/btn_task");
+			Assert.True(game.RunUntil(() => game.Text("UI_GuildTask/txt_load_num") == "0/100", 3));
+			// The screen's own fetches are answered before the member invests.
+			game.Execute("wait 1");
+
+			// The member's fifth investment of the day completes the public mission of five: 50 activity.
+			for (int i = 0; i < 5; i++)
+			{
+				applicant.Call("guildContribute", new { gid = guild.Gid, typeId = 1, coin = 1 });
+			}
+			Assert.True(game.RunUntil(() => game.Text("UI_GuildTask/txt_load_num") == "50/100", 3));
+			OutOfGuilds(user);
+		}
+	}
+
+	[Fact]
 	public void RolesDecideWhoAnswersRemovesChangesAndLeaves()
 	{
 		GameServer server = new GameServer();
