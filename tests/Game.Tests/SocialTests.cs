@@ -170,26 +170,22 @@ public class SocialTests
 		{
 			string accessToken = Guid.NewGuid().ToString("N");
 			GameSession.Server.Users.ExchangeToken(accessToken, out UserRecord friend);
+			GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out UserRecord user);
+			user.Friends.Add(friend.Uid);
+			friend.Friends.Add(user.Uid);
 			game.LoginToHall();
-			game.User.Friends.Add(friend.Uid);
-			friend.Friends.Add(game.User.Uid);
-			OpenSocial(game);
-			Assert.True(game.RunUntil(() => game.Text("content_friend/item_0/txt_name") == friend.Name, 5));
-			Assert.NotEqual("Online", game.Text("content_friend/item_0/txt_line"));
+			Click(game, "img_chat_info/content", "UI_Chat2/tog_friend");
+			game.Execute("toggle UI_Chat2/tog_friend");
+			string online = "UI_Chat2/content_friend/item_friend(Clone)/img_online";
+			Assert.True(game.RunUntil(() => game.Text("UI_Chat2/content_friend/item_friend(Clone)/txt_name") == friend.Name, 5), game.Execute("tree UI_Chat2"));
+			Assert.Null(game.Find(online));
 
-			// The list is drawn again from what the pushes left when the friend tab is shown again;
-			// the friends are not fetched again. The friend quits as Dispose closes the socket (the
-			// push goes to the friend's own friends, which Dispose leaves as they are).
-			void Redraw()
-			{
-				game.Execute("toggle UI_Social/tog_enemies");
-				game.Execute("toggle UI_Social/tog_friend");
-			}
+			// The friend quits as Dispose closes the socket.
 			using (new OtherUser(accessToken))
 			{
-				Assert.True(game.RunUntil(() => { Redraw(); return game.Text("content_friend/item_0/txt_line") == "Online"; }, 5));
+				Assert.True(game.RunUntil(() => game.Find(online) != null, 5), game.Execute("tree UI_Chat2"));
 			}
-			Assert.True(game.RunUntil(() => { Redraw(); return game.Text("content_friend/item_0/txt_line") != "Online"; }, 5));
+			Assert.True(game.RunUntil(() => game.Find(online) == null, 5), game.Execute("tree UI_Chat2"));
 		}
 	}
 
