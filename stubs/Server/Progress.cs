@@ -64,6 +64,11 @@ namespace Server
 			{
 				exp += exp * buff.param1 / 100;
 			}
+			// The double-exp card (the item use double_exp) doubles it while it runs.
+			if (u.DoubleExp > GameServer.Now)
+			{
+				exp *= 2;
+			}
 			AddExp(server, u, exp);
 			Achievements(server, u);
 			return exp;

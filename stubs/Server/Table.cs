@@ -218,7 +218,7 @@ namespace Server
 					players = seats.Where(s => s != null).Select(PlayerInfo).ToList(),
 					stateData = StateData(),
 					history,
-					me = new { player = me.Player, doubleExp = false, countCard = viewer.CountCard > GameServer.Now, historyRecord = viewer.HistoryRecord > GameServer.Now, highLevelAiAuto = viewer.HighLevelAiAuto > GameServer.Now, cards = me.Hand },
+					me = new { player = me.Player, doubleExp = viewer.DoubleExp > GameServer.Now, countCard = viewer.CountCard > GameServer.Now, historyRecord = viewer.HistoryRecord > GameServer.Now, highLevelAiAuto = viewer.HighLevelAiAuto > GameServer.Now, cards = me.Hand },
 					enemys = EnemyHandlers.Pairs(seats.Where(s => s != null).Select(s => s.User)),
 				}));
 			}
@@ -471,7 +471,7 @@ namespace Server
 					cardLeft = seat.Hand.Count,
 					cardLeftMultiplier = multiple.multiple,
 					cardScore = seat.Hand.Count * multiple.multiple,
-					doubleExp = false,
+					doubleExp = u.DoubleExp > GameServer.Now,
 					isBankruptcy = Balance(u) < bankruptcy,
 					currency = change[seat],
 					exp,

@@ -269,6 +269,34 @@ public class TableTests
 	}
 
 	[Fact]
+	public void WhileTheDoubleExpCardRunsAHandGivesTwiceTheExpAndTheTableAndResultSaySo()
+	{
+		using (GameSession game = new GameSession("dev-pc-1.example"))
+		{
+			UserRecord user;
+			GameSession.Server.Users.ExchangeToken(TestUser.GetUser().touchUser.accessToken, out user);
+			user.DoubleExp = GameServer.Now + 3600;
+			try
+			{
+				QuickPlay(game);
+				Assert.True(((CommonTableProxy)AppFacade.Instance.RetrieveProxy(CommonTableProxy.NAME)).me.doubleExp);
+				PlayToResult(game);
+				AllMoveResult result = ((AllMovedRes)((ResultView)UIMgr.Instance.GetTopView()).Data).players.Single(p => p.profile.uid == user.Uid).result;
+				int exp = user.LastHandWon ? Progress.WinExp : Progress.HandExp;
+				Server.DailyBuffVo buff = DailyBuffHandlers.Buff(user);
+				exp += buff.typeId == 2 ? exp * buff.param1 / 100 : 0;
+				Assert.True(result.doubleExp);
+				Assert.Equal(2 * exp, result.exp);
+			}
+			finally
+			{
+				user.DoubleExp = 0;
+				user.Table?.Leave(user);
+			}
+		}
+	}
+
+	[Fact]
 	public void WithTooFewCoinsForAnyZoneQuickPlayFillsUpWithGemsOnConfirm()
 	{
 		using (GameSession game = new GameSession("dev-pc-1.example"))
