@@ -445,6 +445,7 @@ namespace Server
 			{
 				UserRecord u = seat.User;
 				int exp;
+				JObject treasure;
 				lock (u)
 				{
 					Pay(u, change[seat]);
@@ -463,6 +464,8 @@ namespace Server
 					u.LastHandCurrency = change[seat];
 					u.SkillOpen = true;
 					exp = Progress.HandSettled(server, u, seat == win);
+					// The treasures take effect where the hand pays coins: not in a score room, nor at a cup table.
+					treasure = RoomType == MatchRoom || RoomType == CustomCoin ? TreasureHandlers.HandSettled(server, u) : null;
 				}
 				seat.Accumulated += change[seat];
 				var result = new
@@ -475,7 +478,7 @@ namespace Server
 					isBankruptcy = Balance(u) < bankruptcy,
 					currency = change[seat],
 					exp,
-					treasure = (object)null,
+					treasure,
 					reward = new JArray(),
 					luckySkillReward = new JArray(),
 				};

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the treasure actions (treasureInfo is with the hall's), answered
 // from the user's record and the configuration's treasure table. A treasure goes into the slot of
 // its type; the slot keeps its level. The record keeps the treasures and the slots in the client's
-// shapes (TreasureInfo, TreasureEquipInfo), a slot holding a copy of its treasure.
+// shapes (TreasureInfo, TreasureEquipInfo), a slot holding a copy of its treasure. The equipped
+// treasures take effect when a hand is settled (HandSettled).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -178,6 +179,50 @@ namespace Server
 					return new { result = treasure.DeepClone() };
 				}
 			});
+		}
+
+		/// <summary>
+		/// A hand settled for the user (Table.End): each equipped treasure takes effect at its row's
+		/// effect_chance in ten-thousandths (an evolved one's evolve chance), a coin treasure giving
+		/// coins in its slot level's type_1 range, an exp treasure exp in the type_3 range, an item
+		/// treasure one item of the config's kinds, into the bag. Returns the client's TreasureResult,
+		/// null when none took effect. The caller holds the record's lock.
+		/// </summary>
+		public static JObject HandSettled(GameServer server, UserRecord u)
+		{
+			JObject result = new JObject();
+			JToken cfg = server.ServCfg["treasure"];
+			foreach (JObject slot in u.EquippedTreasures.Children<JObject>().Where(e => e["treasure"].Type != JTokenType.Null))
+			{
+				JObject treasure = (JObject)slot["treasure"];
+				JToken item = Item(server, treasure);
+				int chance = (int)((int)treasure["exLevel"] > 0 ? item["evolve"] : item)["effect_chance"];
+				if (Random.Shared.Next(10000) >= chance)
+				{
+					continue;
+				}
+				string level = slot["level"].ToString();
+				switch ((int)slot["type"])
+				{
+					case 1:
+						int coin = Random.Shared.Next((int)cfg["type_1"][level]["coin_min"], (int)cfg["type_1"][level]["coin_max"] + 1);
+						u.Coin += coin;
+						result["type_1"] = new JObject { ["coin"] = coin };
+						break;
+					case 2:
+						string kind = ((JObject)server.ServCfg["Item"]["list"]).Properties().OrderBy(p => Random.Shared.Next()).First().Name;
+						JArray reward = new JArray(new JObject { ["type"] = "item", ["type_id"] = int.Parse(kind), ["quantity"] = 1 });
+						StoreHandlers.Rewards(reward, 1).ForEach(u.AddReward);
+						result["type_2"] = new JObject { ["reward"] = reward };
+						break;
+					case 3:
+						int exp = Random.Shared.Next((int)cfg["type_3"][level]["exp_min"], (int)cfg["type_3"][level]["exp_max"] + 1);
+						Progress.AddExp(server, u, exp);
+						result["type_3"] = new JObject { ["exp"] = exp };
+						break;
+				}
+			}
+			return result.HasValues ? result : null;
 		}
 
 		/// <summary>Runs a change of the record under its lock; the reply is empty.</summary>

@@ -11,6 +11,8 @@ using Xunit;
 [Collection(GameSession.Collection)]
 public class BagTests
 {
+	const string Result = "UI_Result2(Clone)";
+
 	/// <summary>Logs in with the test user's record put back to a new user's bag and treasures, then changed.</summary>
 	static UserRecord LoginWithNewBag(GameSession game, Action<UserRecord> change = null)
 	{
@@ -214,6 +216,38 @@ public class BagTests
 			Assert.Equal(evolved["attr"][0].ToString(), refreshed["attr"][0].ToString());
 			Assert.NotEqual((int)refreshed["attr"][0]["attrType"], (int)refreshed["attr"][1]["attrType"]);
 			Assert.True(game.RunUntil(() => game.Text("UI_Treasure/pan_attribute2/txt_treasure_explan").EndsWith(refreshed["attr"][1]["attrValue"] + "%"), 5));
+		}
+	}
+
+	[Fact]
+	public void AnEquippedGoldPotAddsItsCoinsToAHandAndTheResultShowsThem()
+	{
+		using (GameSession game = new GameSession())
+		{
+			// The gold pot in the coin slot (level 1: 10-50 coins), its chance made certain for the test.
+			UserRecord user = LoginWithNewBag(game, u => u.EquippedTreasures[0]["treasure"] = u.Treasures[0].DeepClone());
+			JToken row = GameSession.Server.ServCfg["treasure"]["item"]["105"];
+			int chance = (int)row["effect_chance"];
+			row["effect_chance"] = 10000;
+			Table.BotDelayMin = Table.BotDelayMax = 5;
+			Table.DealDelay = 1500;
+			try
+			{
+				int coin = user.Coin;
+				game.Execute("click ui_hall/node_right/btn_start");
+				TableTests.PlayToResult(game);
+				Open(game, Result + "/btn_tresure", Result + "/node_treasure");
+				string text = game.Text(Result + "/node_treasure/item_treasure(Clone)/txt_explan_treasure");
+				Assert.StartsWith("Coins +", text);
+				int gained = int.Parse(text.Substring("Coins +".Length));
+				Assert.InRange(gained, 10, 50);
+				Assert.Equal(coin + user.LastHandCurrency + gained, user.Coin);
+			}
+			finally
+			{
+				row["effect_chance"] = chance;
+				user.Table?.Leave(user);
+			}
 		}
 	}
 
