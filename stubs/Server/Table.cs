@@ -218,7 +218,7 @@ namespace Server
 					players = seats.Where(s => s != null).Select(PlayerInfo).ToList(),
 					stateData = StateData(),
 					history,
-					me = new { player = me.Player, doubleExp = false, countCard = viewer.CountCard > GameServer.Now, historyRecord = viewer.HistoryRecord > GameServer.Now, highLevelAiAuto = viewer.HighLevelAiAuto > GameServer.Now, cards = me.Hand },
+					me = new { player = me.Player, doubleExp = viewer.DoubleExp > GameServer.Now, countCard = viewer.CountCard > GameServer.Now, historyRecord = viewer.HistoryRecord > GameServer.Now, highLevelAiAuto = viewer.HighLevelAiAuto > GameServer.Now, cards = me.Hand },
 					enemys = EnemyHandlers.Pairs(seats.Where(s => s != null).Select(s => s.User)),
 				}));
 			}
@@ -445,6 +445,7 @@ namespace Server
 			{
 				UserRecord u = seat.User;
 				int exp;
+				JObject treasure;
 				lock (u)
 				{
 					Pay(u, change[seat]);
@@ -463,6 +464,8 @@ namespace Server
 					u.LastHandCurrency = change[seat];
 					u.SkillOpen = true;
 					exp = Progress.HandSettled(server, u, seat == win);
+					// The treasures take effect where the hand pays coins: not in a score room, nor at a cup table.
+					treasure = RoomType == MatchRoom || RoomType == CustomCoin ? TreasureHandlers.HandSettled(server, u) : null;
 				}
 				seat.Accumulated += change[seat];
 				var result = new
@@ -471,11 +474,11 @@ namespace Server
 					cardLeft = seat.Hand.Count,
 					cardLeftMultiplier = multiple.multiple,
 					cardScore = seat.Hand.Count * multiple.multiple,
-					doubleExp = false,
+					doubleExp = u.DoubleExp > GameServer.Now,
 					isBankruptcy = Balance(u) < bankruptcy,
 					currency = change[seat],
 					exp,
-					treasure = (object)null,
+					treasure,
 					reward = new JArray(),
 					luckySkillReward = new JArray(),
 				};

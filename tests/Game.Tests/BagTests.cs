@@ -11,6 +11,8 @@ using Xunit;
 [Collection(GameSession.Collection)]
 public class BagTests
 {
+	const string Result = "UI_Result2(Clone)";
+
 	/// <summary>Logs in with the test user's record put back to a new user's bag and treasures, then changed.</summary>
 	static UserRecord LoginWithNewBag(GameSession game, Action<UserRecord> change = null)
 	{
@@ -219,6 +221,38 @@ public class BagTests
 			game.Execute("click UI_Treasure/pan_afteradvanced/btn_treasure");
 			Assert.True(game.RunUntil(() => user.Treasures.Count == 1, 5), game.Execute("tree UI_Treasure"));
 			Assert.Equal(2, (int)user.Treasures[0]["treasureId"]);
+		}
+	}
+
+	[Fact]
+	public void AnEquippedGoldPotAddsItsCoinsToAHandAndTheResultShowsThem()
+	{
+		using (GameSession game = new GameSession())
+		{
+			// The gold pot in the coin slot (level 1: 10-50 coins), its chance made certain for the test.
+			UserRecord user = LoginWithNewBag(game, u => u.EquippedTreasures[0]["treasure"] = u.Treasures[0].DeepClone());
+			JToken row = GameSession.Server.ServCfg["treasure"]["item"]["105"];
+			int chance = (int)row["effect_chance"];
+			row["effect_chance"] = 10000;
+			Table.BotDelayMin = Table.BotDelayMax = 5;
+			Table.DealDelay = 1500;
+			try
+			{
+				int coin = user.Coin;
+				game.Execute("click ui_hall/node_right/btn_start");
+				TableTests.PlayToResult(game);
+				Open(game, Result + "/btn_tresure", Result + "/node_treasure");
+				string text = game.Text(Result + "/node_treasure/item_treasure(Clone)/txt_explan_treasure");
+				Assert.StartsWith("Coins +", text);
+				int gained = int.Parse(text.Substring("Coins +".Length));
+				Assert.InRange(gained, 10, 50);
+				Assert.Equal(coin + user.LastHandCurrency + gained, user.Coin);
+			}
+			finally
+			{
+				row["effect_chance"] = chance;
+				user.Table?.Leave(user);
+			}
 		}
 	}
 
