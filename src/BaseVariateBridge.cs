@@ -15,9 +15,17 @@ public class BaseVariateBridge
 
     public Transform ViewLocalLayerRoot { get; private set; }
 
+    /// <summary>
+    /// A prefab that holds its list templates under a root of that name keeps it (the result
+    /// screen reads its rows' templates there); others get an empty one.
+    /// </summary>
     public void InitTemplateRoot(Transform viewRoot)
     {
-        ViewTemplateRoot = CreateRoot("ViewTemplateRoot", viewRoot);
+        ViewTemplateRoot = viewRoot.Find("ViewTemplateRoot");
+        if (ViewTemplateRoot == null)
+        {
+            ViewTemplateRoot = CreateRoot("ViewTemplateRoot", viewRoot);
+        }
         ViewTemplateRoot.gameObject.SetActive(false);
     }
 

@@ -112,10 +112,7 @@ public class ResultView : UIView {
 		m_txtCoin = GoHelper.Get<Text>(m_imgMeBg, "txt_win_num");
 
 		m_boxContent = GoHelper.Get<Transform>(m_imgMeBg, "reward_box");
-		// The row templates are the prefab's own, parked under the view's template root (which
-		// starts empty) before any list is cleared.
-		m_boxTemplate = GoHelper.Get<Transform>(this.transform, "reward_item_temp");
-		GoHelper.ParkTemplate(m_boxTemplate, varBridge.ViewTemplateRoot);
+		m_boxTemplate = GoHelper.Get<Transform>(varBridge.ViewTemplateRoot, "reward_item_temp");
 		m_btnTreasure = GoHelper.Get<TButton>(m_imgMeBg, "btn_tresure");
 		m_txtMultNum = GoHelper.Get<TextMeshProUGUI>(this.transform, "txt_multiple_num");
 		m_btnTreasure.onClick.AddListener(()=>m_nodeTreasure.gameObject.SetActive(true));
@@ -182,8 +179,7 @@ public class ResultView : UIView {
 
 		m_nodeTreasure = GoHelper.Get<Transform>(this.transform, "node_treasure");
 		m_treasureContent = GoHelper.Get<Transform>(m_nodeTreasure, "content_treasure_info");
-		m_itemTemplate = GoHelper.Get<Transform>(this.transform, "item_treasure");
-		GoHelper.ParkTemplate(m_itemTemplate, varBridge.ViewTemplateRoot);
+		m_itemTemplate = GoHelper.Get<Transform>(varBridge.ViewTemplateRoot, "item_treasure");
 		var treasureMaskBtn = GoHelper.Get<TButton>(this.transform, "img_treasure_mask");
 		treasureMaskBtn.onClick.AddListener(() => {
 			m_nodeTreasure.gameObject.SetActive(false);
