@@ -3,13 +3,19 @@
 // started and stay unpaid, the sale, the VIP page, the mid-autumn goals, the money tree, the
 // cumulative-spend rewards and the month card. Gems bought with real money are never paid here: where
 // a job needs them, the test itself marks them on the record (UserRecord.PaidGem).
+using System;
 using System.Linq;
 using Server;
 using Xunit;
 
 [Collection(GameSession.Collection)]
-public class StoreTests
+public class StoreTests : IDisposable
 {
+	public void Dispose()
+	{
+		GameServer.ClockShift = 0;
+	}
+
 	const string Coin = "UI_Top/node_content/txt_coin";
 	const string Gem = "UI_Top/node_content/txt_gem";
 
@@ -166,28 +172,21 @@ public class StoreTests
 		using (GameSession game = new GameSession())
 		{
 			UserRecord user = Player(10000, 100);
-			try
-			{
-				// The sale and the moon girl's pack are offered in turn: an even day is the sale's.
-				GameServer.ClockShift = user.Today % 2 * 86400;
-				game.LoginToHall();
-				// The hall shows the sale once the purchase list has come, with the offer's time left.
-				Assert.True(game.RunUntil(() => !string.IsNullOrEmpty(game.Text("btn_sale/txt_time_sale")), 5));
-				Open(game, "btn_sale", "UI_Sale");
-				Shows(game, "UI_Sale/btn_buy/txt_buy", "US$2.99");
-				Shows(game, "UI_Sale/txt_buy_num", "US$5.98");
-				Shows(game, "UI_Sale/node_role_1/txt_role_name", "Lily");
-				game.Execute("click UI_Sale/btn_buy");
-				Assert.True(game.RunUntil(() => user.PurchasesStarted.Count == 1, 5));
-				Assert.Equal(6, user.PurchasesStarted.Values.Single());
-				game.Execute("wait 2");
-				Assert.Empty(user.ProductBought);
-				Assert.NotNull(game.Find("ui_hall/btn_sale"));
-			}
-			finally
-			{
-				GameServer.ClockShift = 0;
-			}
+			// The sale and the moon girl's pack are offered in turn: an even day is the sale's.
+			GameServer.ClockShift = user.Today % 2 * 86400;
+			game.LoginToHall();
+			// The hall shows the sale once the purchase list has come, with the offer's time left.
+			Assert.True(game.RunUntil(() => !string.IsNullOrEmpty(game.Text("btn_sale/txt_time_sale")), 5));
+			Open(game, "btn_sale", "UI_Sale");
+			Shows(game, "UI_Sale/btn_buy/txt_buy", "US$2.99");
+			Shows(game, "UI_Sale/txt_buy_num", "US$5.98");
+			Shows(game, "UI_Sale/node_role_1/txt_role_name", "Lily");
+			game.Execute("click UI_Sale/btn_buy");
+			Assert.True(game.RunUntil(() => user.PurchasesStarted.Count == 1, 5));
+			Assert.Equal(6, user.PurchasesStarted.Values.Single());
+			game.Execute("wait 2");
+			Assert.Empty(user.ProductBought);
+			Assert.NotNull(game.Find("ui_hall/btn_sale"));
 		}
 	}
 
@@ -197,21 +196,14 @@ public class StoreTests
 		using (GameSession game = new GameSession())
 		{
 			UserRecord user = Player(10000, 100);
-			try
-			{
-				GameServer.ClockShift = (1 - user.Today % 2) * 86400;
-				game.LoginToHall();
-				Assert.True(game.RunUntil(() => game.Find("ui_hall/btn_activity") != null && game.Find("ui_hall/btn_sale") == null, 5), game.Execute("tree ui_hall"));
-				Open(game, "btn_activity", "UI_Activity_2(Clone)");
-				Shows(game, "UI_Activity_2(Clone)/txt_hks1", "US$4.99");
-				game.Execute("click UI_Activity_2(Clone)/btn_buy");
-				Assert.True(game.RunUntil(() => user.PurchasesStarted.Count == 1, 5));
-				Assert.Equal(7, user.PurchasesStarted.Values.Single());
-			}
-			finally
-			{
-				GameServer.ClockShift = 0;
-			}
+			GameServer.ClockShift = (1 - user.Today % 2) * 86400;
+			game.LoginToHall();
+			Assert.True(game.RunUntil(() => game.Find("ui_hall/btn_activity") != null && game.Find("ui_hall/btn_sale") == null, 5), game.Execute("tree ui_hall"));
+			Open(game, "btn_activity", "UI_Activity_2(Clone)");
+			Shows(game, "UI_Activity_2(Clone)/txt_hks1", "US$4.99");
+			game.Execute("click UI_Activity_2(Clone)/btn_buy");
+			Assert.True(game.RunUntil(() => user.PurchasesStarted.Count == 1, 5));
+			Assert.Equal(7, user.PurchasesStarted.Values.Single());
 		}
 	}
 
