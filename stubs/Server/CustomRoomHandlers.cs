@@ -20,9 +20,9 @@ namespace Server
 		{
 			// RoomCreateReq{roomType} → {result: PersonalTableRespondStatus}: the host pays for the room
 			// (a coin room the config's create_coin less the talents' createCoinRoom, coins lacking
-			// filled up with gems as in the store; a score room create_gem gems), leaves any table held and sits alone at a room with a free six-digit
-			// number. A coin room plays at the free zone's bet, a score room counts each card as 1 and
-			// pays no coins.
+			// filled up with gems as in the store; a score room create_gem gems), leaves any table held
+			// and sits alone at a room with a free six-digit number. A coin room plays at the free
+			// zone's bet, a score room counts each card as 1 and pays no coins.
 			server.Handle("customRoomCreate", (s, req) =>
 			{
 				UserRecord u = s.User;
