@@ -6,7 +6,7 @@ public class BagMonthCardView : BagItemView
         // CanUse is false while a month card is already active, so cards cannot be stacked.
         if (!CanUse())
         {
-            TipsNoticeView.Instance.ShowTipsRed("txt_item_month_card_error");
+            TipsNoticeView.Instance.ShowTipsRed(I18nCfg.GetI18nWithLang("txt_item_month_card_error"));
             return;
         }
 

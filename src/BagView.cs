@@ -469,7 +469,7 @@ public class BagView : UIView
                 m_itemDetailBtnUse.interactable = true;
                 m_itemDetailBtnUse.onClick.AddListener(() =>
                 {
-                    TipsNoticeView.Instance.ShowTipsRed("txt_item_month_card_error", 0.0f);
+                    TipsNoticeView.Instance.ShowTipsRed(I18nCfg.GetI18nWithLang("txt_item_month_card_error"), 0.0f);
                 });
                 return;
             }
@@ -493,7 +493,7 @@ public class BagView : UIView
                 m_itemDetailBtnUse.interactable = true;
                 m_itemDetailBtnUse.onClick.AddListener(() =>
                 {
-                    TipsNoticeView.Instance.ShowTipsRed(I18nCfg.GetI18nWithLang("txt_item_month_card_error"), 0.0f);
+                    TipsNoticeView.Instance.ShowTipsRed(I18nCfg.GetI18nWithLang("txt_item_double_exp_error"), 0.0f);
                 });
                 return;
             }

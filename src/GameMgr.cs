@@ -100,7 +100,7 @@ public class GameMgr : MonoBehaviour
 
     /// <summary>
     /// Stops the background work and the socket, clears the loading tasks, the error window's
-    /// flag and the hall's popup queue, closes every view
+    /// flag and the hall's popup queue, marks the hall's next open as a first one, closes every view
     /// (the hall too) and opens the loading screen again, whose Awake registers fresh proxies.
     /// isWaiting is LoadingView's Data: true skips the launch animation.
     /// </summary>
@@ -115,6 +115,12 @@ public class GameMgr : MonoBehaviour
         }
         // The hall's queue is emptied first: a window closed below would open the next one.
         PopWindowMgr.Instance.Clear();
+        // The hall opened after the restart counts as a first open again.
+        HallMediator hallMediator = AppFacade.Instance.RetrieveMediator(HallMediator.NAME) as HallMediator;
+        if (hallMediator != null)
+        {
+            hallMediator.ResetFirstOpenState();
+        }
         UIMgr uiMgr = SingletonMonoBehaviour<UIMgr>.Instance;
         uiMgr.CloseAllUI();
         uiMgr.Close<HallView>();

@@ -19,10 +19,11 @@ namespace Server
 		public void Register(GameServer server)
 		{
 			// RoomCreateReq{roomType} → {result: PersonalTableRespondStatus}: the host pays for the room
-			// (a coin room the config's create_coin less the talents' createCoinRoom, coins lacking
-			// filled up with gems as in the store; a score room create_gem gems), leaves any table held
-			// and sits alone at a room with a free six-digit number. A coin room plays at the free
-			// zone's bet, a score room counts each card as 1 and pays no coins.
+			// (a coin room the config's create_coin less the talents' createCoinRoom, a host short of
+			// that plus the bankruptcy min_coin filled up to it with gems, as the room window offers; a
+			// score room create_gem gems), leaves any table held and sits alone at a room with a free
+			// six-digit number. A coin room plays at the free zone's bet, a score room counts each card
+			// as 1 and pays no coins.
 			server.Handle("customRoomCreate", (s, req) =>
 			{
 				UserRecord u = s.User;
@@ -34,7 +35,7 @@ namespace Server
 				{
 					if (coinRoom)
 					{
-						StoreHandlers.PayCoins(server, u, cost);
+						StoreHandlers.PayCoins(server, u, cost, (int)server.ServCfg["User"]["Bankruptcy"]["min_coin"]);
 					}
 					else
 					{

@@ -150,10 +150,13 @@ namespace Server
 				{
 					await session.Run();
 					sessions.TryRemove(session, out _);
-					// The user's last connection ended: the friends see the user go offline.
+					// The user's last connection ended: the time is the user's last change of state,
+					// and the friends see the user go offline.
 					if (session.Uid != 0 && !IsOnline(session.Uid))
 					{
-						FriendHandlers.TellFriends(this, Users.Get(session.Uid), "UserOffline_s");
+						UserRecord u = Users.Get(session.Uid);
+						u.LastDateline = Now;
+						FriendHandlers.TellFriends(this, u, "UserOffline_s");
 					}
 				});
 			}

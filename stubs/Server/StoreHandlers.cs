@@ -177,12 +177,13 @@ namespace Server
 
 		/// <summary>
 		/// Takes the coins from the record, those it lacks filled up with gems at the store's gem2coin,
-		/// or refuses with COIN_NOT_ENOUGH when the gems fall short too. The caller holds the record's lock.
+		/// or refuses with COIN_NOT_ENOUGH when the gems fall short too. A record short of cost plus
+		/// keep is filled up to that, so keep coins stay. The caller holds the record's lock.
 		/// </summary>
-		public static void PayCoins(GameServer server, UserRecord u, int cost)
+		public static void PayCoins(GameServer server, UserRecord u, int cost, int keep = 0)
 		{
 			int rate = (int?)server.ServCfg["Store"]?["gem2coin"] ?? 100;
-			int fill = u.Coin < cost ? (cost - u.Coin + rate - 1) / rate : 0;
+			int fill = u.Coin < cost + keep ? (cost + keep - u.Coin + rate - 1) / rate : 0;
 			if (u.Gem < fill)
 			{
 				throw new GameError("COIN_NOT_ENOUGH", $"{cost} coins needed");

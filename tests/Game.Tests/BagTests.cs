@@ -106,7 +106,7 @@ public class BagTests
 			Assert.True(game.RunUntil(() => game.Text("UI_Bag/pan_item_all_2/txt_icon_num") == "1", 5));
 			game.Execute("click UI_Bag/pan_item_all_2");
 			game.Execute("click UI_Bag/all_right/btn_use");
-			AssertTip(game, "A month card is already active");
+			AssertTip(game, "Double exp is already on");
 			game.Execute("wait 1");
 			Assert.Equal(1, user.ItemCount(8));
 		}

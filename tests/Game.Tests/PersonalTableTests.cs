@@ -107,10 +107,11 @@ public class PersonalTableTests
 			Click(game, "item_room/btn_coin_room", "UI_CoinLess/btn_right");
 			game.Execute("click UI_CoinLess/btn_right");
 
-			// The server fills up the 200 coins lacking for the room's 500 with 2 gems.
+			// The window asks for the room's 500 and the bankruptcy minimum of 500: the server fills
+			// up the 700 coins lacking with 7 gems, and the host keeps the minimum.
 			Assert.True(game.RunUntil(() => game.User.Table != null && game.Find(Room) != null, 5), game.Execute("tree"));
-			Assert.Equal(0, user.Coin);
-			Assert.Equal(98, user.Gem);
+			Assert.Equal(500, user.Coin);
+			Assert.Equal(93, user.Gem);
 		}
 	}
 

@@ -249,10 +249,13 @@ public class ProfileTests
 			Assert.True(game.RunUntil(() => game.Find("UI_Launch") != null, 30), game.Execute("tree"));
 			Assert.Equal(new[] { "UI_Launch" }, game.Find("PopupRoot").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name != "UICamera").Select(t => t.name));
 
-			// The new hall queues the sign-in again, and the offer, once a day, no more.
+			// The new hall is a first open again: the sign-in, and the VIP offer behind it in place
+			// of the day's sale, which came once.
 			game.LoginToHall();
 			Assert.True(game.RunUntil(() => game.Find("UI_Sign") != null, 5), game.Execute("tree"));
-			Assert.Equal(0, PopWindowMgr.Instance.GetViewCount());
+			Assert.Equal(1, PopWindowMgr.Instance.GetViewCount());
+			game.Execute("click UI_Sign/btn_close");
+			Assert.True(game.RunUntil(() => game.Find("UI_PowerVip") != null, 10), game.Execute("tree"));
 		}
 	}
 
