@@ -186,7 +186,7 @@ namespace Server
 			int fill = u.Coin < cost + keep ? (cost + keep - u.Coin + rate - 1) / rate : 0;
 			if (u.Gem < fill)
 			{
-				throw new GameError("COIN_NOT_ENOUGH", $"{cost} coins needed");
+				throw new GameError("COIN_NOT_ENOUGH", $"{cost + keep} coins needed");
 			}
 			u.Gem -= fill;
 			u.Coin += fill * rate - cost;
