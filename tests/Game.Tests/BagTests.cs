@@ -194,6 +194,9 @@ public class BagTests
 			string level = user.EquippedTreasures[0]["level"].ToString();
 			Assert.Contains(level, new[] { "1", "2" });
 			Assert.True(game.RunUntil(() => game.Text("UI_Treasure/node_lv/txt_lv_num_treasure") == level, 5));
+			// The reroll's result animation (after 1 s, up to 0.7 s more, then 0.8 s) keeps the view
+			// busy, and the treasure refresh below would be ignored until it ends, as for a player.
+			game.Execute("wait 3");
 
 			// At the top quality it evolves for the other top quality gold pot, and gets two attributes.
 			game.Execute("toggle UI_Treasure/tog_quality");
