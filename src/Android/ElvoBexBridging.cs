@@ -89,12 +89,12 @@ namespace Android
 
         public void BindNetworkUser(string network, string playerId, string playerName, string playerAvaterUrl, string playerToken)
         {
-			m_bridging.CallStatic(TouchMethodConst.BindNetworkUser, TouchMethodConst.BindNetworkUser, network, playerId, playerName, playerAvaterUrl, playerToken);
+			m_bridging.CallStatic(TouchMethodConst.BindNetworkUser, network, playerId, playerName, playerAvaterUrl, playerToken);
 		}
 
         public void UnBindNetworkUser(string network)
 		{
-			m_bridging.CallStatic(TouchMethodConst.UnbindNetworkUser, TouchMethodConst.UnbindNetworkUser, network);
+			m_bridging.CallStatic(TouchMethodConst.UnbindNetworkUser, network);
 		}	
 
         public void PurchaseBilling(enPurchaseSType type, string productId, string pid)
