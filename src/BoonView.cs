@@ -216,7 +216,9 @@ public class BoonView : UIView {
         base.Active();
         InitTab();
         AppFacade.Instance.SendNotification("VIEW_BOON_INIT_VIEW");
-        AppFacade.Instance.SendNotification("VIEW_BOON_TAB_ONLINE_REWARD");
+        if (Tab != enBoonTab.LoginReward) {
+            AppFacade.Instance.SendNotification("VIEW_BOON_TAB_ONLINE_REWARD");
+        }
     }
 
     public override void Refresh() {
