@@ -133,10 +133,26 @@ public class BoxResultView : UIView
                 // rewards fall through to the single node below.
                 if (!_itemCfgVo.stackable)
                 {
-                    // Every unit increases the count, but page overflow is checked only per
-                    // reward, so one non-stackable reward can put more than three nodes on a page.
+                    // Every unit increases the count, and page overflow is checked per unit, so
+                    // one non-stackable reward can continue onto following pages.
                     for (int i = 0; i < v.quantity; ++i)
                     {
+                        if (currentCount >= maxCount)
+                        {
+                            currentCount = 0;
+                            current_node = GameObject.Instantiate(m_rewardPageTemplate);
+                            current_node.SetParent(m_rewardPageTemplate.parent);
+                            current_node.gameObject.SetActive(true);
+                            current_node.localScale = Vector3.one;
+                            current_node.localPosition = Vector3.zero;
+                            currentPage++;
+
+                            m_resultItemList.Add(current_node);
+
+                            var gridLayout = current_node.GetComponent<GridLayoutGroup>();
+                            gridLayout.childAlignment = TextAnchor.MiddleLeft;
+                        }
+
                         Transform item_node = GameObject.Instantiate(m_rewardItemTemplate);
                         GoHelper.Add<BagResultView>(item_node);
 
