@@ -104,13 +104,13 @@ public class ChatFile : SingletonMonoBehaviour<ChatFile>
             }
         }
 
-        // Online players are pushed ahead, then newest lastDateline first; the comparer only
-        // checks y.isOnline, so two online entries keep no stable order between them.
+        // Online players are pushed ahead, then newest lastDateline first; entries with the same
+        // online state are ordered by lastDateline alone.
         exceptFriendList.Sort(delegate(BriefUserInfoVo x, BriefUserInfoVo y)
         {
-            if (y.isOnline)
+            if (x.isOnline != y.isOnline)
             {
-                return 1;
+                return x.isOnline ? -1 : 1;
             }
             return y.lastDateline.CompareTo(x.lastDateline);
         });
