@@ -121,6 +121,7 @@ public class ChatItemView : MonoBehaviour
 
         if (btnAvatar == null)
             return;
+        btnAvatar.onClick.RemoveAllListeners();
         btnAvatar.onClick.AddListener(() => 
         {
             var friendProxy = (AppFacade.Instance.RetrieveProxy(FriendProxy.NAME)) as FriendProxy;
@@ -128,13 +129,14 @@ public class ChatItemView : MonoBehaviour
             {
                 var userProxy = (AppFacade.Instance.RetrieveProxy(UserProxy.NAME)) as UserProxy;
                 // Tapping your own avatar does nothing; only other players open the profile view.
-                if (userProxy.UserInfo.uid != info.res.userProfile.uid)
+                if (info.res.userProfile != null && userProxy.UserInfo.uid != info.res.userProfile.uid)
                 {
                     UIMgr.Instance.Show<OtherPlayerInfoView>(info.res.userProfile.uid, false); 
                 }
             });
         });
-        m_imgAvator.sprite = AtlasUtil.GetAvatar(info.res.userProfile.role);
+        if (info.res.userProfile != null)
+            m_imgAvator.sprite = AtlasUtil.GetAvatar(info.res.userProfile.role);
         UIHelper.SetText(m_txtName, strPlayName);
         GoHelper.ClearChild(m_tile);
     }
