@@ -159,6 +159,10 @@ public class CoinItemView : MonoBehaviour
 			}
 		}
 		parentRect1.sizeDelta = new Vector2 (txt1.preferredWidth + 15, parentRect1.sizeDelta.y);
+		if (m_product.price == null || m_product.price == "error") {
+			m_btnBuy.interactable = false;
+			UIBtnBuyMat.material = PathUtil.GetGrayMaterial();
+		}
 
 
 		UIHelper.SetText (m_title, string.Format("<size=19><sprite=49></size> {0}", gem)); // 标题-金币数量
