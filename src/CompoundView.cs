@@ -559,8 +559,8 @@ public class CompoundView : UIView
             if (servVo != null)
             {
                 int lastCompoundTime = SettingUtil.GetCompoundTime();
-                // The box is skipped when no time was saved, or when the saved time is on the same
-                // calendar day as the server time.
+                // The box is skipped only when a saved time is on the same calendar day as the
+                // server time.
                 if (lastCompoundTime > 0)
                 {
                     int day = TimeHelper.GetCalendarDay(TJTimeMgr.Instance.GetServerTime(), lastCompoundTime);
@@ -576,8 +576,7 @@ public class CompoundView : UIView
                 }
                 else
                 {
-                    canClickCompound = false;
-                    SendCompoundReq();
+                    ShowPanBox();
                 }
             }
             else

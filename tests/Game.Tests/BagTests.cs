@@ -151,7 +151,9 @@ public class BagTests
 			Assert.Equal("Gem *1", game.Text("UI_Composite/txt_aftercomposite"));
 			Assert.Equal("100%", game.Text("UI_Composite/txt_percentage"));
 
-			Open(game, "UI_Composite/btn_start_composite", "UI_Obtain");
+			// Nothing was ticked to skip it, so the combine is confirmed first.
+			Open(game, "UI_Composite/btn_start_composite", "UI_Composite/UI_CompositeDecided(Clone)");
+			Open(game, "UI_Composite/UI_CompositeDecided(Clone)/btn_right", "UI_Obtain");
 			Assert.Equal("Gem", game.Text("UI_Obtain/sv_icon/itme_mini_item(Clone)/txt_item_name"));
 			Assert.Equal(3, user.ItemCount(101));
 			Assert.Equal(1, user.ItemCount(102));
