@@ -82,8 +82,9 @@ public class CupBetPanel : BaseSubPanel
             }
             catch
             {
-                // The slider clamps 0 to its minimum value.
-                SetSliderValue(0);
+                // An invalid entry falls back to the minimum stake.
+                betNum = betMinValue;
+                SetSliderValue(betNum);
                 RefreshBetText();
             }
         });
