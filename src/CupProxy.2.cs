@@ -256,7 +256,7 @@ public class CupProxy : Proxy
             {
                 // Records the bet locally so HasBetMaxLimit sees it before the top list is fetched
                 // again.
-                m_topTenInfo.AddBetRecord(uid, coin);
+                m_topTenInfo?.AddBetRecord(uid, coin);
                 if (act != null)
                 {
                     act();
