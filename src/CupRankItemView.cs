@@ -81,12 +81,13 @@ public class CupRankItemView : MonoBehaviour
         // list was replaced.
         if (uiType == enCupRankType.Top10_buy_one)
         {
-            info = GetNewRankInfoById();
-            if (info == null)
+            CupRaceRankInfo newInfo = GetNewRankInfoById();
+            if (newInfo == null)
             {
                 // The player has left the list, so the row keeps its old display.
                 return;
             }
+            info = newInfo;
             RefreshItemBetOddsText();
             RefreshItemBuyButton(info.uid);
         }
