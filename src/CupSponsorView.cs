@@ -112,6 +112,7 @@ public class CupSponsorView : UIView
         {
             if (cproxy.CanSponsor())
             {
+                int earnedScore = m_cupRaceSponsor.score;
                 cproxy.RaceAidReq(() =>
                 {
                     // Redraws after the server accepts, so the next tier and remaining count
@@ -125,8 +126,8 @@ public class CupSponsorView : UIView
                         Hide();
                     };
                     // m_cupRaceSponsor has already been replaced by ShowInfo at this point, so the
-                    // score shown here comes from the newly selected tier.
-                    callback.content = string.Format(I18nCfg.GetI18nWithLang("txt_sponsor_tips"), m_cupRaceSponsor.score);
+                    // score shown here is the one captured before the request.
+                    callback.content = string.Format(I18nCfg.GetI18nWithLang("txt_sponsor_tips"), earnedScore);
                     SingletonMonoBehaviour<UIMgr>.Instance.Show<MessageBoxView>(callback, false);
                 });
             }
