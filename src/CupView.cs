@@ -291,7 +291,7 @@ public class CupView : UIView
                 languageVo = I18nCfg.GetI18n("txt_cup_contnt2");
             }
             // Inside a race window the countdown targets the last deadline, which is the close of
-            // the final window. Outside a window it targets the first deadline. The Closed stage
+            // the final window. Outside a window it targets the next window's start. The Closed stage
             // gets [0,0], so its countdown is already at or past zero.
             m_time = raceTime[raceTime.Count - 1];
         }
@@ -303,6 +303,15 @@ public class CupView : UIView
                 languageVo = I18nCfg.GetI18n("txt_cup_contnt4");
             }
             m_time = raceTime[0];
+            int nowTime = TJTimeMgr.Instance.GetServerTime();
+            for (int i = 0; i < raceTime.Count; i += 2)
+            {
+                if (raceTime[i] > nowTime)
+                {
+                    m_time = raceTime[i];
+                    break;
+                }
+            }
         }
         UIHelper.SetText(m_txtRaceCountDownDesc, languageVo);
         LanguageVo raceName = GetRaceName(proxy.m_cupRaceStage);
@@ -807,7 +816,7 @@ public class CupView : UIView
         }
         else
         {
-            bool isInRaceTime = true;
+            bool isInRaceTime = false;
             int serTime = TJTimeMgr.Instance.GetServerTime();
             for (int i = 0; i < m_raceTime.Count; i += 2)
             {

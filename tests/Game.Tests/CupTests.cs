@@ -227,5 +227,29 @@ public class CupTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void AnEntrantOfTheSeedRaceMayNotJoinBeforeItsWindowOpens()
+	{
+		ClockTo(13, 1, 10);
+		UserRecord user;
+		using (GameSession game = new GameSession("dev-pc-1.example"))
+		{
+			user = Login(game, 10000, 100);
+			CupRace.Current(GameSession.Server).Entrants[user.Uid] = new CupEntrant { Uid = user.Uid, Score = 100000 };
+		}
+
+		// The seed race is played from noon: in the morning its entrant is told so, and not queued.
+		ClockTo(13, 2, 9);
+		using (GameSession game = new GameSession("dev-pc-1.example"))
+		{
+			LoginToHall(game);
+			OpenCup(game, "Seed round");
+			Assert.True(game.RunUntil(() => game.Text("UI_Cup/node_race/txt_join") == "Join", 5), game.Execute("tree UI_Cup"));
+			game.Execute("click UI_Cup/node_race/btn_join");
+			Assert.True(game.RunUntil(() => HasTip("The cup is not open yet"), 2), game.Execute("tree"));
+			Assert.Null(user.Table);
+		}
+	}
+
 	static string UserName(int uid) => GameSession.Server.Users.Get(uid).Name;
 }
