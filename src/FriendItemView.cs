@@ -67,8 +67,8 @@ public class FriendItemView : MonoBehaviour
         img_line.sprite = AtlasUtil.GetCommonImage(strlinebg);
 
         var btn = GoHelper.Get<Button>(transform, "btn_private");
-        // Listeners are not cleared here, so each InitView on a reused row adds another
-        // private-chat handler.
+        // Listeners are cleared here, so a reused row keeps a single private-chat handler.
+        btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(() =>
         {
             SingletonMonoBehaviour<UIMgr>.Instance.Show<ChatView>(enChatTab.Friend);
