@@ -48,13 +48,15 @@ public class FriendReqItemView : MonoBehaviour
         }
 
         TButton TB_agree = GoHelper.Get<TButton>(transform, "btn_pass");
-        // Not cleared first, so a reused row gathers an extra accept handler on every init.
+        // Cleared first, so a reused row keeps a single accept handler on every init.
+        TB_agree.onClick.RemoveAllListeners();
         TB_agree.onClick.AddListener(delegate ()
         {
             AppFacade.Instance.SendNotification("VIEW_FRIEND_REQ_SEND_REQ", friend);
         });
 
         TButton TB_reject = GoHelper.Get<TButton>(transform, "btn_reject");
+        TB_reject.onClick.RemoveAllListeners();
         TB_reject.onClick.AddListener(delegate ()
         {
             AppFacade.Instance.SendNotification("VIEW_FRIEND_REJECT_SEND_REQ", friend);
