@@ -161,10 +161,10 @@ namespace Game{
 		public const string VIEW_INVITE_FRIEND_INVITE_RES				= "VIEW_INVITE_FRIEND_INVITE_RES";	// 请求返回结果
 
 		/// <summary>
-		/// The value is the same string as COMMAND_INVITE_FRIEND. Listeners on either constant
-		/// receive both, and the two cannot be told apart by name.
+		/// The value differs from COMMAND_INVITE_FRIEND. Listeners on either constant
+		/// receive only their own command.
 		/// </summary>
-		public const string COMMAND_INVITE_MESSAGE                      = "COMMAND_INVITE_FRIEND";      // 邀请通知
+		public const string COMMAND_INVITE_MESSAGE                      = "COMMAND_INVITE_MESSAGE";      // 邀请通知
 		public const string VIEW_INVITE_MESSAGE_INVITE_RESPONSE			= "VIEW_INVITE_MESSAGE_INVITE_RESPONSE";	// 邀请信息响应协议
 		public const string VIEW_INVITE_MESSAGE_INVITE_RESPONSE_NOTICE  = "VIEW_INVITE_MESSAGE_INVITE_RESPONSE_NOTICE";//邀请信息响应协议(邀请者出现)
     }
