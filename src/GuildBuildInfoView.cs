@@ -254,10 +254,24 @@ public class GuildBuildInfoView : UIView
         GuildServCfg guild = servCfgProxy.Cfg.guild;
         BuildServCfg building = guild.building;
         BuildInfo info = Data as BuildInfo;
-        // Investing is only allowed while a level above the next exists in the main building's
+        // Investing is only allowed while a level above the next exists in this building's
         // table; otherwise a max-level tip is shown.
-        BuildTotalInfoVo upBuildLobbyVo = building.GetTotalInfo(info.level + 1);
-        if (upBuildLobbyVo != null)
+        enBuildType buildType = (enBuildType)info.typeId;
+        bool hasUpLevel;
+        if (buildType == enBuildType.Bank)
+        {
+            hasUpLevel = building.GetBankInfo(info.level + 1) != null;
+        }
+        else if (buildType == enBuildType.Library)
+        {
+            hasUpLevel = building.GetLibrarytInfo(info.level + 1) != null;
+        }
+        else
+        {
+            BuildTotalInfoVo upBuildLobbyVo = building.GetTotalInfo(info.level + 1);
+            hasUpLevel = upBuildLobbyVo != null;
+        }
+        if (hasUpLevel)
         {
             // The amount is taken from the cost label the slider writes to, not from a free input.
             string inputStr = m_txtCost.text;
