@@ -93,8 +93,9 @@ public class GuildMemberItemView : MonoBehaviour
         m_btnSetting.onClick.AddListener(OnClickSetting);
 
         TButton btnClick = GoHelper.Get<TButton>(transform, "img_bg_avatar");
-        // This listener goes on the same avatar button as the one above, so one click runs the
-        // profile logic twice.
+        // This listener replaces the one above on the same avatar button, so one click runs the
+        // profile logic once.
+        btnClick.onClick.RemoveAllListeners();
         btnClick.onClick.AddListener(() =>
         {
             if (MemberInfo == null)
