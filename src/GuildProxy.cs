@@ -48,15 +48,22 @@ public class GuildProxy : Proxy, IProxy
             else
             {
                 //优先级，团长->副团长->贡献
-                if (x.role == GuildConst.Leader)
+                if (x.role == GuildConst.Leader && y.role != GuildConst.Leader)
                 {
-                    // A leader x returns -1 even when y is also the leader, so the comparer is not
-                    // symmetric for equal roles; Sort may then order such pairs either way.
+                    // A leader x sorts above any non-leader y; equal roles fall to contribution.
                     return -1;
+                }
+                else if (y.role == GuildConst.Leader && x.role != GuildConst.Leader)
+                {
+                    return 1;
                 }
                 else if (x.role == GuildConst.Coleader && y.role == GuildConst.Member)
                 {
                     return -1;
+                }
+                else if (y.role == GuildConst.Coleader && x.role == GuildConst.Member)
+                {
+                    return 1;
                 }
                 else
                 {
@@ -87,9 +94,16 @@ public class GuildProxy : Proxy, IProxy
                 {
                     return -1;
                 }
+                else if (y.role == GuildConst.Leader && x.role != GuildConst.Leader)
+                {
+                    return 1;
+                }
+                else if (y.role == GuildConst.Coleader && x.role == GuildConst.Member)
+                {
+                    return 1;
+                }
 
-                // Reached for equal roles, for a non-leader x against a leader y, and for a member
-                // x against a coleader y, so the leader-above rule is applied only from x's side.
+                // Reached for equal roles, so the order falls back to contribution.
                 return y.totalContribution.CompareTo(x.totalContribution);
             }
             else
