@@ -484,7 +484,7 @@ public class GuildView : UIView
         base.Hide();
         UIMgr.Instance.Close<GuildApplyView>();
         UIMgr.Instance.Close<GuildBuildInfoView>();
-        UIMgr.Instance.Close<GuildApplyView>();
+        UIMgr.Instance.Close<GuildDisbandView>();
         UIMgr.Instance.Close<GuildBulletinView>();
         UIMgr.Instance.Close<GuildExitView>();
         UIMgr.Instance.Close<GuildMemberView>();
