@@ -110,8 +110,13 @@ public class HttpMgr :MonoBehaviour
 
         MgrHelper.MainThreadQueueMgr.AddTask(()=>
         {
-            PostRecv<T>(www, callback);
+            StartCoroutine(WaitRecv<T>(www, callback));
         });
+    }
+
+    private IEnumerator WaitRecv<T>( WWW www, HttpPostCallback<T> callback ) {
+        yield return www;
+        PostRecv<T>(www, callback);
     }
 
     void VersionTooOld(HttpBaseRes res)
