@@ -22,9 +22,8 @@ public class InviteMessageView : UIView {
     public InviteMessageView() : base(UIType.Normal, UIMode.DoNothing, UICollider.Normal) {
         UIName = "UI_InviteBox";
         UIPath = PathUtil.GetUIPath(UIName);
-        // Uses the same command name as InviteFriendView; whichever view registers last decides
-        // which command runs.
-        AppFacade.Instance.RegisterCommand("COMMAND_INVITE_FRIEND", typeof(InviteMessageViewCommand));
+        // Uses its own command name, separate from InviteFriendView's.
+        AppFacade.Instance.RegisterCommand("COMMAND_INVITE_MESSAGE", typeof(InviteMessageViewCommand));
     }
 
     /// <summary>
@@ -131,7 +130,7 @@ public class InviteMessageView : UIView {
     public override void Awake(GameObject go) {
         base.Awake(go);
         BindWidgets();
-        AppFacade.Instance.SendNotification("COMMAND_INVITE_FRIEND", this);
+        AppFacade.Instance.SendNotification("COMMAND_INVITE_MESSAGE", this);
     }
 
     public override void Active() {
