@@ -108,6 +108,10 @@ public class LimitActivityProxy : Proxy
 		// other than the money tree are ignored.
 		if (limitActivityVo.startDateline >= TJTimeMgr.Instance.GetServerTime())
 		{
+			if (!limitActivitys.Exists(vo => vo.id == limitActivityVo.id))
+			{
+				limitActivitys.Insert(0, limitActivityVo);
+			}
 			switch (limitActivityVo.type)
 			{
 				case LimitActivityConst.MoneyTree:
