@@ -45,6 +45,7 @@ public class LoadingProxy : Proxy, IProxy {
 				callback.content = I18nCfg.AccountLoginFailed;
 				callback.middleBtnCb = delegate() {
 				};
+				UIHelper.ShowMsgBoxWithQuit(callback.content);
 				return;
 			}
 			SdkLoginInfo loginInfo = JsonUtil.DeserializeJsonToObject<SdkLoginInfo>(json);
