@@ -47,9 +47,19 @@ public class MatchRoomItemView : MonoBehaviour
                 sortList.Add(info);
             }
         }
-        // The players list must hold at most four entries, one per row.
-        for (int i = 0; i < sortList.Count; i++)
+        // One row per player; rows past the end of the list are cleared, so a reused item keeps no
+        // player of the room it showed before.
+        for (int i = 0; i < m_txtName.Length; i++)
         {
+            if (i >= sortList.Count)
+            {
+                m_txtName[i].text = string.Empty;
+                m_txtCoin[i].text = string.Empty;
+                m_txtTrophy[i].text = string.Empty;
+                m_imgLineRect[i].sizeDelta = new Vector2(0f, m_imgLineRect[i].sizeDelta.y);
+                m_btnTxtName[i].onClick.RemoveAllListeners();
+                continue;
+            }
             MatchPlayerInfo player = sortList[i];
             m_txtName[i].text = player.intro.name;
             m_txtCoin[i].text = player.coin.ToString();
