@@ -405,17 +405,16 @@ public class MoneyTreeView : UIView
         }
             
 
-        // These lines read indexes 0 to 2 without checking the count, so giftList needs at least
-        // three entries.
-        if (gift.giftList[0].rewarded)
+        // Each index from 0 to 2 is read only when giftList holds that entry.
+        if (gift.giftList.Count > 0 && gift.giftList[0].rewarded)
         {
             img_already10.gameObject.SetActive(true);
         }
-        if (gift.giftList[1].rewarded)
+        if (gift.giftList.Count > 1 && gift.giftList[1].rewarded)
         {
             img_already20.gameObject.SetActive(true);
         }
-        if (gift.giftList[2].rewarded)
+        if (gift.giftList.Count > 2 && gift.giftList[2].rewarded)
         {
             img_already40.gameObject.SetActive(true);
         }
