@@ -144,8 +144,8 @@ public class OnlineRewardView : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each call adds another click listener without removing the old ones, so calling it again
-    /// opens the detail view once per call made.
+    /// Each call replaces the click listener, so a tap opens the detail view for the current next
+    /// reward only.
     /// </summary>
     public void SetNextReward() {
         if (this.NextRewardList == null || this.NextRewardList.Count <= 0) {
@@ -164,6 +164,7 @@ public class OnlineRewardView : MonoBehaviour {
         if (button == null) {
             button = m_NextNode.gameObject.AddComponent<Button>();
         }
+        button.onClick.RemoveAllListeners();
         button.onClick.AddListener(() => {
             DetailViewUtil.Open(reward);
         });
