@@ -197,12 +197,12 @@ public class OtherPlayerInfoView : UIView
         // dataDelayTimeRecord is never reset here, so a later open carries over the time already
         // counted and can show the loading panel sooner.
         dataDelayTimeRecord += Time.deltaTime;
-        if (dataDelayTimeRecord > 4)
+        if (dataDelayTimeRecord > 4 && !hasReceiveData)
         {
             ShowLoading();
         }
-        // Checked after the loading test, so on the frame data lands the panel can still be shown
-        // for that one frame; SetData has already hidden it by then.
+        // Checked after the loading test; the loading test is skipped once data has arrived, so
+        // the panel SetData hid stays hidden.
         if (hasReceiveData)
         {
             KillSeq();
