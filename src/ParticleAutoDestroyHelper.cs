@@ -19,13 +19,13 @@ public class ParticleAutoDestroyHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts as alive while this node's ParticleSystem is alive or it has none, so a root without
-    /// a ParticleSystem is never destroyed.
+    /// Counts as alive while this node's ParticleSystem or any descendant's ParticleSystem is alive;
+    /// nodes without a ParticleSystem are skipped.
     /// </summary>
     bool IsExistObject(Transform trans)
     {
         ParticleSystem ps = trans.GetComponent<ParticleSystem>();
-        if (ps == null || ps.IsAlive() == true)
+        if (ps != null && ps.IsAlive() == true)
         {
             return true;
         }
