@@ -94,9 +94,9 @@ public class RaceItemView : MonoBehaviour, IPointerClickHandler
         var reward = m_store.store_product[0];
         var product = ItemUtil.GetItemGeneralVo(reward);
 
-        if(reward.quantity > 1)
+        if(product != null && reward.quantity > 1)
             UIHelper.SetText(m_txtItemName, MultLanguageUtil.AppendStr(product.Name, reward.quantity.ToString()));
-        else
+        else if(product != null)
             UIHelper.SetText(m_txtItemName, product.Name);
         m_txtItemName.color = new Color(0f,82f/255,154f/255,1f);
         UIHelper.SetText(m_meshTxtPrice, m_store.racePoint.ToString());
