@@ -507,7 +507,7 @@ public class RankView : UIView
         m_playerMy.gameObject.SetActive(false);
         m_myItemNull.gameObject.SetActive(false);
         //在一开始请求RPC的时候是null，对数据进行处理
-        if (list == null || list.Count <= 0)
+        if (list == null)
         {
             m_imgMask.gameObject.SetActive(false);
             m_guildMy.gameObject.SetActive(false);
