@@ -206,6 +206,7 @@ public class ResultView : UIView {
 			SingletonMonoBehaviour<UIMgr>.Instance.Show<InviteMessageView>();
 			return;
 		}
+		StopAutoGameSchedule();
 		switch (MgrHelper.Table.GetTableType()) {
 			case TableType.ClassicsRoom:
 				AppFacade.Instance.SendNotification("VIEW_B2_RESULT_GO_HALL");
