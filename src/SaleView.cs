@@ -281,7 +281,7 @@ public class SaleView : UIView
             price = Regex.Replace(price, @"(?<=\..*?)\.", "");
             // The reference price is the price scaled by discount/100. For example, 4.99 with
             // discount 200 gives 9.98.
-            float num = (cfg.data.discount / 100) * float.Parse(price);
+            float num = (cfg.data.discount / 100) * float.Parse(price, System.Globalization.CultureInfo.InvariantCulture);
             // Whatever remains after the number is removed is used as the prefix, for example "$"
             // from "$4.99".
             var discount = cfg.price.Replace(price, "");
