@@ -39,6 +39,14 @@ public class ScoreRoomItemView:MonoBehaviour
             }
         }
 
+        for (int i = m_mySocreRecord.Count; i < 4; i++)
+        {
+            m_txtName[i].text = "";
+            m_txtScore[i].text = "";
+            m_imgLineRect[i].sizeDelta = new Vector2(0f, m_imgLineRect[i].sizeDelta.y);
+            m_btnTxtName[i].onClick.RemoveAllListeners();
+        }
+
         // The widget arrays hold four slots, so a room with more than four players would index
         // past them.
         for (int i = 0; i < m_mySocreRecord.Count; i++)
