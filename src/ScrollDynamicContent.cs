@@ -130,7 +130,7 @@ public class ScrollDynamicContent : MonoBehaviour
             }
         }
 
-        this.setUpdateRectItem(startDataIndex != 0 ? startDataIndex : 0);
+        this.setUpdateRectItem(isInvite ? Mathf.Max(this.curScrollPerLineIndex, 0) : 0);
     }
 
     /// <summary>
@@ -187,7 +187,8 @@ public class ScrollDynamicContent : MonoBehaviour
             {
                 Transform trans = listItem[key];
                 listItem.Remove(key);
-                // Pooled items are not hidden or moved. They are placed again only when reused.
+                // Pooled items are hidden, not moved. They are placed again only when reused.
+                trans.gameObject.SetActive(false);
                 unUseItem.Enqueue(trans);
             }
         }
@@ -242,6 +243,7 @@ public class ScrollDynamicContent : MonoBehaviour
         if (unUseItem.Count > 0)
         {
             child = unUseItem.Dequeue();
+            child.gameObject.SetActive(true);
         }
         else
         {
