@@ -55,12 +55,16 @@ public class TreasureInfo : IComparable
     }
 
     /// <summary>
-    /// Sorts higher exLevel first. It never returns 0, so equal items have no stable order, and a
+    /// Sorts higher exLevel first. It returns 0 for equal exLevel values, and a
     /// non-TreasureInfo argument makes other null.
     /// </summary>
     public int CompareTo(object obj)
     {
         TreasureInfo other = obj as TreasureInfo;
+        if (other.exLevel == exLevel)
+        {
+            return 0;
+        }
         if (other.exLevel > exLevel)
         {
             return 1;
