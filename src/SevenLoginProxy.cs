@@ -108,9 +108,10 @@ public class SevenLoginProxy : Proxy
         // earlier unclaimed days are not checked.
         bool isHaveReward = true;
         SevenLoginInfoResult data = this.SevenLoginData;
+        int currentDay = Mathf.Min(data.loginDay, 7);
         foreach(int v in data.rewardedDays)
         {
-            if (v == data.loginDay)
+            if (v == currentDay)
             {
                 isHaveReward = false;
                 break;
