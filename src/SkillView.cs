@@ -295,7 +295,7 @@ public class SkillView : UIView
 
 		m_btnUpgrade = GoHelper.Get<TButton>(m_upgradePan, "btn_upgrade");
 		m_txtUpgrade = GoHelper.Get<TextMeshProUGUI>(m_btnUpgrade, "txt_upgrade");
-		// If skill coins and user coins together fall short of the raw config cost, the coin
+		// If skill coins and user coins together fall short of the discounted cost, the coin
 		// top-up view opens and retries the upgrade through the action.
 		m_btnUpgrade.onClick.AddListener(delegate ()
 		{
@@ -309,8 +309,11 @@ public class SkillView : UIView
 
 			if (nextSkillCfgInfo != null)
 			{
+				RoleProxy roleProxy = AppFacade.Instance.RetrieveProxy(RoleProxy.NAME) as RoleProxy;
+				TalentEffect talentEffect = roleProxy.GetTalentEffect();
+				int cost = (int)Math.Ceiling(nextSkillCfgInfo.coin * (1 - (talentEffect.skillCoin / 10000d)));
 				var coinNum = skillProxy.GetRemainCoin() + userProxy.UserInfo.coin;
-				if (coinNum >= nextSkillCfgInfo.coin)
+				if (coinNum >= cost)
 				{
 					skillProxy.SkillUpgradeReq(m_curTypeId);
 				}
@@ -320,7 +323,7 @@ public class SkillView : UIView
 					{
 						skillProxy.SkillUpgradeReq(m_curTypeId);
 					};
-					CoinFill data = new CoinFill(nextSkillCfgInfo.coin, coinNum, action);
+					CoinFill data = new CoinFill(cost, coinNum, action);
 					SingletonMonoBehaviour<UIMgr>.Instance.Show<CoinLessView>(data);
 				}
 			}
