@@ -166,6 +166,11 @@ public class SocketClient
     /// </summary>
     private void RecvOk(int size)
     {
+        BinaryStream mStreamToGame = this.mStreamToGame;
+        if (mStreamToGame == null)
+        {
+            return;
+        }
         mStreamToGame.Write(m_recvBuffer, 0, size);
 
         bool flag = false;
@@ -261,16 +266,29 @@ public class SocketClient
             return;
         }
 
-        var ns = tcpClient.GetStream();
+        NetworkStream ns = null;
         // Zero bytes means the peer closed the connection.
-        int recv = ns.EndRead(ar);
+        int recv = 0;
+        try
+        {
+            ns = tcpClient.GetStream();
+            recv = ns.EndRead(ar);
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError(ex.Message);
+            if (client.m_client != tcpClient)
+            {
+                return;
+            }
+        }
         if (recv > 0)
         {
             try
             {
                 client.RecvOk(recv);
             }
-            catch (System.IO.InvalidDataException ex)
+            catch (Exception ex)
             {
                 Debug.LogError(ex.Message);
                 client.PushConnectMsg( "CONNECT_BREAK_OFF" );
@@ -396,7 +414,10 @@ public class SocketClient
             return;
         }
         m_client.Close();
-        m_msgQueue.Clear();
+        lock (m_msgQueue)
+        {
+            m_msgQueue.Clear();
+        }
         m_client = null;
         mStreamToGame = null;
         mStreamToNet = null;
