@@ -144,13 +144,13 @@ public class SocketMgr
                     each.timestamp = (int)TJTimeMgr.Instance.GetServerTime();
                     msgWaitVo = each;
                 }
-                else
-                {
-                    msgWaitVo = new MessageWaitingResVo();
-                    msgWaitVo.action = actionMsg;
-                    msgWaitVo.timestamp = (int)TJTimeMgr.Instance.GetServerTime();
-                    m_msgWaitingRes.Add(msgWaitVo);
-                }
+            }
+            if (msgWaitVo == null)
+            {
+                msgWaitVo = new MessageWaitingResVo();
+                msgWaitVo.action = actionMsg;
+                msgWaitVo.timestamp = (int)TJTimeMgr.Instance.GetServerTime();
+                m_msgWaitingRes.Add(msgWaitVo);
             }
         }
 
@@ -160,6 +160,7 @@ public class SocketMgr
         if (actionCallback != null)
         {
             // Registered before queueing the send, so a fast reply always finds its callback.
+            lock (m_msgRecvCallBack)
             m_msgRecvCallBack.Add(messageId, (msg) =>
             {
                 // Any payload containing the text "error" is treated as a failure and parsed as
@@ -272,7 +273,8 @@ public class SocketMgr
         lastRecvTime = 0;
         m_socketState = enSocketState.Offline;
         m_msgSendQueue.Clear();
-        m_msgRecvCallBack.Clear();
+        lock (m_msgRecvCallBack)
+            m_msgRecvCallBack.Clear();
         m_socketClient.Disconnect();
     }
 
@@ -360,10 +362,15 @@ public class SocketMgr
         }
         if (replyMessageId != string.Empty)
         {
-            if (m_msgRecvCallBack.ContainsKey(replyMessageId))
+            ProcessNetMessage replyCallBack = null;
+            lock (m_msgRecvCallBack)
             {
-                m_msgRecvCallBack[replyMessageId](msg);
-                m_msgRecvCallBack.Remove(replyMessageId);
+                if (m_msgRecvCallBack.TryGetValue(replyMessageId, out replyCallBack))
+                    m_msgRecvCallBack.Remove(replyMessageId);
+            }
+            if (replyCallBack != null)
+            {
+                replyCallBack(msg);
                 return;
             }
             UnityEngine.Debug.LogFormat("尚未註冊回調");
@@ -485,7 +492,7 @@ public class SocketMgr
             int now = TJTimeMgr.Instance.GetServerTime();
             Thread.Sleep(1);
             // Both must hold. With deadline 130, lastRecvTime 95 and now 131, 131 > 130 and 131 -
-            // 95 = 36 > 30, so the state goes Offline while the socket stays open.
+            // 95 = 36 > 30, so the state goes Offline and the socket is closed.
             bool noHeartErr = m_recvHeartTimeOut > 0 && now > m_recvHeartTimeOut;
             bool noPackageErr = TJTimeMgr.Instance.GetServerTime() - lastRecvTime > disconnectTimeout;
 
@@ -495,6 +502,7 @@ public class SocketMgr
                 m_recvHeartTimeOut = 0;
                 lastRecvTime = 0;
                 m_socketState = enSocketState.Offline;
+                m_socketClient.Disconnect();
                 MgrHelper.MainThreadQueueMgr.AddTask(() =>
                 {
                     MgrHelper.Game.PopConnectErrorWindow(I18nCfg.NetNotavailable);
@@ -567,12 +575,23 @@ public class SocketMgr
         if (type == enGameNetType.Online)
         {
             socketQueue = AddSocketSendQueue;
+            if (!HEART_LOOP)
+            {
+                if (m_thread != null)
+                {
+                    m_thread.Join();
+                }
+                HEART_LOOP = true;
+                m_thread = new Thread(HeartUpdate);
+                m_thread.IsBackground = false;
+                m_thread.Start();
+            }
         }
         else
         {
             socketQueue = SingleGame.Instance.AddRecvQueue;
-            // Clearing HEART_LOOP ends the heartbeat thread for good; switching back to Online
-            // later does not restart it or UpdateMsg.
+            // Clearing HEART_LOOP ends the heartbeat thread; switching back to Online
+            // later starts it again.
             HEART_LOOP = false;
         }
     }
