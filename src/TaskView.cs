@@ -329,8 +329,9 @@ public class TaskView : UIView
             }
 
             int curStar = vo.level;
-            // The current star level also serves as the index of the next level's config.
-            int index = curStar;
+            // The current star level also serves as the index of the next level's config, capped at
+            // the last level.
+            int index = curStar >= cfg.max_level ? cfg.max_level - 1 : curStar;
             AchievementLevelCfgVo levelCfg = cfg.GetLevelInfo(index);
             if (levelCfg == null)
             {
