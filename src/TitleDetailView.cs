@@ -49,6 +49,7 @@ public class TitleDetailView : MonoBehaviour
         this.Data = Data;
         this.parentTrans = parentTrans;
         Reset();
+        Show();
         InitView();
         AdaptPos();
     }
