@@ -172,7 +172,8 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
             return;
         }
 
-        foreach (KeyValuePair<string, UIView> uiView in m_allUIs)
+        Dictionary<string, UIView> AllUI = new Dictionary<string, UIView>(m_allUIs);
+        foreach (KeyValuePair<string, UIView> uiView in AllUI)
         {
             UIView view = uiView.Value;
             if (view.UIPath.Contains(path))
@@ -396,14 +397,16 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
             case UIType.PopMsg:
                 {
                     t.transform.SetParent(UIRoot.Instance.messageRoot, true);
-                    m_msgUI.Add(view);
+                    if (!m_msgUI.Contains(view))
+                        m_msgUI.Add(view);
                     break;
                 }
             //  最顶层控件
             case UIType.Top:
                 {
                     t.transform.SetParent(UIRoot.Instance.topRoot, true);
-                    m_topUI.Add(view);
+                    if (!m_topUI.Contains(view))
+                        m_topUI.Add(view);
                     break;
                 }
         }
