@@ -155,6 +155,7 @@ public class UpdaterMgr : MonoBehaviour
                 }
 
                 Debug.Log("解压！！！~~ 调用安装~~~ filePath = "+ filePath);
+                UnZip(filePath);
             });
         };
         MgrHelper.MainThreadQueueMgr.AddTask(()=> {
@@ -254,6 +255,10 @@ public class UpdaterMgr : MonoBehaviour
                             AppFacade.Instance.SendNotification("VIEW_LOADING_DOWNLOAD_ASSET",new KeyValuePair<int,int>((int)fileLength , packageSize));
                         });
                     }
+                }
+                else
+                {
+                    throw new Exception ();
                 }
             }
 
