@@ -73,9 +73,8 @@ public class VipUtil
         if (productCfg == null) {
             return "error";
         }
-        // This checks price rather than data, so a product with a price but null data still
-        // reaches the discount read below.
-        if (productCfg.price == null) {
+        // A product without a price, or without a data block to read the discount from, has none.
+        if (productCfg.price == null || productCfg.data == null) {
             return "error";
         }
         return productCfg.data.discount.ToString();
