@@ -704,7 +704,7 @@ public class WorkView : UIView
                 int levelUp = info.company.level;
                 leftTime = proxy.GetWorkLeftTime((WorkType)(i + 1));
                 ShowWorkInfo((WorkType)(i + 1), levelUp > 0 ? companyWork : nodeWorkInfo, nodeWork);
-                if (leftTime <= 0)
+                if (leftTime <= 0 && TJTimeMgr.Instance.GetServerTime() - m_time >= 3)
                 {
                     // An expired job asks the server for fresh work info, which can change what
                     // the panel shows.
@@ -717,9 +717,9 @@ public class WorkView : UIView
         }
         if (TJTimeMgr.Instance.GetServerTime() - m_time < 3)
         {
-            m_time = TJTimeMgr.Instance.GetServerTime();
             return;
         }
+        m_time = TJTimeMgr.Instance.GetServerTime();
         // TimeSpan.Minutes is only the minutes part (0 to 59), not total minutes. For example,
         // 3660 s and 60 s both give 1, and 125 s against a previous 185 s gives 2 against 3, which
         // triggers a request.
