@@ -83,14 +83,15 @@ public class ZipHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the direct entries of source are added, each named by its file name alone.
+    /// All files under source, including those in subfolders, are added, each named by its path
+    /// relative to source.
     /// </summary>
     public static void Compress(string source, ZipOutputStream s)
     {
-        string[] filenames = Directory.GetFileSystemEntries(source);
+        string[] filenames = Directory.GetFiles(source, "*", SearchOption.AllDirectories);
         foreach (string file in filenames)
         {
-            string name = Path.GetFileName(file);
+            string name = file.Substring(source.Length).TrimStart('/', '\\');
             using (FileStream fs = File.OpenRead(file))
             {
 
