@@ -1,28 +1,43 @@
+using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Combine request body: the recipe id and the type ids of the chosen items, one entry per unit.
-/// </summary>
-public class ItemCompoundReq
+public class CompoundProxy : Proxy, IProxy
 {
-    public int formulaId;
-    public List<int> items;
 
-    public ItemCompoundReq()
-    {
+	public CompoundProxy ()
+		:base(NAME)
+	{
+		
+	}
 
-    }
-}
+	~CompoundProxy()
+	{
+	}
 
-/// <summary>
-/// Combine response body; its reward list is what the mediator shows on success.
-/// </summary>
-public class ItemCompoundRes
-{
-    public List<RewardVo> result;
+	public override void OnRegister ()
+	{
+		base.OnRegister ();
+	}
+	public override void OnRemove ()
+	{
+		base.OnRemove ();
+	}
 
-    public ItemCompoundRes()
-    {
 
-    }
+	public static  string NAME = "CompoundProxy";
+
+
+	public void ItemCompoundReq(int formulaId,List<int> items,Action callback = null){
+		ItemCompoundReq req = new ItemCompoundReq ();
+		req.formulaId = formulaId;
+		req.items = items;
+		// On the server's answer, listeners get VIEW_COMPOUND_RES with the result first; only then
+		// does the optional callback run.
+		NetHelper.Instance.Send<ItemCompoundRes> ("itemCompound", req, (res) => {
+			((INotifier)AppFacade.Instance).SendNotification("VIEW_COMPOUND_RES",res.result);
+			if(callback != null){
+				callback();
+			}
+		});
+	}
 }
