@@ -137,11 +137,11 @@ public class SocketMgr
                 {
                     // A repeat of a waiting action is dropped if its entry was stamped at most 10
                     // units ago.
-                    if ((int)TJTimeMgr.Instance.GetServerTime() - each.timestamp <= 10)
+                    if (TJTimeMgr.Instance.GetServerTime() - each.timestamp <= 10)
                     {
                         return;
                     }
-                    each.timestamp = (int)TJTimeMgr.Instance.GetServerTime();
+                    each.timestamp = TJTimeMgr.Instance.GetServerTime();
                     msgWaitVo = each;
                 }
             }
@@ -149,7 +149,7 @@ public class SocketMgr
             {
                 msgWaitVo = new MessageWaitingResVo();
                 msgWaitVo.action = actionMsg;
-                msgWaitVo.timestamp = (int)TJTimeMgr.Instance.GetServerTime();
+                msgWaitVo.timestamp = TJTimeMgr.Instance.GetServerTime();
                 m_msgWaitingRes.Add(msgWaitVo);
             }
         }
