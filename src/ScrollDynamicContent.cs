@@ -254,7 +254,7 @@ public class ScrollDynamicContent : MonoBehaviour
             }
             // A clone is made only when the pool is empty. SetParent with false keeps the prefab's
             // local layout.
-            GameObject go = GameObject.Instantiate(goItemPrefab) as GameObject;
+            GameObject go = GameObject.Instantiate(goItemPrefab);
             go.layer = content.gameObject.layer;
             go.transform.SetParent(content, false);                //一定要设置父节点
             go.SetActive(true);
