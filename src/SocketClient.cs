@@ -166,37 +166,37 @@ public class SocketClient
     /// </summary>
     private void RecvOk(int size)
     {
-        BinaryStream mStreamToGame = this.mStreamToGame;
-        if (mStreamToGame == null)
+        BinaryStream streamToGame = mStreamToGame;
+        if (streamToGame == null)
         {
             return;
         }
-        mStreamToGame.Write(m_recvBuffer, 0, size);
+        streamToGame.Write(m_recvBuffer, 0, size);
 
         bool flag = false;
 
         // A single read may hold several frames or only part of one, so parse until fewer than 4
         // bytes remain or a body is incomplete.
-        while (mStreamToGame.Length >= 4)  //優化數據包接收方式，有數據就進行解析（解決斷線重連數據包接收不完整的問題）
+        while (streamToGame.Length >= 4)  //優化數據包接收方式，有數據就進行解析（解決斷線重連數據包接收不完整的問題）
         {
-            int len = Endian.IsBigEndian ? mStreamToGame.ReadInt32() : Endian.SwapInt32(mStreamToGame.ReadInt32());
+            int len = Endian.IsBigEndian ? streamToGame.ReadInt32() : Endian.SwapInt32(streamToGame.ReadInt32());
             if (len < 0)
             {
                 // RecvThread catches this, pushes CONNECT_BREAK_OFF and stops reading.
                 throw new System.IO.InvalidDataException($"Invalid packet length: {len}");
             }
-            if (len > mStreamToGame.Length)
+            if (len > streamToGame.Length)
             {
                 // Rewind over the prefix so the next read parses from it again. With len 300 and
                 // 120 body bytes buffered, nothing is consumed yet.
-                mStreamToGame.AddReadPos(-4);
+                streamToGame.AddReadPos(-4);
                 break;
             }
 
             flag = true;
 
             byte[] meg = new byte[len];
-            mStreamToGame.Read(meg, 0, len);
+            streamToGame.Read(meg, 0, len);
             string str = GZipHelper.DecompressString(meg);
             Debug.LogFormat("<color=#32CD32>{0} ------收到Socket數據包:</color> \n{1}\n\n", len, str);
             MsgRes msgRes = JsonUtil.DeserializeJsonToObject<MsgRes>(str);
@@ -213,7 +213,7 @@ public class SocketClient
         }
         if (flag)
         {
-            mStreamToGame.Shrink();
+            streamToGame.Shrink();
         }
     }
 
