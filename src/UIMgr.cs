@@ -145,8 +145,8 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
         }
         // Hiding can reach DestroyUI (Hide(true) does), which removes entries from m_allUIs.
         // Enumerating a copy keeps the foreach valid.
-        Dictionary<string, UIView> AllUI = new Dictionary<string, UIView>(m_allUIs);
-        foreach (KeyValuePair<string, UIView> uiView in AllUI)
+        Dictionary<string, UIView> allUIs = new Dictionary<string, UIView>(m_allUIs);
+        foreach (KeyValuePair<string, UIView> uiView in allUIs)
         {
             UIView view = uiView.Value;
             if (view == null)
@@ -172,8 +172,8 @@ public class UIMgr : SingletonMonoBehaviour<UIMgr>
             return;
         }
 
-        Dictionary<string, UIView> AllUI = new Dictionary<string, UIView>(m_allUIs);
-        foreach (KeyValuePair<string, UIView> uiView in AllUI)
+        Dictionary<string, UIView> allUIs = new Dictionary<string, UIView>(m_allUIs);
+        foreach (KeyValuePair<string, UIView> uiView in allUIs)
         {
             UIView view = uiView.Value;
             if (view.UIPath.Contains(path))
