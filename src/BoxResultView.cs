@@ -82,6 +82,26 @@ public class BoxResultView : UIView
 
         Transform current_node = null;
 
+        // A full page gets a new, left-aligned page after it.
+        void NextPageIfFull()
+        {
+            if (currentCount >= maxCount)
+            {
+                currentCount = 0;
+                current_node = GameObject.Instantiate(m_rewardPageTemplate);
+                current_node.SetParent(m_rewardPageTemplate.parent);
+                current_node.gameObject.SetActive(true);
+                current_node.localScale = Vector3.one;
+                current_node.localPosition = Vector3.zero;
+                currentPage++;
+
+                m_resultItemList.Add(current_node);
+
+                var gridLayout = current_node.GetComponent<GridLayoutGroup>();
+                gridLayout.childAlignment = TextAnchor.MiddleLeft;
+            }
+        }
+
         foreach(var v in list)
         {
             ItemGeneralVo itemGeneralVo = ItemUtil.GetItemGeneralVo(ObjectUtil.RewardVo2RewardCfgVo(v));
@@ -110,21 +130,7 @@ public class BoxResultView : UIView
 
             // For example, with five single entries, entries 1 to 3 fill page one and entries 4
             // and 5 go on page two.
-            if (currentCount >= maxCount)
-            {
-                currentCount = 0;
-                current_node = GameObject.Instantiate(m_rewardPageTemplate);
-                current_node.SetParent(m_rewardPageTemplate.parent);
-                current_node.gameObject.SetActive(true);
-                current_node.localScale = Vector3.one;
-                current_node.localPosition = Vector3.zero;
-                currentPage++;
-
-                m_resultItemList.Add(current_node);
-
-                var gridLayout = current_node.GetComponent<GridLayoutGroup>();
-                gridLayout.childAlignment = TextAnchor.MiddleLeft;
-            }
+            NextPageIfFull();
 
             if (v.type == ItemConst.RewardType_Item)
             {
@@ -137,22 +143,7 @@ public class BoxResultView : UIView
                     // one non-stackable reward can continue onto following pages.
                     for (int i = 0; i < v.quantity; ++i)
                     {
-                        if (currentCount >= maxCount)
-                        {
-                            currentCount = 0;
-                            current_node = GameObject.Instantiate(m_rewardPageTemplate);
-                            current_node.SetParent(m_rewardPageTemplate.parent);
-                            current_node.gameObject.SetActive(true);
-                            current_node.localScale = Vector3.one;
-                            current_node.localPosition = Vector3.zero;
-                            currentPage++;
-
-                            m_resultItemList.Add(current_node);
-
-                            var gridLayout = current_node.GetComponent<GridLayoutGroup>();
-                            gridLayout.childAlignment = TextAnchor.MiddleLeft;
-                        }
-
+                        NextPageIfFull();
                         Transform item_node = GameObject.Instantiate(m_rewardItemTemplate);
                         GoHelper.Add<BagResultView>(item_node);
 
