@@ -73,14 +73,19 @@ public class SocketMgr
         m_socketState = enSocketState.Offline;
         m_socketClient = new SocketClient();
         m_socketClient.CallBack = new ProcessNetMessage(OnCallBack);
+        StartHeartLoop();
+        m_msgRegister.Clear();
+        RegisterMessage();
+    }
+    void StartHeartLoop()
+    {
         HEART_LOOP = true;
         // A foreground thread keeps the process alive until HEART_LOOP is cleared.
         m_thread = new Thread(HeartUpdate);
         m_thread.IsBackground = false;
         m_thread.Start();
-        m_msgRegister.Clear();
-        RegisterMessage();
     }
+
     public void Update()
     {
     }
@@ -581,10 +586,7 @@ public class SocketMgr
                 {
                     m_thread.Join();
                 }
-                HEART_LOOP = true;
-                m_thread = new Thread(HeartUpdate);
-                m_thread.IsBackground = false;
-                m_thread.Start();
+                StartHeartLoop();
             }
         }
         else
