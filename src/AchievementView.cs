@@ -91,7 +91,10 @@ public class AchievementView : UIView
         achievementItem.gameObject.SetActive(true);
         achievementItem.SetParent(m_achievementContent);
         achievementItem.localScale = Vector3.one;
-        return null;
+        var itemView = achievementItem.gameObject.AddComponent<AchievementItemView>();
+        itemView.BindWidgets();
+        m_achievement.Add(achievementId, itemView);
+        return itemView;
     }
 
 }
