@@ -80,7 +80,7 @@ public class ModifyUserInfoView : UIView
     public void TabName(int quantity)
     {
         Debug.Log("更新改名卡 = " + quantity);
-        // This only stores the count. The name view's text is not updated here.
+        // The name view shows the count on its rename button.
         m_modifyNameView.NameCardQuantity = quantity;
     }
 

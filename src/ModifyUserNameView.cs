@@ -9,7 +9,17 @@ public class ModifyUserNameView : MonoBehaviour {
     private TextMeshProUGUI m_nameCards;
     private TButton m_reName;
 
-    public int NameCardQuantity { get; set; }
+    private int m_nameCardQuantity;
+
+    public int NameCardQuantity
+    {
+        get { return m_nameCardQuantity; }
+        set
+        {
+            m_nameCardQuantity = value;
+            UIHelper.SetText(m_nameCards, value.ToString());
+        }
+    }
 
 
     public void Initwidget()

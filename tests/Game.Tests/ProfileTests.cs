@@ -139,6 +139,8 @@ public class ProfileTests
 			game.LoginToHall();
 			Open(game, "ui_hall/node_info", "UI_UserInfo");
 			Open(game, "UI_UserInfo/btn_modfiy_info", "UI_ModifyUserInfo");
+			// The rename button shows the cards left.
+			Assert.Equal("1", game.Text("UI_ModifyUserInfo/node_name/btn_modify/txt_modify"));
 			game.Execute("type UI_ModifyUserInfo/node_name/img_bg_name ");
 			game.Execute("click UI_ModifyUserInfo/node_name/btn_modify");
 			AssertTip(game, "Enter a name");
@@ -149,6 +151,7 @@ public class ProfileTests
 			AssertTip(game, I18nCfg.GetI18nWithLang("txt_modify_name_success"));
 			Assert.Equal("Renamed", user.Name);
 			Assert.Equal(0, user.ItemCount(1));
+			Assert.Equal("0", game.Text("UI_ModifyUserInfo/node_name/btn_modify/txt_modify"));
 			Assert.True(game.RunUntil(() => game.Text("ui_hall/node_top/txt_name") == "Renamed", 3));
 		}
 	}
