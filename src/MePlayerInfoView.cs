@@ -126,6 +126,9 @@ public class MePlayerInfoView : UIView
         UIHelper.SetText(m_name, profile.name);
         UIHelper.SetText(m_coin, profile.coin.ToString());
         UIHelper.SetText(m_winCount, profile.trophy.ToString());
+        UIHelper.SetText(m_loseCount, profile.gameStat.loseCount.ToString());
+        UIHelper.SetText(m_disconnectCount, profile.gameStat.disconnectCount.ToString());
+        UIHelper.SetText(m_last100WinRate, MultLanguageUtil.AppendStr(I18nCfg.GetI18n("txt_user_last_100_rate"), profile.gameStat.last100WinRate.ToString()));
         UIHelper.SetText(m_giftPoint, profile.giftPoint.ToString());
 
         // Only an exact empty string falls back to the no-guild text.

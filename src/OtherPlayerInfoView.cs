@@ -153,6 +153,9 @@ public class OtherPlayerInfoView : UIView
 
         m_coin.text = string.Empty;
         m_winCount.text = string.Empty;
+        m_loseCount.text = string.Empty;
+        m_disconnectCount.text = string.Empty;
+        m_last100WinRate.text = string.Empty;
         m_giftPoint.text = string.Empty;
 
         m_txtGuildName.text = string.Empty;
@@ -275,6 +278,9 @@ public class OtherPlayerInfoView : UIView
 
         UIHelper.SetText(m_coin, profile.coin.ToString());
         UIHelper.SetText(m_winCount, profile.trophy.ToString());
+        UIHelper.SetText(m_loseCount, profile.gameStat.loseCount.ToString());
+        UIHelper.SetText(m_disconnectCount, profile.gameStat.disconnectCount.ToString());
+        UIHelper.SetText(m_last100WinRate, MultLanguageUtil.AppendStr(I18nCfg.GetI18n("txt_user_last_100_rate"), profile.gameStat.last100WinRate.ToString()));
         UIHelper.SetText(m_giftPoint, profile.giftPoint.ToString());
 
         // Only an exact empty string triggers the no-guild text; a null guildName is passed

@@ -219,6 +219,9 @@ public class UserInfoView : UIView
         SetInfoBuff(info);
 
         UIHelper.SetText(m_stateWinCount, info.trophy.ToString());
+        UIHelper.SetText(m_stateLostCount, info.gameStat.loseCount.ToString());
+        UIHelper.SetText(m_stateDisconnectCount, info.gameStat.disconnectCount.ToString());
+        UIHelper.SetText(m_last100WinRate, MultLanguageUtil.AppendStr(I18nCfg.GetI18n("txt_user_last_100_rate"), info.gameStat.last100WinRate.ToString()));
     }
 
     void SetValue_InfoAvatar(UserResResult info)

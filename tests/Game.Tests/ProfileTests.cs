@@ -81,6 +81,9 @@ public class ProfileTests
 				user.Exp = 250;
 				user.Trophy = 7;
 				user.GiftPoint = 12;
+				user.GameStat.loseCount = 4;
+				user.GameStat.disconnectCount = 1;
+				user.GameStat.last100WinRate = 55;
 			}
 			game.LoginToHall();
 			Open(game, "ui_hall/node_info", "UI_UserInfo");
@@ -90,6 +93,9 @@ public class ProfileTests
 			Assert.Equal("250/400", game.Text("UI_UserInfo/stat/txt_exp"));
 			Assert.Equal("7", game.Text("UI_UserInfo/bg_content/txt_winning_1"));
 			Assert.Equal("12", game.Text("UI_UserInfo/bg_content/txt_char_1"));
+			Assert.Equal("4", game.Text("UI_UserInfo/txt_lose_1"));
+			Assert.Equal("1", game.Text("UI_UserInfo/bg_content/txt_runoff"));
+			Assert.Equal("Win rate (last 100): 55", game.Text("UI_UserInfo/txt_win"));
 		}
 	}
 

@@ -232,10 +232,12 @@ public class SocialTests
 		using (OtherUser other = new OtherUser())
 		{
 			other.Record.Coin = 4321;
+			other.Record.GameStat.loseCount = 3;
 			game.LoginToHall();
 			OpenProfile(game, other);
 			Assert.Equal("ID: " + other.Uid, game.Text("UI_OtherPlayerInfo/txt_userid"));
 			Assert.Equal("4321", game.Text("UI_OtherPlayerInfo/txt_coin"));
+			Assert.Equal("3", game.Text("UI_OtherPlayerInfo/txt_lose_count"));
 
 			game.Execute("click UI_OtherPlayerInfo/btn_add_friend");
 			Assert.Equal(game.User.Uid, (int)other.Push("notification_s")["data"]["uid"]);

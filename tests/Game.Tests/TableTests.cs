@@ -379,6 +379,7 @@ public class TableTests
 				Assert.True(game.RunUntil(() => game.Find("UI_MePlayInfo(Clone)") != null, 5));
 				Assert.Equal(user.Name, game.Text("UI_MePlayInfo(Clone)/txt_name"));
 				Assert.Equal(user.Coin.ToString(), game.Text("UI_MePlayInfo(Clone)/txt_coin"));
+				Assert.Equal("Win rate (last 100): " + user.GameStat.last100WinRate, game.Text("UI_MePlayInfo(Clone)/txt_last_100_win_rate"));
 			}
 			finally
 			{
